@@ -1,0 +1,10 @@
+namespace MeldeVik.utils 
+{
+    /// <summary>
+    /// Holds no members.
+    /// </summary>
+    public class GuvenCari
+    {
+
+    }
+}
