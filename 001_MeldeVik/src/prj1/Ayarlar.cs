@@ -342,8 +342,14 @@ namespace prj1
             return 0;
         }
 
-        public string parametre_oku(string parametre, string tip, Genel genel)
+        public string parametre_oku(string parametre, string tip, MyDBUtils myDBUtils)
         {
+            return parametre_oku(parametre, tip, myDBUtils.genel);
+        }
+
+        public string parametre_oku(string parametre, string tip, Genel genel = null)
+        {
+            genel = genel ?? Genel.GenelStatic;
             if (Genel.MVCApp)
             {
                 throw new Exception("MVC projelerde Genel üzerindeki bağlantı kullanılamaz !");

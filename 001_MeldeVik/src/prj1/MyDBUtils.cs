@@ -47,7 +47,7 @@ namespace prj1
             string sify_ = System.Environment.GetEnvironmentVariable("CLIENTNAME");
             if (string.IsNullOrEmpty(sify_)) sify_ = System.Net.Dns.GetHostName();
             execSQL("set search_path to " + db + "," + donemdb + ",pg_catalog",c_);
-            execSQL("SET application_name TO '" + string.Format("Atap2-.-{0}'", sify_) + "'",c_);
+            execSQL("SET application_name TO '" + string.Format("Atap2-.-{0}", sify_) + "'",c_);
 			  
         }
 
@@ -58,7 +58,7 @@ namespace prj1
             if (string.IsNullOrEmpty(sify_)) sify_ = System.Net.Dns.GetHostName();
 
             execSQL("set search_path to " + db + "," + donemdb + ",pg_catalog");
-            execSQL("SET application_name TO '" + string.Format("Atap2-.-{0}'", sify_) + "'");
+            execSQL("SET application_name TO '" + string.Format("Atap2-.-{0}", sify_) + "'");
         }
 
         public int execSQL(string komut)
@@ -269,7 +269,7 @@ namespace prj1
             return GetDbDateTime(null, msDahil);
         }
 
-        public static DateTime GetDbDateTime(NpgsqlConnection conn, int msDahil)
+        public static DateTime GetDbDateTime(NpgsqlConnection conn, int msDahil = 1)
         {
             if (conn == null) conn = Genel.GenelStatic.myDBUtils.GetConn();
             DataTable tb = null;
@@ -442,7 +442,7 @@ namespace prj1
             return GetAsTable(SQL, GetConn(), parameterList);
         }
 
-        public static DataTable GetAsTable(string SQL, NpgsqlConnection cnn, string[] parameterList)
+        public static DataTable GetAsTable(string SQL, NpgsqlConnection cnn, params string[] parameterList)
         {
             NpgsqlDataAdapter npgsAdapt = new NpgsqlDataAdapter(SQL, cnn);
             

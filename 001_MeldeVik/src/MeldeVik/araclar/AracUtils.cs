@@ -49,7 +49,7 @@ namespace MeldeVik.araclar
         /// Builds an AracBilgi from one row of v_arac_list_tumu. The row must have every column
         /// read here, or the indexer throws.
         /// </summary>
-        public static AracBilgi AracBilgiYukle (DataRow rowArac, NpgsqlConnection conn, DateTime? p_zaman)
+        public static AracBilgi AracBilgiYukle (DataRow rowArac, NpgsqlConnection conn, DateTime? p_zaman = null)
         { 
             AracBilgi araci = new AracBilgi();
             

@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
-using prj1.utils.Genel;
-using prj1.utils.Sabitler;
+using static prj1.utils.Genel;
+using static prj1.utils.Sabitler;
 using System.Data;
 
 

@@ -1,7 +1,7 @@
 using Npgsql;
 using prj1;
 using prj1.utils;
-using prj1.utils.Sabitler.Muhasebe;
+using static prj1.utils.Sabitler.Muhasebe;
 using System;
 using System.Data;
 using System.Data.SqlClient;

@@ -7,9 +7,7 @@ using Npgsql;
 using System.Data;
 using System.Data.SqlTypes;
 using System.Data.SqlClient;
-using PSqlList;
 using System.Windows.Forms;
-using SqlList;
 
 namespace MeldeVik.dorlaria
 {
@@ -215,7 +213,7 @@ namespace MeldeVik.dorlaria
             set { hDorlariaVeriTabanlari = value; }
         }
         //-------------- SOME UTILITIES
-        public static Nullable<int> GetDorlariaOdemePlaniGun(int sirket, String muhasebeKodu, NpgsqlConnection pgConn, SqlConnection msConn)
+        public static Nullable<int> GetDorlariaOdemePlaniGun(int sirket, String muhasebeKodu, NpgsqlConnection pgConn, SqlConnection msConn = null)
         {
             try
             {

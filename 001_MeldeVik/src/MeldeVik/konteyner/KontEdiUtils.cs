@@ -6,8 +6,8 @@ using System.IO;
 using NpgsqlTypes;
 using prj1;
 using prj1.utils;
-using prj1.utils.Sabitler;
-using prj1.utils.Genel;
+using static prj1.utils.Sabitler;
+using static prj1.utils.Genel;
 using MeldeVik.utils;
 
 namespace MeldeVik.konteyner

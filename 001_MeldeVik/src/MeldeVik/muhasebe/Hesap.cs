@@ -1,4 +1,4 @@
-using prj1.utils.Sabitler.Muhasebe;
+using static prj1.utils.Sabitler.Muhasebe;
 
 namespace MeldeVik.muhasebe
 {

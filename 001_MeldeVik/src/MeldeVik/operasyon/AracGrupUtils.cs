@@ -8,7 +8,6 @@ using Npgsql;
 
 using prj1;
 using prj1.utils;
-using prj1.utils.Sanal;
 
 
 namespace MeldeVik.operasyon

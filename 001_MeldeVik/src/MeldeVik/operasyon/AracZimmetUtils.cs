@@ -9,9 +9,7 @@ using Npgsql;
 
 using prj1;
 using prj1.utils;
-using prj1.utils.Sanal;
-using GenelStatic = prj1.utils.Genel.GenelStatic;
-using prj1.Raporlar;
+using static prj1.utils.Genel;
 using MeldeVik.araclar;
 using System.Collections.Generic;
 using MeldeVik.personel;

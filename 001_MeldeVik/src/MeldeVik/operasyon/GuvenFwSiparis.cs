@@ -1,6 +1,6 @@
 using System.Linq;
 using MeldeVik.utils;
-using MeldeVik.utils.GuvenOzelYetkiler;
+using static MeldeVik.utils.GuvenOzelYetkiler;
 using prj1.utils;
 
 namespace MeldeVik.operasyon

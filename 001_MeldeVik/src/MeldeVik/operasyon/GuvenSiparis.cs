@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 using MeldeVik.utils;
-using MeldeVik.utils.GuvenOzelYetkiler;
+using static MeldeVik.utils.GuvenOzelYetkiler;
 using prj1;
 using prj1.utils;
 using Npgsql;

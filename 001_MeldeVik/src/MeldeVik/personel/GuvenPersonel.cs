@@ -3,12 +3,11 @@ using System.Data;
 using System.Linq;
 using prj1;
 using prj1.utils;
-using prj1.utils.Genel;
+using static prj1.utils.Genel;
 using System.Windows.Forms;
-using prj1.utils.dialog;
 using Npgsql;
 using MeldeVik.utils.sabitler;
-using MeldeVik.utils.GuvenOzelYetkiler;
+using static MeldeVik.utils.GuvenOzelYetkiler;
 
 namespace MeldeVik.personel {
     /// <summary>

@@ -5,7 +5,7 @@ using System.Windows.Forms;
 using Npgsql;
 using System.Globalization;
 using prj1.utils;
-using prj1.utils.Genel;
+using static prj1.utils.Genel;
 
 namespace MeldeVik.personel
 {

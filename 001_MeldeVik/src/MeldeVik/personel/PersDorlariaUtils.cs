@@ -5,7 +5,7 @@ using System.Data;
 using prj1;
 using prj1.utils;
 using MeldeVik.utils;
-using prj1.utils.Genel;
+using static prj1.utils.Genel;
 using Npgsql;
 using System.Data.SqlClient;
 

@@ -5,21 +5,15 @@ using Npgsql;
 using System.Data;
 using prj1;
 using prj1.utils;
-using prj1.utils.Genel;
-using prj1.utils.Sabitler;
+using static prj1.utils.Genel;
+using static prj1.utils.Sabitler;
 using DocumentFormat.OpenXml;
 using DocumentFormat.OpenXml.Packaging;
 using DocumentFormat.OpenXml.Spreadsheet;
-using MeldeVik.tebrik;
 using System.Windows.Forms;
-using MeldeVik.isyerleri;
 using System.Text.RegularExpressions;
-using prj1.utils.IK;
-using prj1.ik.personel;
-using prj1.utils.Mesajlar;
 using System.Net.Mail;
 using DocumentFormat.OpenXml.Bibliography;
-using MeldeVik.akgyonetim;
 
 
 namespace MeldeVik.personel

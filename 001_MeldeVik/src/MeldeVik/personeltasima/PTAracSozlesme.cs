@@ -4,9 +4,8 @@ using MeldeVik;
 using System.Windows.Forms;
 using prj1;
 using prj1.utils;
-using prj1.utils.Genel;
-using prj1.operasyon.siparisListesi;
-using prj1.utils.Sabitler;
+using static prj1.utils.Genel;
+using static prj1.utils.Sabitler;
 
 namespace MeldeVik.personeltasima
 {

@@ -3,12 +3,10 @@ using System.Collections.Generic;
 using System.Data;
 using MeldeVik.utils;
 using Npgsql;
-using MeldeVik.utils.LOG;
 using System.Management;
 using prj1;
 using prj1.utils;
-using prj1.utils.Genel;
-using aDLL;
+using static prj1.utils.Genel;
 using MeldeVik;
 using MeldeVik.araclar;
 

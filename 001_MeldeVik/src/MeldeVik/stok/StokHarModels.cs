@@ -1,7 +1,6 @@
 using MeldeVik.utils;
-using MeldeVik.utils.Muhasebe;
 using prj1;
-using prj1.utils.Sabitler;
+using static prj1.utils.Sabitler;
 using System;
 using System.Collections.Generic;
 using System.Data;

@@ -5,7 +5,7 @@ using prj1;
 using prj1.utils;
 using Npgsql;
 using System.Windows.Forms;
-using prj1.utils.Sabitler;
+using static prj1.utils.Sabitler;
 using MeldeVik.muhasebe;
 using HesapTipleri = prj1.utils.Sabitler.Muhasebe.HesapTipleri;
 using OnayYetkiDurumlari = prj1.utils.Sabitler.AlSatBirimleri.OnayYetkiDurumlari;

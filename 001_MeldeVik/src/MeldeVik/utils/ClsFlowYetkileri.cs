@@ -1,6 +1,6 @@
 using Npgsql;
 using prj1;
-using prj1.utils.Genel;
+using static prj1.utils.Genel;
 using System;
 using System.Data;
 

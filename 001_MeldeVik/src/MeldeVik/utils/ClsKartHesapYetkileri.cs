@@ -1,7 +1,7 @@
 using System;
 using Npgsql;
 using prj1;
-using prj1.utils.Genel;
+using static prj1.utils.Genel;
 using prj1.utils;
 using System.Data;
 

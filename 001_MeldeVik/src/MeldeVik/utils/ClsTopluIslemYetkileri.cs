@@ -1,6 +1,6 @@
 using System;
 using System.Linq;
-using prj1.utils.Genel;
+using static prj1.utils.Genel;
 using prj1;
 using Npgsql;
 using System.Data;

@@ -3,9 +3,9 @@ using System.Collections.Generic;
 using System.Data;
 using prj1;
 using prj1.utils;
-using prj1.utils.Genel;
+using static prj1.utils.Genel;
 using Npgsql;
-using prj1.utils.Sabitler;
+using static prj1.utils.Sabitler;
 
 namespace MeldeVik.utils 
 {

@@ -1,6 +1,6 @@
 using System;
 using Npgsql;
-using prj1.utils.Genel;
+using static prj1.utils.Genel;
 using prj1.utils;
 
 namespace MeldeVik.utils

@@ -1,5 +1,5 @@
 using Npgsql;
-using prj1.utils.Genel;
+using static prj1.utils.Genel;
 using prj1.utils;
 
 

@@ -2,7 +2,7 @@ using NpgsqlTypes;
 using Npgsql;
 using System;
 using System.Data;
-using prj1.utils.Genel;
+using static prj1.utils.Genel;
 using prj1;
 using prj1.utils;
 

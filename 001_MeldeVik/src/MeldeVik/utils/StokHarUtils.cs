@@ -5,10 +5,10 @@ using prj1;
 using prj1.utils;
 using System.Collections.Generic;
 using System.Collections;
-using MeldeVik.stok.StokHarModels;
+using static MeldeVik.stok.StokHarModels;
 using HesapTipleri = prj1.utils.Sabitler.Muhasebe.HesapTipleri;
 using Npgsql;
-using BelgeUtils;
+using static MeldeVik.utils.BelgeUtils;
 using MeldeVik.muhasebe;
 
 namespace MeldeVik.utils

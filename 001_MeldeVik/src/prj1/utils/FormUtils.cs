@@ -17,7 +17,7 @@ namespace prj1.utils
         public enum FormKayitModu { Kayit, SaltOkunur, OzelKayit, Sorgu};
         public enum FormKayitDurumlari {Bos, SaltOkunur, Kayit, Liste};
         private Genel genel;
-        public FormUtils(Genel pGenel)
+        public FormUtils(Genel pGenel = null)
         {
             this.genel = pGenel;
         }

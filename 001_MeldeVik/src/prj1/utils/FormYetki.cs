@@ -1,5 +1,5 @@
 using MeldeVik.utils;
-using GuvenlikUtil;
+using static prj1.utils.GuvenlikUtil;
 using System;
 using System.Data;
 using System.Linq;

@@ -573,16 +573,15 @@ namespace prj1.utils
                 string strsql;
 
                 strsql = "Kullanıcı " + Ayarlar.kullanici_static;
-                // These rows use a plain quoted literal instead of E'', so SQLEscapeText must
-                // escape for standard strings.
+                // These rows use a standard string (not E''), which SQLEscapeText quotes.
                 MyDBUtils.execSQL(String.Format(@"INSERT INTO log(
                                     id, mesaj, zaman)
-                            VALUES (nextval('log_seq'), '{0}', now())", MyFunctions.SQLEscapeText(strsql)), cnn);
+                            VALUES (nextval('log_seq'), {0}, now())", MyFunctions.SQLEscapeText(strsql)), cnn);
                 
                 strsql = GetOsInfo.GetOSInfo();
                 MyDBUtils.execSQL(String.Format(@"INSERT INTO log(
                                     id, mesaj, zaman)
-                            VALUES (nextval('log_seq'), '{0}', now())", MyFunctions.SQLEscapeText(strsql)), cnn);
+                            VALUES (nextval('log_seq'), {0}, now())", MyFunctions.SQLEscapeText(strsql)), cnn);
             }
             finally
             {

@@ -1692,5 +1692,33 @@ namespace prj1.utils
             talep = 10,
             onay = 20
         }
+
+        /// <summary>The SQL dialects a date literal can be written for.</summary>
+        public enum SqlStringTipleri
+        {
+            ds_firebird
+        }
+
+        public class Tanimlar
+        {
+            /// <summary>Company rules of stock items: 10 can't be used by the product's company, 20 only by it.</summary>
+            public enum sirketKurallari
+            {
+                kullanamaz = 10,
+                kullanabilir = 20
+            }
+        }
+
+        /// <summary>The locks of account movements, as bits of belge_tipleri.cariharkilitleme.</summary>
+        [Flags]
+        public enum CariHarKilitleme
+        {
+            OnayVeren = 1,
+            GunDonumu = 2,
+            DekontBaski = 4,
+            KilitBorcHesabi = 8,
+            KilitAlacakHesabi = 16,
+            KilitUcret = 32
+        }
     }
 }
