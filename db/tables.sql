@@ -2126,6 +2126,14 @@ CREATE TABLE db12008.yakit_har (
     yeniyakitorani numeric
 );
 
+-- The exchange rates fn_kur_al reads: TL per unit of the currency, from the date on.
+CREATE TABLE db1.doviz_kurlari (
+    tarih date NOT NULL,
+    parabirimi text NOT NULL,
+    kur numeric NOT NULL,
+    PRIMARY KEY (tarih, parabirimi)
+);
+
 CREATE SEQUENCE db1.araclar_seq;
 CREATE SEQUENCE db1.cari_har_seq;
 CREATE SEQUENCE dorlaria.dorlaria_komutlari_seq;

@@ -9,7 +9,7 @@ namespace MeldeVik.utils
         /// <summary>The rate of the currency on the date (fn_kur_al); 0 when none is recorded.</summary>
         public static decimal KurAl(DateTime tarih, string parabirimi, NpgsqlConnection conn)
         {
-            using (NpgsqlCommand cmd = new NpgsqlCommand("select fn_kur_al(@tarih, @parabirimi)", conn))
+            using (NpgsqlCommand cmd = new NpgsqlCommand("select fn_kur_al(@tarih::date, @parabirimi, '')", conn))
             {
                 cmd.Parameters.AddWithValue("tarih", tarih.Date);
                 cmd.Parameters.AddWithValue("parabirimi", parabirimi);
