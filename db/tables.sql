@@ -832,12 +832,18 @@ CREATE TABLE db1.kull_masrafm_yetki (
 );
 
 CREATE TABLE db1.kullanicilar (
+    userkodu text PRIMARY KEY,
+    sifre text,
     adi text,
+    soyadi text,
+    aciklama text,
+    personelid integer,
+    aktif integer DEFAULT 1,
+    userroleid integer DEFAULT 6,
+    hesapkartkodu integer,
     mikrosifre text,
     mikrosube text,
-    mikrouserkodu text,
-    soyadi text,
-    userkodu text
+    mikrouserkodu text
 );
 
 CREATE TABLE db1.log (
@@ -883,8 +889,10 @@ CREATE TABLE db1.nak_limanlar (
 );
 
 CREATE TABLE db1.oturum_log (
-    oturumid integer,
-    userkodu text
+    oturumid serial PRIMARY KEY,
+    userkodu text NOT NULL,
+    clienthost text,
+    girizaman timestamp DEFAULT now()
 );
 
 CREATE TABLE db1.para_birimleri (
