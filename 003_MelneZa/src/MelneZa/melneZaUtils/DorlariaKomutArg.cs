@@ -1,4 +1,3 @@
-using MelneZa.dorlariaNetUtils;
 
 using System.Data;
 
