@@ -45,10 +45,10 @@ CREATE TABLE db1.arac_kira_sozlesmeleri (
     bitistarihi timestamp,
     fesihaciklama text,
     fesihtarihi timestamp,
-    musterihesapkartkodu text,
+    musterihesapkartkodu integer,
     pyssoforid integer,
     sonlanmasekli text,
-    sozlesmetipi text
+    sozlesmetipi integer
 );
 
 CREATE TABLE db1.arac_list_kademe_deger (
@@ -541,7 +541,7 @@ CREATE TABLE db1.guven_snr_grp_hsp_karti_yetki (
     deguserkodu text,
     degzaman timestamp,
     guvensnrgrphspkartiyetkiid integer,
-    hesapkartkodu text,
+    hesapkartkodu integer,
     kullgrupid integer,
     personeltasima text
 );
@@ -1306,7 +1306,7 @@ CREATE TABLE db1.personel (
 CREATE TABLE db1.pt_arac_hatlari (
     aktif integer,
     aracid integer,
-    musterihesapkartkodu text,
+    musterihesapkartkodu integer,
     ptarachatid integer
 );
 
@@ -1654,7 +1654,27 @@ CREATE TABLE db1.siparis (
     faturatarihi timestamp,
     log_trg text,
     nhversion text,
-    siparisid integer
+    siparisid integer,
+    musterikartkodu integer,
+    sipariszamani timestamp,
+    irsaliyeno text,
+    tahminibitiszamani timestamp,
+    yukagirligi double precision,
+    varisyeriiladi text,
+    varisyeriilceadi text,
+    varisyerisipariskonumadi text,
+    yuklemeyeriiladi text,
+    yuklemeyeriilceadi text,
+    yuklemeyerisipariskonumadi text,
+    kargo_aliciadi text,
+    kargo_teslimalan text,
+    issonlanmazamani timestamp,
+    sevk_aciklama text,
+    faturakesilmeyecek integer,
+    musteriirsaliyeno text,
+    karmerkezid integer,
+    musterireferansno text,
+    sevkirsaliyeid integer
 );
 
 CREATE TABLE db1.siparis_kont_mal_cinsleri (
@@ -1954,25 +1974,25 @@ CREATE TABLE db1.st_teklif_detay (
     acuserkodu text,
     aczaman timestamp,
     aracid integer,
-    birimfiyat numeric,
+    birimfiyat double precision,
     deguserkodu text,
     degzaman timestamp,
-    dovizkuru numeric,
-    gidertipi text,
-    hesapkartkodugider text,
+    dovizkuru double precision,
+    gidertipi integer,
+    hesapkartkodugider integer,
     hizmetid integer,
     isletmegiderid integer,
-    miktar numeric,
+    miktar double precision,
     parabirimi text,
     personelid integer,
-    satirno text,
-    satirtipi text,
+    satirno integer,
+    satirtipi integer,
     serino text,
     ststokid integer,
-    stteklifdetayid integer,
+    stteklifdetayid integer PRIMARY KEY,
     stteklifid integer,
-    tutar numeric,
-    tutartl text
+    tutar double precision,
+    tutartl double precision
 );
 
 CREATE TABLE db1.st_teklif_stok_ozellikleri (
@@ -1981,7 +2001,7 @@ CREATE TABLE db1.st_teklif_stok_ozellikleri (
     defdeger text,
     deger text,
     deguserkodu text,
-    degzaman timestamp,
+    degzaman text,
     ststokid integer,
     ststokozellikid integer,
     stteklifdetayid integer,
@@ -1994,16 +2014,16 @@ CREATE TABLE db1.st_teklif_stok_ozellikleri (
 CREATE TABLE db1.st_teklifler (
     aciklama text,
     acuserkodu text,
-    aczaman timestamp,
+    aczaman text,
     basltarihi timestamp,
     bitistarihi timestamp,
     deguserkodu text,
-    degzaman timestamp,
+    degzaman text,
     durumid integer,
     iptaltarihi timestamp,
-    stteklifid integer,
-    tedarikcihesapkartkodu text,
-    vade text
+    stteklifid integer PRIMARY KEY,
+    tedarikcihesapkartkodu integer,
+    vade integer
 );
 
 CREATE TABLE db1.sta_siparis (
