@@ -3,7 +3,7 @@ using prj1.utils;
 using System;
 using System.Linq;
 using System.Web;
-using MeldeVik.utils.Dokumanlar;
+using static MeldeVik.utils.Dokumanlar;
 using MeldeVik.utils;
 using System.Data;
 using prj1;

@@ -3,12 +3,12 @@ using System.Collections.Generic;
 using System.Web;
 using System.Web.Mvc;
 using MeldeVik.utils;
-using MeldeVik.utils.Dokumanlar;
+using static MeldeVik.utils.Dokumanlar;
 using DalneVio.Code.Dokuman;
 using System.IO;
 using DalneVio.Code.Security;
 using System.Web.Services;
-using DalneVio.Code.WebUtils;
+using static DalneVio.Code.WebUtils;
 using Npgsql;
 
 namespace DalneVio.Areas.Dokuman.Controllers
@@ -25,12 +25,12 @@ namespace DalneVio.Areas.Dokuman.Controllers
         {
             using (NpgsqlConnection conn = GenBase.myDBUtils.YeniBaglantiAl())
             {
-                List<Dokuman> dok = Dokumanlar.DokumanListAl(id, d, conn);
+                List<Dokumanlar.Dokuman> dok = Dokumanlar.DokumanListAl(id, d, conn);
                 if (dok.Count > 0)
                 {
                     // Only the first matching document is used; an empty list leads to a null
                     // result.
-                    Dokuman d2 = dok[0];
+                    Dokumanlar.Dokuman d2 = dok[0];
 
                     CustomIdentity identity = HttpContext.User.ToCustomPrincipal().CustomIdentity;
                     //ZALRILIO Dokuman Kisi Yetkisi
@@ -92,10 +92,10 @@ namespace DalneVio.Areas.Dokuman.Controllers
                     return RedirectToAction("Yetkisiz", "Home", new { message = "" });
                 }
 
-                List<Dokuman> dok = Dokumanlar.DokumanListAl(id, d, conn);
+                List<Dokumanlar.Dokuman> dok = Dokumanlar.DokumanListAl(id, d, conn);
                 if (dok.Count > 0)
                 {
-                    Dokuman d2 = dok[0];
+                    Dokumanlar.Dokuman d2 = dok[0];
                     if (d2.ResimMi)
                     {
                         try

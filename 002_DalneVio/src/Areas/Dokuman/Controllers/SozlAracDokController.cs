@@ -26,7 +26,7 @@ namespace DalneVio.Areas.Dokuman.Controllers
         [ActionAccess(Modul = "dokuman", Class = "SozlAracDok", Method = "Index")]
         public ActionResult Index()
         {
-            GuvenlikUtilsUtils gu = new GuvenlikUtilsUtils(Modul: "dokuman", Class: "SozlAracDok", Method: "Index");
+            GuvenlikUtilsUtils gu = new GuvenlikUtilsUtils("dokuman", "SozlAracDok", "Index");
             if (!gu.MethodYetki())
             {
                 return RedirectToAction("Yetkisiz", "Home");

@@ -3,7 +3,6 @@ using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
 using System.Data.Entity;
 using System.Data.Entity.Infrastructure;
-using DalneVio.Code.Dt;
 using DalneVio.Areas.Dokuman.Models;
 
 namespace DalneVio.Areas.Dokuman.Models

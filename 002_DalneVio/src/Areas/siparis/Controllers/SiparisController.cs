@@ -1,13 +1,7 @@
 using DalneVio.Code;
-using DalneVio.Code.CRM;
 using DalneVio.Code.Dokuman;
-using DalneVio.Code.Log;
-using DalneVio.Code.Menu;
 using DalneVio.Code.Security;
-using DalneVio.Code.Siparis;
-using DalneVio.Code.Sistem;
-using DalneVio.Code.WebUtils;
-using DalneVio.Models.DokumanModuller.RaporModel;
+using static DalneVio.Code.WebUtils;
 using ClosedXML.Excel;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -27,8 +21,6 @@ using System.Web.Script.Services;
 using System.Web.Services;
 using static DalneVio.Code.W2uiUtils;
 using System.Web;
-using DalneVio.Areas.siparis.Models.Import;
-using DalneVio.Code.Binding;
 
 namespace DalneVio.Areas.siparis.Controllers
 {
@@ -108,7 +100,7 @@ namespace DalneVio.Areas.siparis.Controllers
                             List<int> lstMusteriKodlari = iQry.Select(z => z.hesapkartkodu).ToList();
 
 
-                            iQ1 = iQ1.Where(s=> lstMusteriKodlari.Contains(s.musterikartkodu));
+                            iQ1 = iQ1.Where(s=> lstMusteriKodlari.Contains(s.musterikartkodu.Value));
                             iQ1 = iQ1.Where(s => s.durumid > 50);
                             iQ1 = iQ1.Where(s => s.faturakesilmeyecek == 0);
                             iQ1 = iQ1.Where(s => s.karmerkezid == 7);
