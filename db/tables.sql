@@ -420,11 +420,11 @@ CREATE TABLE db1.guven_form (
     action text,
     area text,
     controller text,
-    defaracgrup text,
-    defgenel text,
-    defkendi text,
-    defmasrafmerkezi text,
-    defsirket text,
+    defaracgrup integer,
+    defgenel integer,
+    defkendi integer,
+    defmasrafmerkezi integer,
+    defsirket integer,
     formadi text,
     guvenformid integer,
     tip integer
@@ -903,7 +903,7 @@ CREATE TABLE db1.para_birimleri (
 CREATE TABLE db1.parametreler (
     deger text,
     parametre text,
-    tip integer
+    tip text
 );
 
 CREATE TABLE db1.pers_adresleri (

@@ -37,7 +37,7 @@ namespace DalneVio.Areas.Dokuman.Controllers
                     int intDokKisiYetki = DokHelper.KullaniciOkuYetki(d, identity.UserKodu, conn);
                     if (intDokKisiYetki == 0)
                     {
-                        return RedirectToAction("Yetkisiz", "Home", new { message = "" });
+                        return RedirectToAction("Yetkisiz", "Home", new { area = "", message = "" });
                     }
 
 
@@ -89,7 +89,7 @@ namespace DalneVio.Areas.Dokuman.Controllers
                 int intDokKisiYetki = DokHelper.KullaniciOkuYetki(d, identity.UserKodu, conn);
                 if (intDokKisiYetki == 0)
                 {
-                    return RedirectToAction("Yetkisiz", "Home", new { message = "" });
+                    return RedirectToAction("Yetkisiz", "Home", new { area = "", message = "" });
                 }
 
                 List<Dokumanlar.Dokuman> dok = Dokumanlar.DokumanListAl(id, d, conn);

@@ -29,7 +29,7 @@ namespace DalneVio.Areas.Dokuman.Controllers
             GuvenlikUtilsUtils gu = new GuvenlikUtilsUtils("dokuman", "SozlAracDok", "Index");
             if (!gu.MethodYetki())
             {
-                return RedirectToAction("Yetkisiz", "Home");
+                return RedirectToAction("Yetkisiz", "Home", new { area = "" });
             }
             try
             {
@@ -181,7 +181,7 @@ namespace DalneVio.Areas.Dokuman.Controllers
                     // served; a result of 0 means no access.
                     if (DokHelper.KullaniciOkuYetki(tmp.dokumantipleridetayid, ci.UserKodu, pgConn) == 0)
                     {
-                        return RedirectToAction("Yetkisiz", "Home", new { mesaj = "" });
+                        return RedirectToAction("Yetkisiz", "Home", new { area = "", mesaj = "" });
                     }
                     // Images are not streamed here; the view gets an absolute URL to ResSrc, which
                     // repeats the permission check when the browser loads the image.
@@ -242,7 +242,7 @@ namespace DalneVio.Areas.Dokuman.Controllers
                         // Unlike Goster, this checks permission against User.Identity.Name rather
                         // than the custom identity's user code.
                         if(DokHelper.KullaniciOkuYetki(tmp.dokumantipleridetayid, User.Identity.Name,pgConn) == 0){
-                            return RedirectToAction("Yetkisiz", "Home", new { mesaj = "" });
+                            return RedirectToAction("Yetkisiz", "Home", new { area = "", mesaj = "" });
                         }
                         if (tmp.ResimMi)
                         {
