@@ -124,6 +124,7 @@ namespace Pdf2Image
             try{
             // The return code of CreateAPIInstance is ignored, so a failed instance creation only
             // shows up through InitAPI or the catch below.
+            gsInstancePtr = IntPtr.Zero;
             CreateAPIInstance(out gsInstancePtr, IntPtr.Zero);
 
             exitcode = InitAPI(gsInstancePtr, args.Length, (IntPtr)argPtrsHandle.AddrOfPinnedObject());
