@@ -129,6 +129,7 @@ namespace MeldeVik.Password {
             // not a number; in the constructor it reads the designer default.
             PGen.Length = Convert.ToInt32(Length.Text);
             PGen.Mode   = Mode;
+            PGen.Generate();
             PasswordText.Text = PGen.Password;
         }
         /// <summary>
