@@ -382,10 +382,12 @@ CREATE TABLE dorlaria.dorlaria_params (
 );
 
 CREATE TABLE dorlaria.dorlaria_pers_aktarim (
-    aktarmadurumu text,
+    aktarmadurumu integer,
     masrafmid integer,
-    sirket integer,
-    sonaktarmauserkodu text
+    sirket integer PRIMARY KEY,
+    sonaktarmauserkodu text,
+    sonaktarmatarih timestamp,
+    hatalog text
 );
 
 CREATE TABLE db1.ehliyet_tipleri (
@@ -526,13 +528,15 @@ CREATE TABLE db1.guven_pers_belge_yetki (
 );
 
 CREATE TABLE db1.guven_pers_puantaj_yetki (
-    degsure text,
+    degsure integer,
     ekle integer,
-    haftakontrol text,
+    haftakontrol integer,
     oku integer,
-    onay text,
+    onay integer,
     perspuantajgrupid integer,
-    userkodu text
+    userkodu text,
+    guvenperspuantajyetkiid serial PRIMARY KEY,
+    degsurekontrol integer
 );
 
 CREATE TABLE db1.guven_snr_grp_hsp_karti_yetki (
@@ -658,8 +662,8 @@ CREATE TABLE db1.kasalar (
     deguserkodu text,
     degzaman timestamp,
     kasaadi text,
-    kasaeldenodemekatsayi text,
-    kasaeldenodemelimit text,
+    kasaeldenodemekatsayi numeric NOT NULL DEFAULT 0,
+    kasaeldenodemelimit numeric NOT NULL DEFAULT 0,
     kasaid integer,
     kasatipi text
 );
@@ -915,7 +919,7 @@ CREATE TABLE db1.pers_adresleri (
     degzaman timestamp,
     ilce_semt text,
     koy_mahalle text,
-    persadresid integer,
+    persadresid integer PRIMARY KEY,
     personelid integer,
     postakodu text
 );
@@ -930,17 +934,17 @@ CREATE TABLE db1.pers_banka_hesaplari (
     extid integer,
     iban text,
     maashesabi text,
-    persbankahesapid integer,
+    persbankahesapid integer PRIMARY KEY,
     personelid integer
 );
 
 CREATE TABLE db1.pers_cari_har (
     aciklama text,
     acuserkodu text,
-    aczaman timestamp,
+    aczaman timestamp DEFAULT now(),
     aktif integer,
     alacak numeric,
-    basimsayisi text,
+    basimsayisi integer DEFAULT 0,
     belgeserino text,
     belgetipid integer,
     bolgeid integer,
@@ -952,17 +956,17 @@ CREATE TABLE db1.pers_cari_har (
     departmanid integer,
     donem text,
     dovizkuru numeric,
-    ekrantipi text,
+    ekrantipi integer,
     eldenodemekasaid integer,
     evrakno text,
-    hesapkesim text,
+    hesapkesim integer,
     islemtarihi timestamp,
     masrafmid integer,
-    odeme text,
+    odeme integer DEFAULT 0,
     odemezaman timestamp,
     parabirimi text,
     pb2tutar numeric,
-    perscariharid integer,
+    perscariharid integer PRIMARY KEY,
     personelid integer,
     sirket integer,
     taksitid integer,
@@ -972,8 +976,24 @@ CREATE TABLE db1.pers_cari_har (
     trafikcezaid integer
 );
 
+CREATE TABLE db1.pers_cari_har_odeme_talep (
+    perscariharodemetalepid serial PRIMARY KEY,
+    personelid integer NOT NULL,
+    belgetipid integer,
+    tutar numeric NOT NULL,
+    durum integer NOT NULL DEFAULT 10,
+    aciklama text,
+    surecaciklama text,
+    perscariharid integer,
+    acuserkodu text,
+    aczaman timestamp DEFAULT now(),
+    deguserkodu text,
+    degzaman timestamp
+);
+
 CREATE TABLE db1.pers_demirbaslari (
-    id integer
+    persdemirbasid serial PRIMARY KEY,
+    personelid integer
 );
 
 CREATE TABLE db1.pers_departman_birimleri (
@@ -990,14 +1010,15 @@ CREATE TABLE db1.pers_ehliyet (
     deguserkodu text,
     degzaman timestamp,
     ehliyettipid integer,
-    persehliyetid integer,
+    persehliyetid integer PRIMARY KEY,
     personelid integer,
     verilistarihi timestamp
 );
 
 CREATE TABLE db1.pers_gorevleri (
-    persgorevid integer,
-    perssifatid integer
+    persgorevid integer PRIMARY KEY,
+    perssifatid integer,
+    persgorevadi text
 );
 
 CREATE TABLE db1.pers_hakedis (
@@ -1006,22 +1027,26 @@ CREATE TABLE db1.pers_hakedis (
     ay integer,
     brutmaas numeric,
     brutucret numeric,
-    damgavergisi text,
+    damgavergisi numeric,
     deguserkodu text,
     degzaman timestamp,
     extid integer,
-    gelirvergisi text,
-    genelekmaliyet text,
+    gelirvergisi numeric,
+    genelekmaliyet numeric,
     hesapkesimuserkodu text,
     iscisgkkesintiprim numeric,
-    issizliksigortaiscipayi text,
-    issizliksigortaisverenpayi text,
-    isverenmalimesuliyet text,
-    oncekiaydandevir text,
-    pershakedisid integer,
+    issizliksigortaiscipayi numeric,
+    issizliksigortaisverenpayi numeric,
+    isverenmalimesuliyet numeric,
+    oncekiaydandevir numeric,
+    pershakedisid integer PRIMARY KEY,
     personelid integer,
-    sgkisverenpayi text,
-    yil integer
+    sgkisverenpayi numeric,
+    yil integer,
+    hesapkesimtarihi timestamp,
+    hesapkesimturu integer,
+    hesapkesimdurum integer,
+    hesapkesimhatalog text
 );
 
 CREATE TABLE db1.pers_hakedis_ucret_hesap_pusulasi (
@@ -1111,7 +1136,7 @@ CREATE TABLE db1.pers_masraf_merkezleri (
     aktif integer,
     masrafmid integer,
     oran numeric,
-    persmasrafmid integer,
+    persmasrafmid integer PRIMARY KEY,
     personelid integer
 );
 
@@ -1123,54 +1148,85 @@ CREATE TABLE db1.pers_meslek_tanimlari (
     degzaman timestamp,
     persmeslekadi text,
     persmeslekkodu text,
-    persmeslektanimid integer
+    persmeslektanimid integer PRIMARY KEY
 );
 
 CREATE TABLE db1.pers_puantaj (
     acuserkodu text,
     aczaman timestamp,
     ay integer,
-    bayrammesaisi text,
-    ekstramesai text,
-    ekstramesai2 text,
-    haftaicifazlamesai text,
-    haftasonumesaisi text,
-    mazeretizni text,
-    mazeretsizgelmemek text,
+    bayrammesaisi numeric DEFAULT 0,
+    ekstramesai numeric DEFAULT 0,
+    ekstramesai2 numeric DEFAULT 0,
+    haftaicifazlamesai numeric DEFAULT 0,
+    haftasonumesaisi numeric DEFAULT 0,
+    mazeretizni numeric DEFAULT 0,
+    mazeretsizgelmemek numeric DEFAULT 0,
     personelid integer,
-    perspuantajid integer,
-    rapor text,
-    toplamgun text,
-    ucretsizizin text,
+    perspuantajid integer PRIMARY KEY,
+    rapor numeric DEFAULT 0,
+    toplamgun numeric,
+    ucretsizizin numeric DEFAULT 0,
     yil integer,
-    yillikizin text
+    yillikizin numeric DEFAULT 0,
+    UNIQUE (personelid, yil, ay)
 );
 
 CREATE TABLE db1.pers_puantaj_detay (
     personelid integer,
     perspuantajkodid integer,
-    perspuantajtarihi timestamp
+    perspuantajtarihi date,
+    perspuantajdetayid serial PRIMARY KEY,
+    mesai numeric DEFAULT 0,
+    perspuantajgrupid integer,
+    persgorevid integer,
+    acuserkodu text,
+    aczaman timestamp DEFAULT now(),
+    deguserkodu text,
+    degzaman timestamp,
+    UNIQUE (personelid, perspuantajtarihi)
 );
 
 CREATE TABLE db1.pers_puantaj_gruplari (
     aktif integer,
-    ayicimesaikontrol text,
-    ayliksabitprimgunlimit text,
-    ayliksabitprimmazeret text,
-    gunlimit text,
-    perspuantajgrupid integer
+    ayicimesaikontrol integer,
+    ayliksabitprimgunlimit integer,
+    ayliksabitprimmazeret integer,
+    gunlimit integer,
+    perspuantajgrupid integer PRIMARY KEY
 );
 
 CREATE TABLE db1.pers_puantaj_kodlari (
-    mesaidurum text,
-    perspuantajkodid integer,
+    mesaidurum integer DEFAULT 0,
+    perspuantajkodid integer PRIMARY KEY,
     puantajkodu text,
-    toplamcalismagunu text
+    toplamcalismagunu integer DEFAULT 0,
+    haftatatilikontrol integer DEFAULT 0,
+    resmitatilkontrol integer DEFAULT 0,
+    yarimguncalismakontrol integer DEFAULT 0
 );
 
 CREATE TABLE db1.pers_puantaj_onay (
     perspuantajgrupid integer,
-    perspuantajtarihi timestamp
+    perspuantajtarihi date,
+    acuserkodu text,
+    aczaman timestamp DEFAULT now(),
+    PRIMARY KEY (perspuantajgrupid, perspuantajtarihi)
+);
+
+CREATE TABLE db1.pers_puantaj_izin_talep_list (
+    perspuantajizintaleplistid serial PRIMARY KEY,
+    personelid integer NOT NULL,
+    izintipi integer,
+    izinbaslangictarihi timestamp,
+    isebaslamatarihi timestamp,
+    izingun integer,
+    durum integer NOT NULL DEFAULT 10,
+    aciklama text,
+    acuserkodu text,
+    aczaman timestamp DEFAULT now(),
+    deguserkodu text,
+    degzaman timestamp
 );
 
 CREATE TABLE db1.pers_telefonlari (
@@ -1181,7 +1237,7 @@ CREATE TABLE db1.pers_telefonlari (
     degzaman timestamp,
     mikroknt text,
     personelid integer,
-    perstelid integer,
+    perstelid integer PRIMARY KEY,
     telno text,
     teltipid integer
 );
@@ -1201,7 +1257,7 @@ CREATE TABLE db1.pers_yakinlari (
     ilksoyadi text,
     okuyor text,
     personelid integer,
-    persyakinid integer,
+    persyakinid integer PRIMARY KEY,
     sakatlik text,
     soyadi text,
     tckimlikno text,
@@ -1214,7 +1270,7 @@ CREATE TABLE db1.personel (
     aczaman timestamp,
     adi text,
     adlisicilkaydi text,
-    agiodenmiyor text,
+    agiodenmiyor integer,
     aktif integer,
     anaadi text,
     ayliksabitprim numeric,
@@ -1244,7 +1300,7 @@ CREATE TABLE db1.personel (
     eskihukumlu text,
     fazlamesaiatap text,
     fazlamesaimikro text,
-    genelekmaliyet1 text,
+    genelekmaliyet1 numeric,
     gozalti text,
     irsaliyeucretiodeniyor text,
     isegiristarihi timestamp,
@@ -1259,7 +1315,7 @@ CREATE TABLE db1.personel (
     mazotprimiodeniyor text,
     mecburihizmet text,
     medenidurum text,
-    mesaiodeniyor text,
+    mesaiodeniyor integer,
     netmaas numeric,
     netmaasbirimkodu text,
     nufusailesirano text,
@@ -1280,13 +1336,13 @@ CREATE TABLE db1.personel (
     perscikissebepid integer,
     persgorevid integer,
     persmeslektanimid integer,
-    personelid integer,
+    personelid integer PRIMARY KEY,
     perspuantajgrupid integer,
     primodeniyor text,
     resmibrutmaas numeric,
     resminetmaas numeric,
-    seferprimi text,
-    seferprimiodeniyor text,
+    seferprimi numeric,
+    seferprimiodeniyor integer,
     seyahatengeli text,
     sgkemeklicalismagunu text,
     sgksubeid integer,
@@ -1299,8 +1355,9 @@ CREATE TABLE db1.personel (
     terormagduru text,
     tip integer,
     vergisicilno text,
-    yemekucretigunluk text,
-    yolucretigunluk text
+    yemekucretigunluk numeric,
+    yolucretigunluk numeric,
+    egitimdurumu text
 );
 
 CREATE TABLE db1.pt_arac_hatlari (
@@ -1623,8 +1680,8 @@ CREATE TABLE db1.raporlar (
 );
 
 CREATE TABLE db1.resmi_tatil_gunleri (
-    tatilsure text,
-    tatiltarihi timestamp
+    tatilsure numeric,
+    tatiltarihi timestamp PRIMARY KEY
 );
 
 CREATE TABLE db1.sayaclar (
@@ -1643,7 +1700,7 @@ CREATE TABLE db1.sgk_subeleri (
     sgkisyeriadresi text,
     sgksicilno text,
     sgksubeadi text,
-    sgksubeid integer,
+    sgksubeid integer PRIMARY KEY,
     sirket integer
 );
 
@@ -2050,7 +2107,7 @@ CREATE TABLE db1.toplu_islemler (
     aciklama text,
     islem text,
     islemzamani timestamp,
-    topluislemid integer,
+    topluislemid integer PRIMARY KEY,
     userkodu text
 );
 

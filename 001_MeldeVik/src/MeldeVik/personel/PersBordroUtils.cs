@@ -218,7 +218,7 @@ namespace MeldeVik.personel
                     // finds the existing row in the loaded month and adds nothing.
                     DataRow[] drarow = dt_cari_har.Select("belgetipid = " + Convert.ToInt32(prj1.utils.Sabitler.BelgeTipleri.Maas) + " and personelid=" + Convert.ToInt32(gunrow["personelid"]) + "");
                     var Persbilgi = Personelbilgi(Convert.ToInt32(gunrow["personelid"]), _cnn);
-                    if (drarow.Length == 0 && Convert.ToDecimal(Persbilgi.Rows[0]["netmaas"]) > decimal.Zero && Persbilgi.Rows[0]["netmaas"] != DBNull.Value && gunrow["toplamgun"] != DBNull.Value)
+                    if (drarow.Length == 0 && Persbilgi.Rows[0]["netmaas"] != DBNull.Value && Convert.ToDecimal(Persbilgi.Rows[0]["netmaas"]) > decimal.Zero && gunrow["toplamgun"] != DBNull.Value)
                     {
                         int _perscarihar = prj1.utils.Genel.GenelStatic.myDBUtils.seq_al("pers_cari_har_seq");
 
@@ -307,7 +307,7 @@ namespace MeldeVik.personel
                 {
                     DataRow[] drarow = dt_cariyol.Select("belgetipid = " + Convert.ToInt32(prj1.utils.Sabitler.BelgeTipleri.yol) + " and personelid=" + Convert.ToInt32(gunrow["personelid"]) + "");
                     var Persbilgi = Personelbilgi(Convert.ToInt32(gunrow["personelid"]), _cnn);
-                    if (drarow.Length == 0 && Convert.ToDecimal(Persbilgi.Rows[0]["yolucretigunluk"]) > decimal.Zero && Persbilgi.Rows[0]["yolucretigunluk"] != DBNull.Value && gunrow["toplamgun"] != DBNull.Value)
+                    if (drarow.Length == 0 && Persbilgi.Rows[0]["yolucretigunluk"] != DBNull.Value && Convert.ToDecimal(Persbilgi.Rows[0]["yolucretigunluk"]) > decimal.Zero && gunrow["toplamgun"] != DBNull.Value)
                     {
                         int _perscarihar = prj1.utils.Genel.GenelStatic.myDBUtils.seq_al("pers_cari_har_seq");
                         DataRow _cariaylik = dt_cariyol.NewRow();
@@ -345,7 +345,7 @@ namespace MeldeVik.personel
                 {
                     DataRow[] drarow = dt_cariyemek.Select("belgetipid = " + Convert.ToInt32(prj1.utils.Sabitler.BelgeTipleri.yemek) + " and personelid=" + Convert.ToInt32(gunrow["personelid"]) + "");
                     var Persbilgi = Personelbilgi(Convert.ToInt32(gunrow["personelid"]), _cnn);
-                    if (drarow.Length == 0 && Convert.ToDecimal(Persbilgi.Rows[0]["yemekucretigunluk"]) > decimal.Zero && Persbilgi.Rows[0]["yemekucretigunluk"] != DBNull.Value && gunrow["toplamgun"] != DBNull.Value)
+                    if (drarow.Length == 0 && Persbilgi.Rows[0]["yemekucretigunluk"] != DBNull.Value && Convert.ToDecimal(Persbilgi.Rows[0]["yemekucretigunluk"]) > decimal.Zero && gunrow["toplamgun"] != DBNull.Value)
                     {
                         int _perscarihar = prj1.utils.Genel.GenelStatic.myDBUtils.seq_al("pers_cari_har_seq");
                         DataRow _cariaylik = dt_cariyemek.NewRow();
@@ -382,7 +382,7 @@ namespace MeldeVik.personel
                 {
                     DataRow[] drarow = dt_caribesprim.Select("belgetipid = " + Convert.ToInt32(prj1.utils.Sabitler.BelgeTipleri.ayliksabitprim) + " and personelid=" + Convert.ToInt32(gunrow["personelid"]) + "");
                     var Persbilgi = Personelbilgi(Convert.ToInt32(gunrow["personelid"]), _cnn);
-                    if (drarow.Length == 0 && Convert.ToDecimal(Persbilgi.Rows[0]["ayliksabitprim"]) > decimal.Zero && Persbilgi.Rows[0]["ayliksabitprim"] != DBNull.Value && gunrow["toplamgun"] != DBNull.Value)
+                    if (drarow.Length == 0 && Persbilgi.Rows[0]["ayliksabitprim"] != DBNull.Value && Convert.ToDecimal(Persbilgi.Rows[0]["ayliksabitprim"]) > decimal.Zero && gunrow["toplamgun"] != DBNull.Value)
                     {
                         int _perscarihar = prj1.utils.Genel.GenelStatic.myDBUtils.seq_al("pers_cari_har_seq");
                         DataRow _cariaylik = dt_caribesprim.NewRow();
@@ -466,7 +466,7 @@ namespace MeldeVik.personel
                     {
 
 
-                        if (Convert.ToInt32(Persbilgi.Rows[0]["mesaiodeniyor"] ?? 0) == 1 && gunrow["toplamgun"] != DBNull.Value && Convert.ToDecimal(Persbilgi.Rows[0]["netmaas"]) > decimal.Zero)
+                        if (prj1.utils.MyFunctions.TamSayiOlarak(Persbilgi.Rows[0]["mesaiodeniyor"]) == 1 && gunrow["toplamgun"] != DBNull.Value && Convert.ToDecimal(Persbilgi.Rows[0]["netmaas"]) > decimal.Zero)
                         {
                             if (Convert.ToDecimal(gunrow["haftasonumesaisi"]) > decimal.Zero || Convert.ToDecimal(gunrow["haftaicifazlamesai"]) > decimal.Zero || Convert.ToDecimal(gunrow["bayrammesaisi"]) > decimal.Zero)
                             {
@@ -488,7 +488,7 @@ namespace MeldeVik.personel
                         // When trip pay applies, weekday overtime hours are paid at the per-hour
                         // trip rate into _MesaiTutari2, together with the weekend and holiday
                         // amounts.
-                        if (Convert.ToInt32(Persbilgi.Rows[0]["seferprimiodeniyor"] ?? 0) == 1 && gunrow["toplamgun"] != DBNull.Value && Convert.ToDecimal(Persbilgi.Rows[0]["netmaas"]) > decimal.Zero)
+                        if (prj1.utils.MyFunctions.TamSayiOlarak(Persbilgi.Rows[0]["seferprimiodeniyor"]) == 1 && gunrow["toplamgun"] != DBNull.Value && Convert.ToDecimal(Persbilgi.Rows[0]["netmaas"]) > decimal.Zero)
                         {
                             if (Convert.ToDecimal(gunrow["haftasonumesaisi"]) > decimal.Zero || Convert.ToDecimal(gunrow["haftaicifazlamesai"]) > decimal.Zero || Convert.ToDecimal(gunrow["bayrammesaisi"]) > decimal.Zero)
                             {
@@ -498,7 +498,7 @@ namespace MeldeVik.personel
                                 // With trip pay, the month-end overtime amount is recalculated
                                 // from weekend and holiday hours only. It drops to 0 when overtime
                                 // is not paid.
-                                if (Convert.ToInt32(Persbilgi.Rows[0]["mesaiodeniyor"] ?? 0) == 1)
+                                if (prj1.utils.MyFunctions.TamSayiOlarak(Persbilgi.Rows[0]["mesaiodeniyor"]) == 1)
                                 {
                                     decimal Hesap = Convert.ToDecimal(Persbilgi.Rows[0]["netmaas"]) / Convert.ToDecimal(aylik_calisma_saati) * decimal.Parse(normal_mesai, enclt) * Convert.ToDecimal(gunrow["haftasonumesaisi"]);
                                     _firstHaftaSonu = Convert.ToDecimal(Persbilgi.Rows[0]["netmaas"]) / Convert.ToDecimal(aylik_calisma_saati) * decimal.Parse(bayram_mesai, enclt) * Convert.ToDecimal(gunrow["bayrammesaisi"]);
@@ -936,7 +936,7 @@ namespace MeldeVik.personel
                 GenelStatic.myDBUtils.commit();
                 foreach (DataRow gunrow in puantaj.Rows)
                 {
-                    PersHakedisKartac(Convert.ToInt32(gunrow["personelid"]), ay, yil, _cnn);
+                    PersHakedisKartac(Convert.ToInt32(gunrow["personelid"]), yil, ay, _cnn);
                 }
                 foreach (DataRow gunrow in puantaj.Rows)
                 {

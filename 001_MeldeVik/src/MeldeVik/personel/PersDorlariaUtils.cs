@@ -1233,6 +1233,7 @@ namespace MeldeVik.personel
                 myDataAdapter_pers_adresleri.Update(ds, "pers_adresleri");
                 myDataAdapter_pers_telefonlari.Update(ds, "pers_telefonlari");
                 myDataAdapter_pers_yakinlari.Update(ds, "pers_yakinlari");
+                myDataAdapter_pers_masraf_merkezleri.Update(ds, "pers_masraf_merkezleri");
                 myDataAdapter_pers_banka_hesaplari.Update(ds, "pers_banka_hesaplari");
                 myDataAdapter_pers_ehliyet.Update(ds, "pers_ehliyet");
                 // AktarimLog runs only after the commit. A log entry with state 1 therefore means

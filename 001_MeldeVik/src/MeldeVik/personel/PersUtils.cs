@@ -290,7 +290,7 @@ namespace MeldeVik.personel
         public static bool KimlikDogrula(string tcKimlikNo)
         {
             bool ret = false;
-            if (tcKimlikNo.Length == 11) //TC kimlik nolar 11 karakter uzunluğundadır
+            if (tcKimlikNo.Length == 11 && tcKimlikNo[0] != '0') //TC kimlik nolar 11 karakter uzunluğundadır
             {
                 long TCKimlikNosu = long.Parse(tcKimlikNo); // Bize gelen string formatındaki TC nosunu long formatına dönüştürdük
                 long ilk9 = TCKimlikNosu / 100;
@@ -331,7 +331,7 @@ namespace MeldeVik.personel
 
             try
             {
-                iban = iban.ToUpper();
+                iban = iban.ToUpper().Replace(" ", string.Empty);
 
                 if (iban.Length < 26)
                 {

@@ -241,7 +241,7 @@ namespace prj1.utils
                 NpgsqlCommand command = new NpgsqlCommand(query, cnn);
 
                 command.Parameters.Add(new NpgsqlParameter("talepid", NpgsqlTypes.NpgsqlDbType.Integer | NpgsqlTypes.NpgsqlDbType.Array)).Value = talepid;
-                command.Parameters.Add(new NpgsqlParameter("aciklama", NpgsqlTypes.NpgsqlDbType.Text)).Value = aciklama;
+                command.Parameters.Add(new NpgsqlParameter("aciklama", NpgsqlTypes.NpgsqlDbType.Text)).Value = (object)aciklama ?? DBNull.Value;
 
                 DataSet tmpDs = new DataSet();
                 npgsAdapt = new NpgsqlDataAdapter(command);
