@@ -1097,7 +1097,7 @@ CREATE TABLE db1.pers_hakedis_ucret_hesap_pusulasi (
     ozelkesintiicrataksidi text,
     ozelkesintiizinavans text,
     ozelkesintitersbakiye numeric,
-    pershakedisucrethesappusulaid integer,
+    pershakedisucrethesappusulaid integer PRIMARY KEY,
     personelid integer,
     sosyalyardimgeneltoplam text,
     sosyalyardimihbartaz text,

@@ -71,7 +71,7 @@ namespace MeldeVik.Tests
         {
             PersOrtak.Hazirla(90104, 90104);
             Parametreler();
-            Db.Calistir(@"insert into personel (personelid, adi, aktif, genelekmaliyet1) values (90104, 'Adim', 1, 250);
+            Db.Calistir(@"insert into personel (personelid, adi, aktif, sirket, genelekmaliyet1) values (90104, 'Adim', 1, 90104, 250);
                 insert into pers_puantaj (perspuantajid, personelid, yil, ay, toplamgun, ekstramesai2) values (90104, 90104, 2024, 3, 30, 5);
                 insert into pers_cari_har (perscariharid, personelid, belgetipid, islemtarihi, borc, alacak, aktif, hesapkesim) values
                     (nextval('pers_cari_har_seq'), 90104, 1033, '2024-02-29 23:59:59', 0, 500, 1, 1),
@@ -99,6 +99,7 @@ namespace MeldeVik.Tests
             Assert.Equal("1033,1029,1040", PersOrtak.Deger("select string_agg(belgetipid::text, ',' order by islemtarihi, belgetipid desc) from pers_cari_har where personelid = 90104"));
             Assert.Equal(1, PersBordroUtils.PersHakedisKontrol(90104, 2024, 3, cnn));
 
+            Assert.Equal(-1, PersBordroUtils.PersHakedisBordroTahakkuk(90104, 2024, 3, cnn));
             Assert.Equal(1, b.PersHakedisLog("HAKEDİŞ 90104", "Ali'nin ayı", cnn));
             Assert.Equal("Ali'nin ayı", PersOrtak.Deger("select aciklama from toplu_islemler where islem = 'HAKEDİŞ 90104' order by topluislemid desc limit 1"));
         }

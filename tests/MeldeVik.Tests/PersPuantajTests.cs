@@ -123,6 +123,8 @@ namespace MeldeVik.Tests
             Assert.Equal("6|20", takip.Rows[5]["myil"] + "|" + takip.Rows[5]["gsayi"]);
             Assert.Equal(0L, PersPuantajUtils.PersPuantajIzinDokKontrol(90109, cnn).Rows[0]["count"]);
             Assert.Equal(-1, PersPuantajUtils.PersYillikIzinDorlaria("P90109", 90109, cnn));
+            Assert.EndsWith(@"\egetrans.jpg", PersPuantajUtils.PersIzinFormSirketLogo(28));
+            Assert.EndsWith(@"\lojistik.jpg", PersPuantajUtils.PersIzinFormSirketLogo(90109));
         }
 
         [Fact]
