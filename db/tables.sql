@@ -530,7 +530,7 @@ CREATE TABLE db1.guven_pers_belge_yetki (
 CREATE TABLE db1.guven_pers_puantaj_yetki (
     degsure integer,
     ekle integer,
-    haftakontrol integer,
+    haftakontrol text,
     oku integer,
     onay integer,
     perspuantajgrupid integer,
@@ -992,8 +992,12 @@ CREATE TABLE db1.pers_cari_har_odeme_talep (
 );
 
 CREATE TABLE db1.pers_demirbaslari (
-    persdemirbasid serial PRIMARY KEY,
-    personelid integer
+    id integer,
+    personelid integer,
+    ststokid integer,
+    serino text,
+    demirbasno text,
+    ststokharid integer
 );
 
 CREATE TABLE db1.pers_departman_birimleri (
