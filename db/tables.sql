@@ -2,24 +2,24 @@
 -- Loaded by schema.sql; every relation lives in db1 (the period schema db12008 holds cari_har).
 
 CREATE TABLE db1.alsat_birim_belge_yetkileri (
-    aktif integer,
+    aktif integer NOT NULL DEFAULT 1,
     alsatbirimid integer,
     belgetipid integer,
-    deg integer,
-    ekle integer,
+    deg integer NOT NULL DEFAULT 0,
+    ekle integer NOT NULL DEFAULT 0,
     kullgrupid integer,
-    oku integer,
-    onay1 integer,
-    onay2 integer,
-    onay3 integer,
-    onay4 integer,
-    onaybeklemez text,
-    sil integer,
+    oku integer NOT NULL DEFAULT 0,
+    onay1 integer NOT NULL DEFAULT 0,
+    onay2 integer NOT NULL DEFAULT 0,
+    onay3 integer NOT NULL DEFAULT 0,
+    onay4 integer NOT NULL DEFAULT 0,
+    onaybeklemez integer NOT NULL DEFAULT 0,
+    sil integer NOT NULL DEFAULT 0,
     userkodu text
 );
 
 CREATE TABLE db1.alsat_birimleri (
-    alsatbirimid integer
+    alsatbirimid integer PRIMARY KEY
 );
 
 CREATE TABLE db1.arac_alt_markalari (
@@ -33,8 +33,10 @@ CREATE TABLE db1.arac_cinsleri (
 );
 
 CREATE TABLE db1.arac_gruplari (
+    aktif integer DEFAULT 1,
+    altbolgeid integer,
     aracgrupadi text,
-    aracgrupid integer,
+    aracgrupid integer PRIMARY KEY,
     sorumluid integer,
     ustaracgrupid integer
 );
@@ -187,10 +189,10 @@ CREATE TABLE db1.belge_tipleri (
     masrafdetaytransit text,
     modul text,
     odemekontrol text,
-    onay1 integer,
-    onay2 integer,
-    onay3 integer,
-    onay4 integer,
+    onay1 integer NOT NULL DEFAULT 0,
+    onay2 integer NOT NULL DEFAULT 0,
+    onay3 integer NOT NULL DEFAULT 0,
+    onay4 integer NOT NULL DEFAULT 0,
     siparisodeme text,
     sirketbelgesi text,
     stok integer,
@@ -324,13 +326,13 @@ CREATE TABLE db1.dokuman_listesi (
     deguserkodu text,
     degzaman timestamp,
     dokumanadi text,
-    dokumanlisteid integer,
+    dokumanlisteid serial PRIMARY KEY,
     dokumantipid integer,
     dokumantipleridetayid integer,
     dosyaadi text,
     dosyauzantisi text,
     masterid integer,
-    onsecili text,
+    onsecili integer NOT NULL DEFAULT 0,
     perspuantajizintaleplistid integer
 );
 
@@ -338,9 +340,9 @@ CREATE TABLE db1.dokuman_tipleri (
     aciklama text,
     adi text,
     dizin text,
-    dokumantipid integer,
-    kucukresim text,
-    yetkituru text
+    dokumantipid integer PRIMARY KEY,
+    kucukresim integer NOT NULL DEFAULT 0,
+    yetkituru integer NOT NULL DEFAULT 0
 );
 
 CREATE TABLE db1.dokuman_tipleri_detay (
@@ -420,13 +422,13 @@ CREATE TABLE db1.guven_form (
     action text,
     area text,
     controller text,
-    defaracgrup text,
-    defgenel text,
-    defkendi text,
-    defmasrafmerkezi text,
-    defsirket text,
+    defaracgrup integer NOT NULL DEFAULT 0,
+    defgenel integer NOT NULL DEFAULT 0,
+    defkendi integer NOT NULL DEFAULT 0,
+    defmasrafmerkezi integer NOT NULL DEFAULT 0,
+    defsirket integer NOT NULL DEFAULT 0,
     formadi text,
-    guvenformid integer,
+    guvenformid integer PRIMARY KEY,
     tip integer
 );
 
@@ -446,19 +448,19 @@ CREATE TABLE db1.guven_kasalar_yetki (
 );
 
 CREATE TABLE db1.guven_kont_depo_yetki (
-    degsure text,
+    degsure integer,
     duzenle integer,
     ekle integer,
-    kontcheckdigit text,
+    kontcheckdigit integer,
     kontdepoid integer,
     oku integer,
-    ontanimli text,
-    raporkilit text,
+    ontanimli integer,
+    raporkilit integer,
     sil integer,
-    talepgerial text,
-    taleponay text,
-    talepreddet text,
-    transfer text,
+    talepgerial integer,
+    taleponay integer,
+    talepreddet integer,
+    transfer integer,
     userkodu text
 );
 
@@ -481,11 +483,11 @@ CREATE TABLE db1.guven_kull_grup_kar_mer_yetki (
 CREATE TABLE db1.guven_kull_grup_ozel_yetki (
     guvenozelyetkikodu text,
     kullgrupid integer,
-    yetki1 text,
-    yetki2 text,
-    yetki3 text,
-    yetki4 text,
-    yetki5 text
+    yetki1 integer NOT NULL DEFAULT 0,
+    yetki2 integer NOT NULL DEFAULT 0,
+    yetki3 integer NOT NULL DEFAULT 0,
+    yetki4 integer NOT NULL DEFAULT 0,
+    yetki5 integer NOT NULL DEFAULT 0
 );
 
 CREATE TABLE db1.guven_kull_yakit_depo_yetki (
@@ -504,12 +506,12 @@ CREATE TABLE db1.guven_mus_tems_grp_yetki (
 );
 
 CREATE TABLE db1.guven_ozel_yetki_kodlari (
-    guvenozelyetkikodu text,
-    yetki1 text,
-    yetki2 text,
-    yetki3 text,
-    yetki4 text,
-    yetki5 text
+    guvenozelyetkikodu text PRIMARY KEY,
+    yetki1 integer NOT NULL DEFAULT 0,
+    yetki2 integer NOT NULL DEFAULT 0,
+    yetki3 integer NOT NULL DEFAULT 0,
+    yetki4 integer NOT NULL DEFAULT 0,
+    yetki5 integer NOT NULL DEFAULT 0
 );
 
 CREATE TABLE db1.guven_pers_banka_sirket_yetki (
@@ -520,17 +522,17 @@ CREATE TABLE db1.guven_pers_banka_sirket_yetki (
 
 CREATE TABLE db1.guven_pers_belge_yetki (
     belgetipid integer,
-    degsure text,
+    degsure integer,
     oku integer,
     userkodu text
 );
 
 CREATE TABLE db1.guven_pers_puantaj_yetki (
-    degsure text,
+    degsure integer,
     ekle integer,
     haftakontrol text,
     oku integer,
-    onay text,
+    onay integer,
     perspuantajgrupid integer,
     userkodu text
 );
@@ -561,6 +563,7 @@ CREATE TABLE db1.guven_teknik_servis_atolye_yetki (
 CREATE TABLE db1.hesap_kartlari (
     hesapkartadi text,
     hesapkartkodu text,
+    karttipi integer,
     musterikodu text,
     vd text,
     vdno text
@@ -816,9 +819,9 @@ CREATE TABLE db1.kont_stok_har_baslik (
 );
 
 CREATE TABLE db1.kull_grup (
-    fwmusteritemsilcisi text,
-    kullgrupid integer,
-    musteritemsilcisi text
+    fwmusteritemsilcisi integer,
+    kullgrupid integer PRIMARY KEY,
+    musteritemsilcisi integer
 );
 
 CREATE TABLE db1.kull_grup_ind (
@@ -847,7 +850,7 @@ CREATE TABLE db1.kullanicilar (
 );
 
 CREATE TABLE db1.log (
-    id integer,
+    id integer PRIMARY KEY,
     kod text,
     mesaj text,
     oturumid integer,
@@ -902,8 +905,8 @@ CREATE TABLE db1.para_birimleri (
 
 CREATE TABLE db1.parametreler (
     deger text,
-    parametre text,
-    tip integer
+    parametre text PRIMARY KEY,
+    tip text
 );
 
 CREATE TABLE db1.pers_adresleri (
@@ -977,8 +980,10 @@ CREATE TABLE db1.pers_demirbaslari (
 );
 
 CREATE TABLE db1.pers_departman_birimleri (
+    aktif integer DEFAULT 1,
     departmanbirimadi text,
-    persdepartmanbirimid integer,
+    departmanid integer,
+    persdepartmanbirimid integer PRIMARY KEY,
     personelid integer,
     ustdepartmanbirimid integer
 );
@@ -1614,12 +1619,12 @@ CREATE TABLE db1.pys_soforler (
 CREATE TABLE db1.rapor_kull_grup_yetki (
     kullgrupid integer,
     raporkodu text,
-    yetki text
+    yetki integer
 );
 
 CREATE TABLE db1.raporlar (
-    defyetki text,
-    raporkodu text
+    defyetki integer NOT NULL DEFAULT 0,
+    raporkodu text PRIMARY KEY
 );
 
 CREATE TABLE db1.resmi_tatil_gunleri (
@@ -1628,8 +1633,8 @@ CREATE TABLE db1.resmi_tatil_gunleri (
 );
 
 CREATE TABLE db1.sayaclar (
-    anahtar text,
-    sayac text
+    anahtar text PRIMARY KEY,
+    sayac integer NOT NULL DEFAULT 0
 );
 
 CREATE TABLE db1.sgk_subeleri (

@@ -29,9 +29,8 @@ namespace MeldeVik.utils
             else
             {
                 root = new System.Windows.Forms.TreeNode();
-                // A fresh root is never added to the tree view, so rows hanging directly under it
-                // never become visible.
                 root.Tag = new TreeTag(rootId, null, null);
+                agac.Nodes.Add(root);
             }
 
             

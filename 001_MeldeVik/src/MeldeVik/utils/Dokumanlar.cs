@@ -151,7 +151,9 @@ namespace MeldeVik.utils
             }
                 
             yedekAdi = dizin + "\\" + hedefDosya;
-            string yedekAdiThumb = dizin + "\\thumbs\\" + hedefDosya;
+            // The thumbnail is written by GDI+, which takes the path as it is: built with the
+            // platform's separator.
+            string yedekAdiThumb = Path.Combine(dizin, "thumbs", hedefDosya);
 
 
             // Both branches do the same copy. If the share login fails, the copy is still tried

@@ -235,9 +235,10 @@ namespace prj1.utils
             return n == null ? "" : n.InnerText;
         }
 
-        /// <summary>Loads an image without keeping its file locked.</summary>
+        /// <summary>Loads an image without keeping its file locked; null when there is no such file.</summary>
         public static Image DosyadanResimYukle(string dosya)
         {
+            if (!File.Exists(dosya)) return null;
             using (MemoryStream ms = new MemoryStream(File.ReadAllBytes(dosya)))
             using (Image img = Image.FromStream(ms))
                 return new Bitmap(img);
