@@ -36,6 +36,15 @@ namespace MeldeVik.Tests
                 return MyDBUtils.GetAsTable(sql, c);
         }
 
+        /// <summary>Puts back the parameter rows a test read before changing them.</summary>
+        public static void ParametreGeriYukle(DataTable onceki, string kosul)
+        {
+            Db.Calistir("delete from parametreler where " + kosul);
+            foreach (DataRow r in onceki.Rows)
+                Db.Calistir(string.Format("insert into parametreler (parametre, deger, tip) values ({0}, {1}, {2})",
+                    MyFunctions.SQLEscapeText(r["parametre"] as string), MyFunctions.SQLEscapeText(r["deger"] as string), MyFunctions.SQLEscapeText(r["tip"] as string)));
+        }
+
         /// <summary>The ids a built filter lets through, over rows given as a VALUES list.</summary>
         public static List<int> Suz(string values, string kosul)
         {
@@ -58,7 +67,9 @@ namespace MeldeVik.Tests
         public void Parametreler_yuklenir_eksik_olan_varsayilani_alir()
         {
             Genel g = Db.Genel;
-            Db.Calistir(@"delete from parametreler where parametre in ('KUR_KESIR','TUTAR_KESIR','NAK_DEFYUKBEDELISOGRTAORANI','L8_BASLIK','UYGULAMA_BASLIK');
+            const string anahtarlar = "parametre in ('KUR_KESIR','TUTAR_KESIR','NAK_DEFYUKBEDELISOGRTAORANI','L8_BASLIK','UYGULAMA_BASLIK')";
+            DataTable onceki = Oturum.Tablo("select * from parametreler where " + anahtarlar);
+            Db.Calistir(@"delete from parametreler where " + anahtarlar + @";
                 insert into parametreler (parametre, deger, tip) values ('KUR_KESIR','4','0'), ('NAK_DEFYUKBEDELISOGRTAORANI','0.0005','NAKLİYE'),
                     ('UYGULAMA_BASLIK','Deneme A.Ş.','CG'), ('L8_BASLIK', null, '0')");
             try
@@ -82,15 +93,17 @@ namespace MeldeVik.Tests
             finally
             {
                 Genel.MVCApp = false;
-                Db.Calistir("delete from parametreler where parametre in ('KUR_KESIR','NAK_DEFYUKBEDELISOGRTAORANI','L8_BASLIK','UYGULAMA_BASLIK')");
+                Oturum.ParametreGeriYukle(onceki, anahtarlar);
             }
         }
 
         [Fact]
         public void Alan_bilgileri_sifreli_parametrelerden_cozulur()
         {
+            DataTable onceki = Oturum.Tablo("select * from parametreler where tip = 'DOMAIN'");
             Db.Calistir("delete from parametreler where tip = 'DOMAIN'");
-            using (NpgsqlConnection c = Db.Baglan())
+            NpgsqlConnection c = Db.Baglan();
+            try
             {
                 Assert.Null(Ayarlar.getDomainInfo(c));
                 MyDBUtils.execSQL(string.Format(@"insert into parametreler (parametre, deger, tip) values
@@ -101,6 +114,11 @@ namespace MeldeVik.Tests
                 Assert.Equal("belge", n.User);
                 Assert.Equal("s3cr3t", n.Password);
                 Assert.Same(n, Ayarlar.NetworkCredentials);
+            }
+            finally
+            {
+                c.Close();
+                Oturum.ParametreGeriYukle(onceki, "tip = 'DOMAIN' or parametre like 'DOMAIN\\_%'");
             }
         }
 
