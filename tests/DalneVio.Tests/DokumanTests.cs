@@ -37,7 +37,7 @@ namespace DalneVio.Tests
                 " (96001, 96, 96101, 9611, 'İrsaliye', 'w6_resim.jpg', 'jpg', '0'), (96002, 96, 96102, 9611, 'İrsaliye', 'w6_belge.pdf', 'pdf', '0')," +
                 " (96003, 96, 96201, 9612, 'Ruhsat', 'w6_resim.jpg', 'jpg', '0'), (96004, 96, 96202, 9612, 'Ruhsat', 'w6_belge.pdf', 'pdf', '0');" +
                 "insert into parametreler (parametre, deger, tip) select p, '', 'DOMAIN' from unnest(array['DOMAIN_NAME', 'DOMAIN_USER', 'DOMAIN_SIFRE']) p" +
-                " where not exists (select 1 from parametreler where tip = 'DOMAIN')", site.DokDizin);
+                " on conflict (parametre) do nothing", site.DokDizin);
         }
 
         static void Yetkisize(HttpResponseMessage r)
