@@ -454,7 +454,8 @@ namespace prj1
                 }
                 else
                 {
-                    npgsAdapt.SelectCommand.Parameters.Add(new NpgsqlParameter("p" + (i + 1).ToString(), parameterList[i]));    
+                    // Untyped, so the server reads the text as the type of what it is compared with.
+                    npgsAdapt.SelectCommand.Parameters.Add(new NpgsqlParameter("p" + (i + 1).ToString(), NpgsqlTypes.NpgsqlDbType.Unknown) { Value = parameterList[i] });
                 }
 
                 
