@@ -628,7 +628,7 @@ namespace MeldeVik.araclar
                                                                                 left join dokuman_tipleri_detay dt on (dl.dokumantipleridetayid = dt.dokumantipleridetayid)
                                                                                 left join araclar a on (a.aracid = dl.masterid)
                                                                                 where a.aracid is not null 
-                                                                                and (dt.adi is not null or dt.adi <> '')
+                                                                                and (dt.adi is not null and dt.adi <> '')
                                                                                 and dl.dosyauzantisi is not null
                                                                                 and dl.dokumantipid in (1) {0}
                                                                                 order by a.aracid", swhere), cnn);

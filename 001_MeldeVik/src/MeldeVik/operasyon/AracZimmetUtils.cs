@@ -259,7 +259,7 @@ namespace MeldeVik.operasyon
                 }
                 else if (yenizim.Romorkmu())
                 {
-                    DataTable dt = MyDBUtils.GetAsTable(@"select aracid from arac_zimmetleri az, araclar a
+                    DataTable dt = MyDBUtils.GetAsTable(@"select az.aracid from arac_zimmetleri az, araclar a
                         where a.aracid  = az.aracid
                             and a.romorktakar = " + MyFunctions.EscapeText(yenizim.aracBilgi.aracCinsId.ToString())
                             + @" and az.personelid = " + yenizim.personelBilgi.personelId.ToString()

@@ -628,7 +628,7 @@ namespace MeldeVik.personeltasima
         {
 
             DataTable tb2 = MyDBUtils.GetAsTable(string.Format(@"SELECT s.ucret, s.parabirimi, s.aciklama, a.plaka, 
-                    s.arackirasozlesmeid, s.ptarackirasozlesmeid, h.musterikodu tedarikcimusterikodu,
+                    s.arackirasozlesmeid, s.ptarackirasozlesmeid, h.musterikodu tedarikcimusterikodu, a.kiraliksirketcarikodu,
                     asz.pyssoforid, ps.adi || ' ' || coalesce(ps.soyadi,'') sofor, a.karmerkezid arackarmerkezid, a.bolgeid aracbolgeid
                       FROM arac_kira_sozlesmeleri asz
                       INNER JOIN pt_arac_kira_sozlesmeleri s ON asz.arackirasozlesmeid = s.arackirasozlesmeid     
@@ -650,7 +650,7 @@ namespace MeldeVik.personeltasima
                         row2["arackirasozlesmeid"].TamSayiOlarak(),
                         row2["ptarackirasozlesmeid"].TamSayiOlarak(),
                         row2["ucret"].OndalikSayiOlarak(),
-                        row2["tedarikcimusterikodu"].TamSayiOlarak(),
+                        row2["kiraliksirketcarikodu"].TamSayiOlarak(),
                         row2["tedarikcimusterikodu"].MetinOlarak(),
                         row2["pyssoforid"].TamSayiOlarak(),
                         row2["sofor"].MetinOlarak(),

@@ -152,9 +152,8 @@ namespace MeldeVik.piyasa {
                         Romork = _Arac;
                         // A trailer does not store its tractor, so the tractor is found by
                         // searching for the trailer id in pysromorkaracid. If several rows match,
-                        // only the first is used. This query runs on the conn argument, which may
-                        // be null, while the other lookups use _conn.
-                        DataTable _res = MyDBUtils.GetAsTable("SELECT pysaracid FROM pys_araclar WHERE pysromorkaracid = " + _Arac.pysAracId, conn);
+                        // only the first is used.
+                        DataTable _res = MyDBUtils.GetAsTable("SELECT pysaracid FROM pys_araclar WHERE pysromorkaracid = " + _Arac.pysAracId, _conn);
                         if (_res.Rows.Count == 0) Arac = null;
                         else Arac = PysAracBilgiAl(Convert.ToInt32(_res.Rows[0][0]), _conn);
                         // The driver comes through the tractor. A trailer with no tractor
@@ -170,9 +169,8 @@ namespace MeldeVik.piyasa {
                     }
                     yuklenenTip = 2;
                     // The driver's vehicle is found through pyssoforid, and the first row wins
-                    // when more than one vehicle matches. This query also uses conn rather than
-                    // _conn.
-                    DataTable _res = MyDBUtils.GetAsTable("SELECT pysaracid FROM pys_araclar WHERE pyssoforid = " + Sofor.pysSoforId, conn);
+                    // when more than one vehicle matches.
+                    DataTable _res = MyDBUtils.GetAsTable("SELECT pysaracid FROM pys_araclar WHERE pyssoforid = " + Sofor.pysSoforId, _conn);
 
                     // A driver with no vehicle keeps Sofor but has no tractor or trailer.
                     if (_res.Rows.Count == 0) { Arac = null; Romork = null; return; }

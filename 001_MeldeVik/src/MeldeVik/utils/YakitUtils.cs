@@ -207,12 +207,15 @@ namespace MeldeVik.utils
             public DepoDolumBilgisiCls(string depokodu, int yakitHarId, int oncekiDolum)
             {
                 conn = GenelStatic.myDBUtils.GetConn();
+                this.depokodu = depokodu;
+                this.yakitHarId = yakitHarId;
+                this.oncekiDolum = oncekiDolum;
 
                 DataTable dt = MyDBUtils.GetAsTable("SELECT islemzamani FROM yakit_har where depokodu = " + MyFunctions.EscapeText(depokodu) +" and yakitharid = " + Convert.ToString(yakitHarId), conn);
                 
                 if (dt.Rows.Count == 0)
                 {
-                    yakitHarId = -2;
+                    this.yakitHarId = -2;
                     kayitBulundu = false;
                     return;
                 }
