@@ -51,6 +51,15 @@ CREATE TABLE db1.arac_kira_sozlesmeleri (
     sozlesmetipi text
 );
 
+-- The equipment assigned to a vehicle (fn_arac_ekipman_zimmet_duzenle keeps it).
+CREATE TABLE db1.arac_ekipmanlari (
+    aracid integer NOT NULL,
+    ststokid integer NOT NULL,
+    serino text,
+    demirbasno text,
+    ststokharid integer
+);
+
 CREATE TABLE db1.arac_list_kademe_deger (
     degerid integer,
     kademedegerid integer,
@@ -134,7 +143,7 @@ CREATE TABLE db1.araclar (
 CREATE TABLE db1.banka_hesaplari (
     aciklama text,
     aktif integer,
-    bankahesapid integer,
+    bankahesapid integer PRIMARY KEY,
     bankaid integer,
     bankasubeadi text,
     bankasubeid integer
@@ -152,92 +161,108 @@ CREATE TABLE db1.bankalar (
 );
 
 CREATE TABLE db1.belge_tipleri (
-    aktif integer,
+    aktif integer DEFAULT 1,
     alacakmhhesaptanimid integer,
     belgetipadi text,
-    belgetipid integer,
+    belgetipid integer PRIMARY KEY,
     borcmhhesaptanimid integer,
-    cariborcalacak numeric,
+    cariborcalacak integer NOT NULL DEFAULT 0,
     carigruplar text,
-    cariharalacakhesaptipi text,
-    cariharbaslikhesapborcalacak numeric,
-    cariharborchesaptipi text,
-    cariharkilitleme text,
-    demirbas text,
-    ekrantipi text,
-    ekrantipi2 text,
-    entegrasyon text,
+    cariharalacakhesaptipi integer,
+    cariharbaslikhesapborcalacak text,
+    cariharborchesaptipi integer,
+    cariharkilitleme integer,
+    demirbas integer NOT NULL DEFAULT 0,
+    ekrantipi integer,
+    ekrantipi2 integer,
+    entegrasyon integer,
     etiket_belgeno text,
-    etiket_belgetarihi timestamp,
+    etiket_belgetarihi text,
     evrakbaslik text,
-    faturagoster text,
-    gidertipi text,
-    giriscikis integer,
-    hesaptipi text,
-    hizmet integer,
+    faturagoster integer NOT NULL DEFAULT 0,
+    gidertipi integer,
+    giriscikis integer NOT NULL DEFAULT 0,
+    hesaptipi integer,
+    hizmet integer NOT NULL DEFAULT 0,
     iade integer,
     iptal integer,
     iptalbelgetipid integer,
-    iskonto text,
-    karmerkezi text,
-    kasayetkikontrol text,
-    kaynaktipi text,
-    masrafdetayhizmet text,
-    masrafdetaymal text,
-    masrafdetaytransit text,
-    modul text,
-    odemekontrol text,
+    iskonto integer,
+    karmerkezi integer,
+    kasayetkikontrol integer DEFAULT 0,
+    kaynaktipi integer,
+    masrafdetayhizmet integer NOT NULL DEFAULT 0,
+    masrafdetaymal integer NOT NULL DEFAULT 0,
+    masrafdetaytransit integer NOT NULL DEFAULT 0,
+    modul integer,
+    odemekontrol integer,
     onay1 integer,
     onay2 integer,
     onay3 integer,
     onay4 integer,
-    siparisodeme text,
-    sirketbelgesi text,
-    stok integer,
-    stokkodutekrarlamaz text,
-    telteriatipi text,
-    teslimalan text,
-    teslimeden text,
-    transit text,
-    zimmet text
+    siparisodeme integer,
+    sirketbelgesi integer,
+    stok integer NOT NULL DEFAULT 0,
+    stokkodutekrarlamaz integer NOT NULL DEFAULT 0,
+    telteriatipi integer,
+    teslimalan integer,
+    teslimeden integer,
+    transit integer NOT NULL DEFAULT 0,
+    zimmet integer
 );
 
 CREATE TABLE db1.bl_bildirim_alicilar (
-    blbildirimaliciid integer,
+    blbildirimaliciid serial PRIMARY KEY,
     blbildirimid integer,
-    durum integer,
+    durum integer DEFAULT 10,
     eposta text,
-    geribildirim text
+    geribildirim integer DEFAULT 0
 );
 
 CREATE TABLE db1.bl_bildirim_detay (
     alttext text,
-    blbildirimdetayid integer,
+    blbildirimdetayid serial PRIMARY KEY,
     blbildirimid integer,
     icerik text,
-    iceriktipi text,
+    iceriktipi integer DEFAULT 1,
     konu text
 );
 
 CREATE TABLE db1.bl_bildirim_detay_dosya (
-    blbildirimdetaydosyaid integer,
+    blbildirimdetaydosyaid serial PRIMARY KEY,
     blbildirimdetayid integer,
     dosya text,
-    embedded text
+    embedded integer DEFAULT 0
 );
 
 CREATE TABLE db1.bl_bildirimler (
-    blbildirimid integer,
+    blbildirimid serial PRIMARY KEY,
     bltanimid integer,
-    bltipid integer,
-    denemesay text,
-    durum integer,
+    bltipid integer DEFAULT 1,
+    denemesay integer DEFAULT 0,
+    durum integer DEFAULT 20,
     gonderen text,
-    uyari text
+    uyari text,
+    kaynakid integer,
+    kod integer,
+    islemtipi text,
+    acuserkodu text,
+    aczaman timestamp DEFAULT now()
+);
+
+-- The recipients of a notification definition (fn_bl_yeni, fn_bl_kont_edi copy them).
+CREATE TABLE db1.bl_tanim_alicilar (
+    bltanimid integer NOT NULL,
+    eposta text,
+    geribildirim integer DEFAULT 0
 );
 
 CREATE TABLE db1.bl_tanimlari (
-    bltanimid integer
+    bltanimid integer PRIMARY KEY,
+    bltanimadi text,
+    konu text,
+    icerik text,
+    iceriktipi integer DEFAULT 1
 );
 
 CREATE TABLE db1.cari_grup (
@@ -260,7 +285,7 @@ CREATE TABLE db12008.cari_har (
     belgeseri text,
     belgetipid integer,
     borc numeric,
-    borcalacak numeric,
+    borcalacak text,
     carigrupindid integer,
     cariharfisid integer,
     deguserkodu text,
@@ -270,8 +295,8 @@ CREATE TABLE db12008.cari_har (
     durumid integer,
     evrakno text,
     harekozellikkullan text,
-    harid integer,
-    hartipi text,
+    harid integer PRIMARY KEY,
+    hartipi integer,
     hesapid integer,
     islem text,
     islemid integer,
@@ -281,7 +306,7 @@ CREATE TABLE db12008.cari_har (
     pb3tutar numeric,
     pb4tutar numeric,
     pttrfogrenciid integer,
-    satirno text,
+    satirno integer,
     sirket integer,
     ststokharbaslikid integer,
     tarih timestamp,
@@ -292,11 +317,26 @@ CREATE TABLE db1.cari_har_fisi (
     acuserkodu text,
     aczaman timestamp,
     belgetipid integer,
-    cariharfisid integer,
+    cariharfisid integer PRIMARY KEY,
     cikishesapid integer,
     deguserkodu text,
     degzaman timestamp,
-    girishesapid integer
+    girishesapid integer,
+    belgeseri text,
+    belgeno text,
+    tarih timestamp,
+    giristutar numeric,
+    girisdovizkuru numeric,
+    girisparabirimi text,
+    cikistutar numeric,
+    cikisdovizkuru numeric,
+    cikisparabirimi text,
+    durumid integer,
+    tltutar numeric,
+    islemid integer,
+    donem text,
+    aciklama text,
+    evrakno integer
 );
 
 CREATE TABLE db1.departmanlar (
@@ -462,6 +502,16 @@ CREATE TABLE db1.guven_kont_depo_yetki (
     userkodu text
 );
 
+CREATE TABLE db1.guven_kull_grup_belge_yetki (
+    belgetipid integer,
+    duzenle integer,
+    ekle integer,
+    kullgrupid integer,
+    oku integer,
+    sil integer,
+    talepsizkayit integer
+);
+
 CREATE TABLE db1.guven_kull_grup_form_yetki (
     aracgrup integer,
     genel integer,
@@ -560,7 +610,7 @@ CREATE TABLE db1.guven_teknik_servis_atolye_yetki (
 
 CREATE TABLE db1.hesap_kartlari (
     hesapkartadi text,
-    hesapkartkodu text,
+    hesapkartkodu integer PRIMARY KEY,
     musterikodu text,
     vd text,
     vdno text
@@ -571,19 +621,28 @@ CREATE TABLE db1.hesap_kartlari_kar_merk_ind (
     karmerkezid integer
 );
 
+-- The fixtures assigned to an account card (fn_hesap_kartlari_zimmet_duzenle keeps it).
+CREATE TABLE db1.hesap_kartlari_zimmetleri (
+    hesapkartkodu integer NOT NULL,
+    ststokid integer NOT NULL,
+    serino text,
+    demirbasno text,
+    ststokharid integer
+);
+
 CREATE TABLE db1.hesaplar (
     acuserkodu text,
     aczaman timestamp,
     aktif integer,
     bankahesapid integer,
     carikodu text,
-    defhesap text,
+    defhesap integer,
     deguserkodu text,
     degzaman timestamp,
     extid integer,
-    extsira text,
-    hesapid integer,
-    hesapkartkodu text,
+    extsira integer,
+    hesapid integer PRIMARY KEY,
+    hesapkartkodu integer,
     hesapkodu text,
     hesaptipid integer,
     kasaid integer,
@@ -599,7 +658,7 @@ CREATE TABLE db1.hizmetler (
     aktif integer,
     birimid integer,
     hizmetadi text,
-    hizmetid integer,
+    hizmetid integer PRIMARY KEY,
     hizmetkodu text,
     hzmkasatipid integer,
     hzmkategoriid integer,
@@ -658,10 +717,10 @@ CREATE TABLE db1.kasalar (
     deguserkodu text,
     degzaman timestamp,
     kasaadi text,
-    kasaeldenodemekatsayi text,
-    kasaeldenodemelimit text,
-    kasaid integer,
-    kasatipi text
+    kasaeldenodemekatsayi numeric,
+    kasaeldenodemelimit numeric,
+    kasaid integer PRIMARY KEY,
+    kasatipi integer
 );
 
 CREATE TABLE db1.kon_acentalar (
@@ -675,22 +734,32 @@ CREATE TABLE db1.kon_hatlar (
 );
 
 CREATE TABLE db1.kon_kont_bicimleri (
-    brandano text,
+    brandano integer,
     kontbicimadi text,
     kontbicimid integer,
     kontbicimkodu text
 );
 
 CREATE TABLE db1.kon_kont_boyutlari (
-    cifttasinir text,
+    cifttasinir integer,
     kontboyutadi text,
     kontboyutid integer
 );
 
 CREATE TABLE db1.kont_acenta_rapor_ind (
-    kontacentaraporindid integer,
+    kontacentaraporindid integer PRIMARY KEY,
     nakhizmettipid integer,
     raporsql text
+);
+
+-- When the EDI service sends an agent's report from a depot (fn_kont_edi_bl_islem): the time of
+-- day and the notification definition the files are registered under.
+CREATE TABLE db1.kont_acenta_rapor_saatleri (
+    kontdepoid integer NOT NULL,
+    konacentaid integer NOT NULL,
+    kontacentaraporindid integer NOT NULL,
+    bltanimid integer NOT NULL,
+    saat time NOT NULL
 );
 
 CREATE TABLE db1.kont_acenta_raporlari (
@@ -700,7 +769,8 @@ CREATE TABLE db1.kont_acenta_raporlari (
 
 CREATE TABLE db1.kont_depolari (
     kontdepoadi text,
-    kontdepoid integer
+    kontdepoid integer PRIMARY KEY,
+    degsure integer
 );
 
 CREATE TABLE db1.kont_durumlari (
@@ -709,14 +779,14 @@ CREATE TABLE db1.kont_durumlari (
 );
 
 CREATE TABLE db1.kont_kantar_parametre (
-    baudrate text,
-    birincitartikontrol text,
-    databit text,
-    fisyazdirmasayisi text,
-    ikincitartikontrol text,
-    islemtipi text,
+    baudrate integer,
+    birincitartikontrol integer,
+    databit integer,
+    fisyazdirmasayisi integer,
+    ikincitartikontrol integer,
+    islemtipi integer,
     kontdepoid integer,
-    packetbyte text,
+    packetbyte integer,
     parity text,
     port text,
     stopbit text
@@ -724,7 +794,7 @@ CREATE TABLE db1.kont_kantar_parametre (
 
 CREATE TABLE db1.kont_konteyner (
     aciklama text,
-    aktif integer,
+    aktif integer DEFAULT 1,
     blokekonacentaid integer,
     blokeuserkodu text,
     blokezaman timestamp,
@@ -737,54 +807,59 @@ CREATE TABLE db1.kont_konteyner (
     kontboyutid integer,
     kontdara numeric,
     kontdurumid integer,
-    konteynerid integer,
+    konteynerid integer PRIMARY KEY,
     konteynerno text,
     kontmaxkilo numeric,
     kontpayload numeric,
     kontstokharaktifid integer,
-    kontyukdurum text,
-    musterikartkodu text
+    kontyukdurum integer,
+    musterikartkodu integer
 );
 
 CREATE TABLE db1.kont_muhur_stok_har (
     konhatid integer,
     kontdepoid integer,
     muhurcikistarihi timestamp,
-    muhurno text
+    muhurno text,
+    kontmuhurstokharid serial PRIMARY KEY,
+    kontstokharid integer,
+    emanetstok integer,
+    muhurislemtipi integer,
+    muhurdurum integer
 );
 
 CREATE TABLE db1.kont_stok_har (
     aciklama text,
     aktifgirisid integer,
-    aracikartkodu text,
+    aracikartkodu integer,
     bookingno text,
-    dba text,
+    dba numeric,
     dosyano text,
-    edikontrol text,
-    ikincitarti text,
+    edikontrol integer DEFAULT 0,
+    ikincitarti numeric,
     kantardara numeric,
     kantarpayload numeric,
-    kantaryukcinsi text,
+    kantaryukcinsi integer,
     konacentaid integer,
     konhatid integer,
     kontbicimid integer,
     kontboyutid integer,
-    kontcikis text,
+    kontcikis integer DEFAULT 0,
     konteynerid integer,
-    kontgiris text,
+    kontgiris integer DEFAULT 0,
     kontharsureckodid integer,
     kontmalcinsid integer,
-    kontmuhursuz text,
+    kontmuhursuz integer,
     kontstokharbaslikid integer,
-    kontstokharid integer,
+    kontstokharid integer PRIMARY KEY,
     muhurno text,
-    musterikartkodu text,
+    musterikartkodu integer,
     nakambalajsekilid integer,
     nakgemiid integer,
     nakhizmettipid integer,
     naklimanid integer,
-    ptisetderecesi text,
-    ptisetdurum text,
+    ptisetderecesi numeric,
+    ptisetdurum integer,
     sevknakgemiid integer,
     sevknaklimanid integer,
     sevkuserkodu text,
@@ -794,25 +869,45 @@ CREATE TABLE db1.kont_stok_har (
     stfgemiseferno text,
     stfgozetim text,
     stfirsaliyeno text,
-    stfmetrekare text,
+    stfmetrekare numeric,
     stfmusteripartino text,
-    stfparcaadeti text,
+    stfparcaadeti integer,
     stfpono text,
-    stftoplamkg text
+    stftoplamkg numeric,
+    tamirbakimedioperasyontarihi timestamp,
+    tamirbakimedikapanditarihi timestamp,
+    deguserkodu text,
+    degzaman timestamp,
+    redaciklama text,
+    emanetstok integer DEFAULT 0
 );
 
 CREATE TABLE db1.kont_stok_har_baslik (
     acuserkodu text,
-    aktif integer,
-    birincitarti text,
-    devirkontrol text,
+    aktif integer DEFAULT 1,
+    birincitarti numeric,
+    devirkontrol integer DEFAULT 0,
     islemtarihi timestamp,
     kontdepoid integer,
     kontguzergahid integer,
-    kontstokharbaslikid integer,
+    kontstokharbaslikid integer PRIMARY KEY,
     pyssoforid integer,
     soforid integer,
-    stfpartino text
+    stfpartino integer,
+    aracid integer,
+    pysaracplaka text,
+    romorkaracid integer,
+    pysromorkplaka text
+);
+
+-- The damaged areas of a repair movement and their prices (fn_kont_stok_har_tamir_bakim_hizmet_hesapla).
+CREATE TABLE db1.kont_stok_har_tamir_bakim (
+    kontstokhartamirbakimid serial PRIMARY KEY,
+    kontstokharid integer NOT NULL,
+    konttamirbakimhasarbolgeid integer NOT NULL,
+    tutar numeric,
+    kdv numeric,
+    parabirimi text
 );
 
 CREATE TABLE db1.kull_grup (
@@ -863,7 +958,7 @@ CREATE TABLE db1.masraf_merkezleri (
 CREATE TABLE db1.mh_hesap_tanimlari (
     kisaadi text,
     mhhesaptanimadi text,
-    mhhesaptanimid integer,
+    mhhesaptanimid integer PRIMARY KEY,
     oran numeric,
     tip integer
 );
@@ -903,7 +998,7 @@ CREATE TABLE db1.para_birimleri (
 CREATE TABLE db1.parametreler (
     deger text,
     parametre text,
-    tip integer
+    tip text
 );
 
 CREATE TABLE db1.pers_adresleri (
@@ -973,7 +1068,12 @@ CREATE TABLE db1.pers_cari_har (
 );
 
 CREATE TABLE db1.pers_demirbaslari (
-    id integer
+    id integer,
+    personelid integer,
+    ststokid integer,
+    serino text,
+    demirbasno text,
+    ststokharid integer
 );
 
 CREATE TABLE db1.pers_departman_birimleri (
@@ -1181,7 +1281,7 @@ CREATE TABLE db1.pers_telefonlari (
     degzaman timestamp,
     mikroknt text,
     personelid integer,
-    perstelid integer,
+    perstelid integer PRIMARY KEY,
     telno text,
     teltipid integer
 );
@@ -1542,7 +1642,11 @@ CREATE TABLE db1.pys_sofor_telefonlari (
     pyssoforid integer,
     pyssofortelid integer,
     telno text,
-    teltipid integer
+    teltipid integer,
+    acuserkodu text,
+    aczaman timestamp,
+    deguserkodu text,
+    degzaman timestamp
 );
 
 CREATE TABLE db1.pys_soforler (
@@ -1682,10 +1786,10 @@ CREATE TABLE db1.st_bagli_stoklar (
 );
 
 CREATE TABLE db1.st_demirbas_kural_tipleri (
-    defarackural text,
-    defhesapkartikural text,
-    defisletmekural text,
-    defpersonelkural text,
+    defarackural integer,
+    defhesapkartikural integer,
+    defisletmekural integer,
+    defpersonelkural integer,
     stdemirbaskuraltipid integer
 );
 
@@ -1694,18 +1798,18 @@ CREATE TABLE db1.st_demirbas_kurallari (
     acuserkodu text,
     aczaman timestamp,
     aktif integer,
-    arackural text,
+    arackural integer,
     aracmulkiyet text,
     aracogssinifi text,
     aracturid integer,
-    belgesirketkural text,
+    belgesirketkural integer,
     deguserkodu text,
     degzaman timestamp,
-    hesapkartikural text,
-    isletmekural text,
+    hesapkartikural integer,
+    isletmekural integer,
     mesaj text,
-    personelkural text,
-    sirketkural text,
+    personelkural integer,
+    sirketkural integer,
     stdemirbaskuralid integer,
     stdemirbaskuraltipid integer,
     ststokid integer,
@@ -1719,10 +1823,10 @@ CREATE TABLE db1.st_depo_adresleri (
 );
 
 CREATE TABLE db1.st_depolar (
-    eksicalisir text,
-    giriscikiseslestir text,
+    eksicalisir integer,
+    giriscikiseslestir integer,
     stdepoadi text,
-    stdepoid integer
+    stdepoid integer PRIMARY KEY
 );
 
 CREATE TABLE db1.st_kategoriler (
@@ -1735,7 +1839,7 @@ CREATE TABLE db1.st_serino_kayit (
     aracid integer,
     aracmulkiyet text,
     aracturid integer,
-    aylikodeme text,
+    aylikodeme numeric,
     bankahesapno text,
     bankaid integer,
     bankasubeid integer,
@@ -1753,25 +1857,25 @@ CREATE TABLE db1.st_serino_kayit (
 );
 
 CREATE TABLE db1.st_serino_kayit_kural_tanimlari (
-    araccinsi text,
-    arackural text,
-    aracmulkiyet text,
-    aracogssinifi text,
-    aracturu text,
-    banka text,
-    bankahesapbilgi text,
-    belgesirketkural text,
-    garantibilgi text,
-    garantibitis text,
-    hesapkartikural text,
-    isletmekural text,
-    odemehesap text,
+    araccinsi integer,
+    arackural integer,
+    aracmulkiyet integer,
+    aracogssinifi integer,
+    aracturu integer,
+    banka integer,
+    bankahesapbilgi integer,
+    belgesirketkural integer,
+    garantibilgi integer,
+    garantibitis integer,
+    hesapkartikural integer,
+    isletmekural integer,
+    odemehesap integer,
     odemetutar numeric,
-    pcnetwork text,
-    personelkural text,
-    sirketkural text,
+    pcnetwork integer,
+    personelkural integer,
+    sirketkural integer,
     stserinokayitkuraltanimid integer,
-    teltarife text
+    teltarife integer
 );
 
 CREATE TABLE db1.st_serino_kayit_kurallari (
@@ -1784,10 +1888,10 @@ CREATE TABLE db1.st_stok_har (
     acuserkodu text,
     aczaman timestamp,
     aracid integer,
-    aratoplam text,
-    aratoplambaslik text,
-    aratoplambasliktl text,
-    aratoplamtl text,
+    aratoplam numeric,
+    aratoplambaslik numeric,
+    aratoplambasliktl numeric,
+    aratoplamtl numeric,
     bagliaracid integer,
     birimfiyat numeric,
     birimid integer,
@@ -1800,58 +1904,59 @@ CREATE TABLE db1.st_stok_har (
     donem text,
     dovizkuru numeric,
     extid integer,
-    gidertipi text,
+    gidertipi integer,
     girismiktar numeric,
     girisstdepoadresid integer,
     girisstdepoid integer,
     girisststokharid integer,
-    hesapkartkodugider text,
+    hesapkartkodugider integer,
     hizmetid integer,
     iptalststokharid integer,
     isk_orani numeric,
     isk_suzbirimfiyat numeric,
     isk_tutari numeric,
     isletmegiderid integer,
-    kalan text,
+    kalan numeric,
     karmerkezid integer,
     kdv numeric,
-    kdvbaslik text,
+    kdvbaslik numeric,
     kdvmhhesaptanimid integer,
     kdvorani numeric,
-    kdvtl text,
+    kdvtl numeric,
     kontstokhartamirbakimid integer,
     masrafbolgeid integer,
     masrafmid integer,
-    otv text,
-    otvbaslik text,
+    otv numeric,
+    otvbaslik numeric,
     otvmhhesaptanimid integer,
     otvorani numeric,
-    otvtl text,
+    otvtl numeric,
     parabirimi text,
-    parcalikullanim text,
+    parcalikullanim integer,
     personelid integer,
-    satirno text,
-    satirtipi text,
+    satirno integer NOT NULL,
+    satirtipi integer NOT NULL,
     serino text,
     sirket integer,
     stasiparisid integer,
     stdepoadresid integer,
     ststokharbaslikid integer,
-    ststokharid integer,
+    ststokharid integer PRIMARY KEY,
     ststokid integer,
-    tevkifat text,
-    tevkifatbaslik text,
+    tevkifat numeric,
+    tevkifatbaslik numeric,
     tevkifatmhhesaptanimid integer,
-    tevkifattl text,
+    tevkifattl numeric,
     tsservisid integer,
     tutar numeric,
-    tutarbaslik text,
-    tutarpb2 text,
-    tutartl text,
+    tutarbaslik numeric,
+    tutarpb2 numeric,
+    tutartl numeric,
     urunserino text,
     urunststokid integer,
-    yatirim text,
-    zimmet text
+    yatirim integer NOT NULL DEFAULT 0,
+    zimmet integer NOT NULL DEFAULT 0,
+    aracmasrafmid integer
 );
 
 CREATE TABLE db1.st_stok_har_baslik (
@@ -1861,31 +1966,31 @@ CREATE TABLE db1.st_stok_har_baslik (
     adres text,
     adresid integer,
     alsatbirimid integer,
-    belgeno text,
+    belgeno bigint,
     belgeseri text,
     belgetarihi timestamp,
-    belgetipid integer,
+    belgetipid integer NOT NULL,
     carigrupindid integer,
-    cikis text,
+    cikis integer,
     deguserkodu text,
     degzaman timestamp,
     donem text,
     dovizkuru numeric,
     ebelgeno text,
-    ekrantipi text,
-    evrakno text,
+    ekrantipi integer,
+    evrakno integer,
     extdurumid integer,
     extid integer,
-    faturagirisno text,
+    faturagirisno integer,
     faturagirisseri text,
-    faturano text,
+    faturano bigint,
     faturaseri text,
     faturatarihi timestamp,
-    giris text,
+    giris integer,
     hesapid integer,
-    hesapkartkodu text,
+    hesapkartkodu integer,
     iptalststokharbaslikid integer,
-    islemzamani timestamp,
+    islemzamani timestamp NOT NULL,
     karmerkezid integer,
     kaynaktipid integer,
     masrafmid integer,
@@ -1902,22 +2007,24 @@ CREATE TABLE db1.st_stok_har_baslik (
     parabirimi text,
     sirket integer,
     stasiparisbaslikid integer,
-    ststokharbaslikid integer,
+    ststokharbaslikid integer PRIMARY KEY,
     sttevkifattanimid integer,
     teslimalanpersid integer,
     teslimedenpersid integer,
     tevkifatmhhesaptanimid integer,
-    toparatoplam text,
-    toparatoplamtl text,
+    toparatoplam numeric,
+    toparatoplamtl numeric,
     topkdv numeric,
-    topkdvtl text,
-    topotv text,
-    topotvtl text,
-    toptevkifat text,
-    toptevkifattl text,
+    topkdvtl numeric,
+    topotv numeric,
+    topotvtl numeric,
+    toptevkifat numeric,
+    toptevkifattl numeric,
     toptutar numeric,
-    toptutartl text,
-    vadetarihi timestamp
+    toptutartl numeric,
+    vadetarihi timestamp,
+    cikisstdepoid integer,
+    ebelgecinsi integer
 );
 
 CREATE TABLE db1.st_stok_ozellikleri (
@@ -1933,7 +2040,7 @@ CREATE TABLE db1.st_stok_ozellikleri (
 );
 
 CREATE TABLE db1.st_stoklar (
-    baglistok text,
+    baglistok integer,
     birimid integer,
     defdepoadres text,
     girisbirimfiyat numeric,
@@ -1941,12 +2048,22 @@ CREATE TABLE db1.st_stoklar (
     kdvorani numeric,
     muhasebekodu text,
     otvorani numeric,
-    parcalikullanim text,
-    serinotakip text,
+    parcalikullanim integer,
+    serinotakip integer,
     stokadi text,
     stokkodu text,
-    ststokid integer,
-    zimmetlerkenbirimfiyathesapla text
+    ststokid integer PRIMARY KEY,
+    zimmetlerkenbirimfiyathesapla integer
+);
+
+-- The parts mounted in an assembled product (fn_st_urun_montaj_zimmet_duzenle keeps it).
+CREATE TABLE db1.st_urun_montajlari (
+    urunststokid integer NOT NULL,
+    urunserino text NOT NULL,
+    ststokid integer NOT NULL,
+    serino text,
+    demirbasno text,
+    ststokharid integer
 );
 
 CREATE TABLE db1.st_teklif_detay (
@@ -2042,7 +2159,7 @@ CREATE TABLE db1.talep_arac_tipleri (
 );
 
 CREATE TABLE db1.tel_tipleri (
-    ceptel text,
+    ceptel integer,
     teltipid integer
 );
 
@@ -2059,28 +2176,28 @@ CREATE TABLE db1.trf_kont_tamir_bakim_baslik (
     aczaman timestamp,
     baslamatarihi timestamp,
     bitistarihi timestamp,
-    iptalkodu text,
+    iptalkodu integer DEFAULT 0,
     kdvorani numeric,
     konhatid integer,
     konhatparabirimkodu text,
     kontdepoid integer,
-    kontdepoiscilikucretcarpani text,
+    kontdepoiscilikucretcarpani numeric,
     kontdepoparabirimkodu text,
-    trfkonttamirbakimbaslikid integer
+    trfkonttamirbakimbaslikid integer PRIMARY KEY
 );
 
 CREATE TABLE db1.trf_kont_tamir_bakim_detay (
     aciklama text,
     acuserkodu text,
     aczaman timestamp,
-    aktif integer,
+    aktif integer DEFAULT 1,
     iscilikucreti numeric,
-    iszamani timestamp,
+    iszamani numeric,
     konttamirbakimhasarbolgeid integer,
     malzemefiyati numeric,
     toplamtutar numeric,
     trfkonttamirbakimbaslikid integer,
-    trfkonttamirbakimdetayid integer
+    trfkonttamirbakimdetayid integer PRIMARY KEY
 );
 
 CREATE TABLE db1.web_ilceler (
@@ -2146,6 +2263,9 @@ CREATE SEQUENCE db1.araclar_seq;
 CREATE SEQUENCE db1.cari_har_seq;
 CREATE SEQUENCE dorlaria.dorlaria_komutlari_seq;
 CREATE SEQUENCE db1.isletme_odemeleri_seq;
+CREATE SEQUENCE db1.kont_konteyner_seq;
+CREATE SEQUENCE db1.kont_stok_har_baslik_seq;
+CREATE SEQUENCE db1.kont_stok_har_seq;
 CREATE SEQUENCE db1.log_seq;
 CREATE SEQUENCE db1.pers_adresleri_seq;
 CREATE SEQUENCE db1.pers_banka_hesaplari_seq;
@@ -2164,6 +2284,7 @@ CREATE SEQUENCE db1.pt_servisler_seq;
 CREATE SEQUENCE db1.sgk_subeleri_seq;
 CREATE SEQUENCE db1.st_bagli_stoklar_seq;
 CREATE SEQUENCE db1.st_stok_har_baslik_seq;
+CREATE SEQUENCE db1.st_stok_har_seq;
 CREATE SEQUENCE db1.toplu_islemler_seq;
 CREATE SEQUENCE db1.trf_kont_tamir_bakim_baslik_seq;
 CREATE SEQUENCE db1.trf_kont_tamir_bakim_detay_seq;

@@ -409,7 +409,7 @@ namespace MeldeVik.konteyner
                                                 sw.WriteLine("SEL+" + _drR8["selnumber"] + "+CA'");
                                                 sw.WriteLine("TDT+1++3'");
                                                 sw.WriteLine("CNT+16:2'");
-                                                sw.WriteLine("UNT+11+" + DateTime.Now.ToString("yyyyMMddHHmm") + "'");
+                                                sw.WriteLine("UNT+13+" + DateTime.Now.ToString("yyyyMMddHHmm") + "'");
                                                 sw.WriteLine("UNZ+1+" + _drR8["kontstokharid"] + "'");
                                                 sw.Close();
 
@@ -481,7 +481,7 @@ namespace MeldeVik.konteyner
                                                 sw.WriteLine("TDT+1++3+++++:146'");
                                                 sw.WriteLine("LOC+165+" + _drR10["poollocation"] + ":139:6+" + _drR10["currentpool"] + "::ZZZ'");
                                                 sw.WriteLine("CNT+16:2'");
-                                                sw.WriteLine("UNT+11+" + DateTime.Now.ToString("yyyyMMddHHmm") + "'");
+                                                sw.WriteLine("UNT+13+" + DateTime.Now.ToString("yyyyMMddHHmm") + "'");
                                                 sw.WriteLine("UNZ+1+" + _drR10["kontstokharid"] + "'");
                                                 sw.Close();
 

@@ -483,9 +483,9 @@ namespace MeldeVik.konteyner
                                                                @"select case ss.ptisetdurum when 0 then '-' when 1 then '+' end || ss.ptisetderecesi as setderecesi
                                                                from kont_stok_har_baslik bb
                                                                left join kont_stok_har ss on (bb.kontstokharbaslikid = ss.kontstokharbaslikid)
-                                                               where bb.islemtarihi =
+                                                               where (bb.islemtarihi, ss.kontstokharid) =
                                                                (
-                                                                  select max(b.islemtarihi)
+                                                                  select max(b.islemtarihi), s.kontstokharid
                                                                   from kont_stok_har_baslik b
                                                                   left join kont_stok_har s on (b.kontstokharbaslikid = s.kontstokharbaslikid)
                                                                   where b.aktif=1
@@ -615,7 +615,7 @@ namespace MeldeVik.konteyner
                                                                            from kont_muhur_stok_har
                                                                            where muhurcikistarihi is null and kontdepoid = {0} 
                                                                            and konhatid = {1} and muhurno = '{2}'", pkontdepoid, pkonhatid, SqlMetin(pmuhurno)), cnn);
-                if (dt.Rows.Count > 1)
+                if (dt.Rows.Count > 0)
                     return dt.Rows[0]["muhurno"].ToString();
 
                 return null;

@@ -348,7 +348,7 @@ namespace MeldeVik.stok
             public decimal? tevkifat { get; set; }
             public decimal? tevkifattl { get; set; }
             public decimal? tevkifatbaslik { get; set; }
-            public decimal? tevkifatmhhesaptanimid { get; set; }
+            public int? tevkifatmhhesaptanimid { get; set; }
             public DBIslemKodu dbIslem { get; set; }
             #endregion
 

@@ -225,7 +225,7 @@ namespace MeldeVik.stok
                                           ag.kategoriadi || ' ' || agt.tanim  as tanim, agt.sira+1 sira
                               FROM aracgruptree agt, st_kategoriler ag where agt.ustid = ag.stkategoriid)
                       SELECT id, ustid, tanim, sira  FROM aracgruptree a 
-                      LIMIT 1 "
+                      ORDER BY sira DESC LIMIT 1 "
                     , katgId.ToString()), Genel.GenelStatic.myDBUtils.GetConn());
 
             if (t.Rows.Count == 0) return "";
@@ -241,8 +241,8 @@ namespace MeldeVik.stok
         }
         public static decimal StokHarCikisSay(int stokHarId, NpgsqlConnection conn)
         {
-            DataTable t = MyDBUtils.GetAsTable("select count(*) from st_stok_har h where h.girisststokharid = 1", conn);
-            if (t.Rows.Count == 1) return 0.0m;
+            DataTable t = MyDBUtils.GetAsTable("select count(*) from st_stok_har h where h.girisststokharid = " + stokHarId, conn);
+            if (t.Rows.Count == 0) return 0.0m;
             return MyFunctions.OndalikSayiOlarak(t.Rows[0][0]);
         }
 
@@ -261,7 +261,7 @@ namespace MeldeVik.stok
             foreach (DataRow r in t.Rows)
             {
                 int girisId = MyFunctions.TamSayiOlarak(r["ststokharid"]);
-                decimal kalan = MyFunctions.TamSayiOlarak(r["kalan"]);
+                decimal kalan = MyFunctions.OndalikSayiOlarak(r["kalan"]);
                 // Quantities already taken from an entry line in the pending document are added
                 // back before comparing. Example: kalan 3 plus 2 listed for this entry covers
                 // miktar 5.
@@ -485,7 +485,7 @@ namespace MeldeVik.stok
                                           ag.kategoriadi || ' ' || agt.tanim  as tanim, agt.sira+1 sira
                               FROM aracgruptree agt, hzm_kategoriler ag where agt.ustid = ag.hzmkategoriid)
                       SELECT id, ustid, tanim, sira  FROM aracgruptree a 
-                      LIMIT 1 "
+                      ORDER BY sira DESC LIMIT 1 "
                     , katgId.ToString()), Genel.GenelStatic.myDBUtils.GetConn());
 
             if (t.Rows.Count == 0) return "";

@@ -268,7 +268,7 @@ namespace MeldeVik.utils
                       MailMessage msg = new MailMessage();
                       NetworkCredential netCred = new NetworkCredential(User, Sifre);
                       // SSL False
-                      client.UseDefaultCredentials = true;
+                      client.UseDefaultCredentials = false;
                       client.Credentials = netCred;
                       
                       // A sender on the notification row takes precedence over the BL_SENDER
@@ -546,7 +546,7 @@ namespace MeldeVik.utils
                       MailMessage msg = new MailMessage();
                       NetworkCredential netCred = new NetworkCredential(User, Sifre);
 
-                      client.UseDefaultCredentials = true;
+                      client.UseDefaultCredentials = false;
                       client.Credentials = netCred;
                       if (Convert.IsDBNull(rw["gonderen"]))
                       {

@@ -450,9 +450,7 @@ namespace MeldeVik.utils
                 har.tevkifatbaslik = Convert.IsDBNull(item[cname]) ? new decimal?(0M) : new decimal?(Convert.ToDecimal(item[cname]));
 
                 cname = "tevkifatmhhesaptanimid";
-                // This value comes from the tevkifatmhhesaptanimid column and is written into
-                // urunststokid, replacing the urunststokid value read earlier in the same loop.
-                har.urunststokid = Convert.IsDBNull(item[cname]) ? null : new int?(Convert.ToInt32(item[cname]));
+                har.tevkifatmhhesaptanimid = Convert.IsDBNull(item[cname]) ? null : new int?(Convert.ToInt32(item[cname]));
 
                 stBelgeHar.Hareketler.Add(har);
             }
@@ -516,19 +514,83 @@ namespace MeldeVik.utils
             DataTable s1dt = ds.Tables[mainTable];
             DataTable s2dt = ds.Tables[detailTable];
 
-            DataRow s1Row = s1dt.NewRow();
-            // The id comes from the header sequence before the row is filled.
-            s1Row["ststokharbaslikid"] = MyDBUtils.SeqAl("st_stok_har_baslik_seq", pgConn);
-
-
             StStokHarBaslik baslik = stHarBilgi.Baslik;
+
+            DataRow s1Row;
+            if (stHarBilgi.dbIslem == DBIslemKodu.Added)
+            {
+                s1Row = s1dt.NewRow();
+                // The id was taken from the header sequence by stokHarBilgiValidate.
+                s1Row["ststokharbaslikid"] = baslik.ststokharbaslikid;
+                s1dt.Rows.Add(s1Row);
+            }
+            else
+            {
+                // An existing document is changed in place: its header and lines are loaded first.
+                MyDBUtils.AddToTable(s1dt, "SELECT * FROM st_stok_har_baslik WHERE ststokharbaslikid = " + baslik.ststokharbaslikid, pgConn);
+                MyDBUtils.AddToTable(s2dt, "SELECT * FROM st_stok_har WHERE ststokharbaslikid = " + baslik.ststokharbaslikid, pgConn);
+                s1Row = s1dt.Rows[0];
+            }
+            SatirDoldur(s1Row, baslik);
+            // StStokHarBilgiYukle reads the withholding definition from this column.
+            s1Row["tevkifatmhhesaptanimid"] = (object)baslik.sttevkifattanimid ?? DBNull.Value;
 
             if (baslik.hesapkartkodu != null)
             {
                 s1Row["hesapkartkodu"] = baslik.hesapkartkodu;
                 s1Row["hesapid"] = baslik.hesapid;
             }
+
+            NpgsqlHelper.GetBuilderWithGeneratedCommands(ref s2da);
+            foreach (StStokHar har in stHarBilgi.Hareketler)
+            {
+                if (har.dbIslem == DBIslemKodu.Unchanged) continue;
+                DataRow s2Row;
+                if (har.dbIslem == DBIslemKodu.Added)
+                {
+                    har.ststokharid = MyDBUtils.SeqAl("st_stok_har_seq", pgConn);
+                    s2Row = s2dt.NewRow();
+                    s2dt.Rows.Add(s2Row);
+                }
+                else
+                {
+                    s2Row = s2dt.Select("ststokharid = " + har.ststokharid)[0];
+                    if (har.dbIslem == DBIslemKodu.Deleted)
+                    {
+                        s2Row.Delete();
+                        continue;
+                    }
+                }
+                har.ststokharbaslikid = baslik.ststokharbaslikid;
+                SatirDoldur(s2Row, har);
+            }
+
+            // The header and its lines are written together or not at all.
+            MyDBUtils.start_transaction(pgConn);
+            try
+            {
+                s1da.Update(ds, mainTable);
+                s2da.Update(ds, detailTable);
+                MyDBUtils.commit(pgConn);
+            }
+            catch (Exception)
+            {
+                MyDBUtils.rollback(pgConn);
+                throw;
+            }
             return 0;
+        }
+
+        /// <summary>
+        /// Copies the model's properties into the row's columns of the same name; null becomes DBNull.
+        /// </summary>
+        static void SatirDoldur(DataRow row, object model)
+        {
+            foreach (DataColumn c in row.Table.Columns)
+            {
+                var p = model.GetType().GetProperty(c.ColumnName);
+                if (p != null) row[c] = p.GetValue(model) ?? DBNull.Value;
+            }
         }
 
 
