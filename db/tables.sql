@@ -481,7 +481,7 @@ CREATE TABLE db1.guven_kasalar_yetki (
     onay3 integer,
     onay4 integer,
     sil integer,
-    talepsizkayit text,
+    talepsizkayit integer,
     userkodu text
 );
 

@@ -454,7 +454,8 @@ namespace prj1
                 }
                 else
                 {
-                    npgsAdapt.SelectCommand.Parameters.Add(new NpgsqlParameter("p" + (i + 1).ToString(), parameterList[i]));    
+                    // Sent untyped, as a literal would be, so PostgreSQL takes it as the type it is compared with.
+                    npgsAdapt.SelectCommand.Parameters.Add(new NpgsqlParameter("p" + (i + 1).ToString(), NpgsqlTypes.NpgsqlDbType.Unknown) { Value = parameterList[i] });    
                 }
 
                 

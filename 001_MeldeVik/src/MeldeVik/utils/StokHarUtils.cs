@@ -168,7 +168,7 @@ namespace MeldeVik.utils
             cname = "adresid";
             baslik.adresid = Convert.IsDBNull(row[cname]) ? null : new int?(Convert.ToInt32(row[cname]));
             cname = "belgeno";
-            baslik.belgeno = Convert.IsDBNull(row[cname]) ? null : new long?(Convert.ToInt32(row[cname]));
+            baslik.belgeno = Convert.IsDBNull(row[cname]) ? null : new long?(Convert.ToInt64(row[cname]));
             baslik.belgeseri = Convert.ToString(row["belgeseri"]);
             cname = "belgetarihi";
             baslik.belgetarihi = Convert.IsDBNull(row[cname]) ? null : new DateTime?(Convert.ToDateTime(row[cname]));
