@@ -3,11 +3,6 @@ SET search_path TO db1, db12008, pg_catalog;
 
 -- Stock and invoice documents -----------------------------------------------------------------
 
--- The document types of the purchase/sales units' rights (GuvenAlSatBirimYetkileri): the active
--- types of the stock document screen (ekrantipi 2).
-CREATE OR REPLACE VIEW v_belge_tipleri_alsat AS
-    SELECT belgetipid FROM belge_tipleri WHERE aktif = 1 AND ekrantipi = 2;
-
 -- After assignment lines are deleted, each holder's record of an item (item, serial, fixture no.)
 -- is rebuilt from the assignment lines that remain: the holder keeps the item while more went out
 -- to it than came back (cikismiktar - girismiktar > 0), pointing at its latest line.

@@ -2,24 +2,24 @@
 -- Loaded by schema.sql; every relation lives in db1 (the period schema db12008 holds cari_har).
 
 CREATE TABLE db1.alsat_birim_belge_yetkileri (
-    aktif integer,
+    aktif integer NOT NULL DEFAULT 1,
     alsatbirimid integer,
     belgetipid integer,
-    deg integer,
-    ekle integer,
+    deg integer NOT NULL DEFAULT 0,
+    ekle integer NOT NULL DEFAULT 0,
     kullgrupid integer,
-    oku integer,
-    onay1 integer,
-    onay2 integer,
-    onay3 integer,
-    onay4 integer,
-    onaybeklemez text,
-    sil integer,
+    oku integer NOT NULL DEFAULT 0,
+    onay1 integer NOT NULL DEFAULT 0,
+    onay2 integer NOT NULL DEFAULT 0,
+    onay3 integer NOT NULL DEFAULT 0,
+    onay4 integer NOT NULL DEFAULT 0,
+    onaybeklemez integer NOT NULL DEFAULT 0,
+    sil integer NOT NULL DEFAULT 0,
     userkodu text
 );
 
 CREATE TABLE db1.alsat_birimleri (
-    alsatbirimid integer
+    alsatbirimid integer PRIMARY KEY
 );
 
 CREATE TABLE db1.arac_alt_markalari (
@@ -33,8 +33,10 @@ CREATE TABLE db1.arac_cinsleri (
 );
 
 CREATE TABLE db1.arac_gruplari (
+    aktif integer DEFAULT 1,
+    altbolgeid integer,
     aracgrupadi text,
-    aracgrupid integer,
+    aracgrupid integer PRIMARY KEY,
     sorumluid integer,
     ustaracgrupid integer
 );
@@ -196,10 +198,10 @@ CREATE TABLE db1.belge_tipleri (
     masrafdetaytransit integer NOT NULL DEFAULT 0,
     modul integer,
     odemekontrol integer,
-    onay1 integer,
-    onay2 integer,
-    onay3 integer,
-    onay4 integer,
+    onay1 integer NOT NULL DEFAULT 0,
+    onay2 integer NOT NULL DEFAULT 0,
+    onay3 integer NOT NULL DEFAULT 0,
+    onay4 integer NOT NULL DEFAULT 0,
     siparisodeme integer,
     sirketbelgesi integer,
     stok integer NOT NULL DEFAULT 0,
@@ -364,13 +366,13 @@ CREATE TABLE db1.dokuman_listesi (
     deguserkodu text,
     degzaman timestamp,
     dokumanadi text,
-    dokumanlisteid integer,
+    dokumanlisteid serial PRIMARY KEY,
     dokumantipid integer,
     dokumantipleridetayid integer,
     dosyaadi text,
     dosyauzantisi text,
     masterid integer,
-    onsecili text,
+    onsecili integer NOT NULL DEFAULT 0,
     perspuantajizintaleplistid integer
 );
 
@@ -378,9 +380,9 @@ CREATE TABLE db1.dokuman_tipleri (
     aciklama text,
     adi text,
     dizin text,
-    dokumantipid integer,
-    kucukresim text,
-    yetkituru text
+    dokumantipid integer PRIMARY KEY,
+    kucukresim integer NOT NULL DEFAULT 0,
+    yetkituru integer NOT NULL DEFAULT 0
 );
 
 CREATE TABLE db1.dokuman_tipleri_detay (
@@ -422,10 +424,12 @@ CREATE TABLE dorlaria.dorlaria_params (
 );
 
 CREATE TABLE dorlaria.dorlaria_pers_aktarim (
-    aktarmadurumu text,
+    aktarmadurumu integer,
     masrafmid integer,
-    sirket integer,
-    sonaktarmauserkodu text
+    sirket integer PRIMARY KEY,
+    sonaktarmauserkodu text,
+    sonaktarmatarih timestamp,
+    hatalog text
 );
 
 CREATE TABLE db1.ehliyet_tipleri (
@@ -460,13 +464,13 @@ CREATE TABLE db1.guven_form (
     action text,
     area text,
     controller text,
-    defaracgrup text,
-    defgenel text,
-    defkendi text,
-    defmasrafmerkezi text,
-    defsirket text,
+    defaracgrup integer NOT NULL DEFAULT 0,
+    defgenel integer NOT NULL DEFAULT 0,
+    defkendi integer NOT NULL DEFAULT 0,
+    defmasrafmerkezi integer NOT NULL DEFAULT 0,
+    defsirket integer NOT NULL DEFAULT 0,
     formadi text,
-    guvenformid integer,
+    guvenformid integer PRIMARY KEY,
     tip integer
 );
 
@@ -486,19 +490,19 @@ CREATE TABLE db1.guven_kasalar_yetki (
 );
 
 CREATE TABLE db1.guven_kont_depo_yetki (
-    degsure text,
+    degsure integer,
     duzenle integer,
     ekle integer,
-    kontcheckdigit text,
+    kontcheckdigit integer,
     kontdepoid integer,
     oku integer,
-    ontanimli text,
-    raporkilit text,
+    ontanimli integer,
+    raporkilit integer,
     sil integer,
-    talepgerial text,
-    taleponay text,
-    talepreddet text,
-    transfer text,
+    talepgerial integer,
+    taleponay integer,
+    talepreddet integer,
+    transfer integer,
     userkodu text
 );
 
@@ -531,11 +535,11 @@ CREATE TABLE db1.guven_kull_grup_kar_mer_yetki (
 CREATE TABLE db1.guven_kull_grup_ozel_yetki (
     guvenozelyetkikodu text,
     kullgrupid integer,
-    yetki1 text,
-    yetki2 text,
-    yetki3 text,
-    yetki4 text,
-    yetki5 text
+    yetki1 integer NOT NULL DEFAULT 0,
+    yetki2 integer NOT NULL DEFAULT 0,
+    yetki3 integer NOT NULL DEFAULT 0,
+    yetki4 integer NOT NULL DEFAULT 0,
+    yetki5 integer NOT NULL DEFAULT 0
 );
 
 CREATE TABLE db1.guven_kull_yakit_depo_yetki (
@@ -554,12 +558,12 @@ CREATE TABLE db1.guven_mus_tems_grp_yetki (
 );
 
 CREATE TABLE db1.guven_ozel_yetki_kodlari (
-    guvenozelyetkikodu text,
-    yetki1 text,
-    yetki2 text,
-    yetki3 text,
-    yetki4 text,
-    yetki5 text
+    guvenozelyetkikodu text PRIMARY KEY,
+    yetki1 integer NOT NULL DEFAULT 0,
+    yetki2 integer NOT NULL DEFAULT 0,
+    yetki3 integer NOT NULL DEFAULT 0,
+    yetki4 integer NOT NULL DEFAULT 0,
+    yetki5 integer NOT NULL DEFAULT 0
 );
 
 CREATE TABLE db1.guven_pers_banka_sirket_yetki (
@@ -570,19 +574,21 @@ CREATE TABLE db1.guven_pers_banka_sirket_yetki (
 
 CREATE TABLE db1.guven_pers_belge_yetki (
     belgetipid integer,
-    degsure text,
+    degsure integer,
     oku integer,
     userkodu text
 );
 
 CREATE TABLE db1.guven_pers_puantaj_yetki (
-    degsure text,
+    degsure integer,
     ekle integer,
     haftakontrol text,
     oku integer,
-    onay text,
+    onay integer,
     perspuantajgrupid integer,
-    userkodu text
+    userkodu text,
+    guvenperspuantajyetkiid serial PRIMARY KEY,
+    degsurekontrol integer
 );
 
 CREATE TABLE db1.guven_snr_grp_hsp_karti_yetki (
@@ -611,6 +617,7 @@ CREATE TABLE db1.guven_teknik_servis_atolye_yetki (
 CREATE TABLE db1.hesap_kartlari (
     hesapkartadi text,
     hesapkartkodu integer PRIMARY KEY,
+    karttipi integer,
     musterikodu text,
     vd text,
     vdno text
@@ -717,8 +724,8 @@ CREATE TABLE db1.kasalar (
     deguserkodu text,
     degzaman timestamp,
     kasaadi text,
-    kasaeldenodemekatsayi numeric,
-    kasaeldenodemelimit numeric,
+    kasaeldenodemekatsayi numeric NOT NULL DEFAULT 0,
+    kasaeldenodemelimit numeric NOT NULL DEFAULT 0,
     kasaid integer PRIMARY KEY,
     kasatipi integer
 );
@@ -911,9 +918,9 @@ CREATE TABLE db1.kont_stok_har_tamir_bakim (
 );
 
 CREATE TABLE db1.kull_grup (
-    fwmusteritemsilcisi text,
-    kullgrupid integer,
-    musteritemsilcisi text
+    fwmusteritemsilcisi integer,
+    kullgrupid integer PRIMARY KEY,
+    musteritemsilcisi integer
 );
 
 CREATE TABLE db1.kull_grup_ind (
@@ -942,7 +949,7 @@ CREATE TABLE db1.kullanicilar (
 );
 
 CREATE TABLE db1.log (
-    id integer,
+    id integer PRIMARY KEY,
     kod text,
     mesaj text,
     oturumid integer,
@@ -997,7 +1004,7 @@ CREATE TABLE db1.para_birimleri (
 
 CREATE TABLE db1.parametreler (
     deger text,
-    parametre text,
+    parametre text PRIMARY KEY,
     tip text
 );
 
@@ -1010,7 +1017,7 @@ CREATE TABLE db1.pers_adresleri (
     degzaman timestamp,
     ilce_semt text,
     koy_mahalle text,
-    persadresid integer,
+    persadresid integer PRIMARY KEY,
     personelid integer,
     postakodu text
 );
@@ -1025,17 +1032,17 @@ CREATE TABLE db1.pers_banka_hesaplari (
     extid integer,
     iban text,
     maashesabi text,
-    persbankahesapid integer,
+    persbankahesapid integer PRIMARY KEY,
     personelid integer
 );
 
 CREATE TABLE db1.pers_cari_har (
     aciklama text,
     acuserkodu text,
-    aczaman timestamp,
+    aczaman timestamp DEFAULT now(),
     aktif integer,
     alacak numeric,
-    basimsayisi text,
+    basimsayisi integer DEFAULT 0,
     belgeserino text,
     belgetipid integer,
     bolgeid integer,
@@ -1047,17 +1054,17 @@ CREATE TABLE db1.pers_cari_har (
     departmanid integer,
     donem text,
     dovizkuru numeric,
-    ekrantipi text,
+    ekrantipi integer,
     eldenodemekasaid integer,
     evrakno text,
-    hesapkesim text,
+    hesapkesim integer,
     islemtarihi timestamp,
     masrafmid integer,
-    odeme text,
+    odeme integer DEFAULT 0,
     odemezaman timestamp,
     parabirimi text,
     pb2tutar numeric,
-    perscariharid integer,
+    perscariharid integer PRIMARY KEY,
     personelid integer,
     sirket integer,
     taksitid integer,
@@ -1065,6 +1072,21 @@ CREATE TABLE db1.pers_cari_har (
     teslimedenpersid integer,
     tltutar numeric,
     trafikcezaid integer
+);
+
+CREATE TABLE db1.pers_cari_har_odeme_talep (
+    perscariharodemetalepid serial PRIMARY KEY,
+    personelid integer NOT NULL,
+    belgetipid integer,
+    tutar numeric NOT NULL,
+    durum integer NOT NULL DEFAULT 10,
+    aciklama text,
+    surecaciklama text,
+    perscariharid integer,
+    acuserkodu text,
+    aczaman timestamp DEFAULT now(),
+    deguserkodu text,
+    degzaman timestamp
 );
 
 CREATE TABLE db1.pers_demirbaslari (
@@ -1077,8 +1099,10 @@ CREATE TABLE db1.pers_demirbaslari (
 );
 
 CREATE TABLE db1.pers_departman_birimleri (
+    aktif integer DEFAULT 1,
     departmanbirimadi text,
-    persdepartmanbirimid integer,
+    departmanid integer,
+    persdepartmanbirimid integer PRIMARY KEY,
     personelid integer,
     ustdepartmanbirimid integer
 );
@@ -1090,14 +1114,15 @@ CREATE TABLE db1.pers_ehliyet (
     deguserkodu text,
     degzaman timestamp,
     ehliyettipid integer,
-    persehliyetid integer,
+    persehliyetid integer PRIMARY KEY,
     personelid integer,
     verilistarihi timestamp
 );
 
 CREATE TABLE db1.pers_gorevleri (
-    persgorevid integer,
-    perssifatid integer
+    persgorevid integer PRIMARY KEY,
+    perssifatid integer,
+    persgorevadi text
 );
 
 CREATE TABLE db1.pers_hakedis (
@@ -1106,22 +1131,26 @@ CREATE TABLE db1.pers_hakedis (
     ay integer,
     brutmaas numeric,
     brutucret numeric,
-    damgavergisi text,
+    damgavergisi numeric,
     deguserkodu text,
     degzaman timestamp,
     extid integer,
-    gelirvergisi text,
-    genelekmaliyet text,
+    gelirvergisi numeric,
+    genelekmaliyet numeric,
     hesapkesimuserkodu text,
     iscisgkkesintiprim numeric,
-    issizliksigortaiscipayi text,
-    issizliksigortaisverenpayi text,
-    isverenmalimesuliyet text,
-    oncekiaydandevir text,
-    pershakedisid integer,
+    issizliksigortaiscipayi numeric,
+    issizliksigortaisverenpayi numeric,
+    isverenmalimesuliyet numeric,
+    oncekiaydandevir numeric,
+    pershakedisid integer PRIMARY KEY,
     personelid integer,
-    sgkisverenpayi text,
-    yil integer
+    sgkisverenpayi numeric,
+    yil integer,
+    hesapkesimtarihi timestamp,
+    hesapkesimturu integer,
+    hesapkesimdurum integer,
+    hesapkesimhatalog text
 );
 
 CREATE TABLE db1.pers_hakedis_ucret_hesap_pusulasi (
@@ -1172,7 +1201,7 @@ CREATE TABLE db1.pers_hakedis_ucret_hesap_pusulasi (
     ozelkesintiicrataksidi text,
     ozelkesintiizinavans text,
     ozelkesintitersbakiye numeric,
-    pershakedisucrethesappusulaid integer,
+    pershakedisucrethesappusulaid integer PRIMARY KEY,
     personelid integer,
     sosyalyardimgeneltoplam text,
     sosyalyardimihbartaz text,
@@ -1211,7 +1240,7 @@ CREATE TABLE db1.pers_masraf_merkezleri (
     aktif integer,
     masrafmid integer,
     oran numeric,
-    persmasrafmid integer,
+    persmasrafmid integer PRIMARY KEY,
     personelid integer
 );
 
@@ -1223,54 +1252,85 @@ CREATE TABLE db1.pers_meslek_tanimlari (
     degzaman timestamp,
     persmeslekadi text,
     persmeslekkodu text,
-    persmeslektanimid integer
+    persmeslektanimid integer PRIMARY KEY
 );
 
 CREATE TABLE db1.pers_puantaj (
     acuserkodu text,
     aczaman timestamp,
     ay integer,
-    bayrammesaisi text,
-    ekstramesai text,
-    ekstramesai2 text,
-    haftaicifazlamesai text,
-    haftasonumesaisi text,
-    mazeretizni text,
-    mazeretsizgelmemek text,
+    bayrammesaisi numeric DEFAULT 0,
+    ekstramesai numeric DEFAULT 0,
+    ekstramesai2 numeric DEFAULT 0,
+    haftaicifazlamesai numeric DEFAULT 0,
+    haftasonumesaisi numeric DEFAULT 0,
+    mazeretizni numeric DEFAULT 0,
+    mazeretsizgelmemek numeric DEFAULT 0,
     personelid integer,
-    perspuantajid integer,
-    rapor text,
-    toplamgun text,
-    ucretsizizin text,
+    perspuantajid integer PRIMARY KEY,
+    rapor numeric DEFAULT 0,
+    toplamgun numeric,
+    ucretsizizin numeric DEFAULT 0,
     yil integer,
-    yillikizin text
+    yillikizin numeric DEFAULT 0,
+    UNIQUE (personelid, yil, ay)
 );
 
 CREATE TABLE db1.pers_puantaj_detay (
     personelid integer,
     perspuantajkodid integer,
-    perspuantajtarihi timestamp
+    perspuantajtarihi date,
+    perspuantajdetayid serial PRIMARY KEY,
+    mesai numeric DEFAULT 0,
+    perspuantajgrupid integer,
+    persgorevid integer,
+    acuserkodu text,
+    aczaman timestamp DEFAULT now(),
+    deguserkodu text,
+    degzaman timestamp,
+    UNIQUE (personelid, perspuantajtarihi)
 );
 
 CREATE TABLE db1.pers_puantaj_gruplari (
     aktif integer,
-    ayicimesaikontrol text,
-    ayliksabitprimgunlimit text,
-    ayliksabitprimmazeret text,
-    gunlimit text,
-    perspuantajgrupid integer
+    ayicimesaikontrol integer,
+    ayliksabitprimgunlimit integer,
+    ayliksabitprimmazeret integer,
+    gunlimit integer,
+    perspuantajgrupid integer PRIMARY KEY
 );
 
 CREATE TABLE db1.pers_puantaj_kodlari (
-    mesaidurum text,
-    perspuantajkodid integer,
+    mesaidurum integer DEFAULT 0,
+    perspuantajkodid integer PRIMARY KEY,
     puantajkodu text,
-    toplamcalismagunu text
+    toplamcalismagunu integer DEFAULT 0,
+    haftatatilikontrol integer DEFAULT 0,
+    resmitatilkontrol integer DEFAULT 0,
+    yarimguncalismakontrol integer DEFAULT 0
 );
 
 CREATE TABLE db1.pers_puantaj_onay (
     perspuantajgrupid integer,
-    perspuantajtarihi timestamp
+    perspuantajtarihi date,
+    acuserkodu text,
+    aczaman timestamp DEFAULT now(),
+    PRIMARY KEY (perspuantajgrupid, perspuantajtarihi)
+);
+
+CREATE TABLE db1.pers_puantaj_izin_talep_list (
+    perspuantajizintaleplistid serial PRIMARY KEY,
+    personelid integer NOT NULL,
+    izintipi integer,
+    izinbaslangictarihi timestamp,
+    isebaslamatarihi timestamp,
+    izingun integer,
+    durum integer NOT NULL DEFAULT 10,
+    aciklama text,
+    acuserkodu text,
+    aczaman timestamp DEFAULT now(),
+    deguserkodu text,
+    degzaman timestamp
 );
 
 CREATE TABLE db1.pers_telefonlari (
@@ -1301,7 +1361,7 @@ CREATE TABLE db1.pers_yakinlari (
     ilksoyadi text,
     okuyor text,
     personelid integer,
-    persyakinid integer,
+    persyakinid integer PRIMARY KEY,
     sakatlik text,
     soyadi text,
     tckimlikno text,
@@ -1314,7 +1374,7 @@ CREATE TABLE db1.personel (
     aczaman timestamp,
     adi text,
     adlisicilkaydi text,
-    agiodenmiyor text,
+    agiodenmiyor integer,
     aktif integer,
     anaadi text,
     ayliksabitprim numeric,
@@ -1344,7 +1404,7 @@ CREATE TABLE db1.personel (
     eskihukumlu text,
     fazlamesaiatap text,
     fazlamesaimikro text,
-    genelekmaliyet1 text,
+    genelekmaliyet1 numeric,
     gozalti text,
     irsaliyeucretiodeniyor text,
     isegiristarihi timestamp,
@@ -1359,7 +1419,7 @@ CREATE TABLE db1.personel (
     mazotprimiodeniyor text,
     mecburihizmet text,
     medenidurum text,
-    mesaiodeniyor text,
+    mesaiodeniyor integer,
     netmaas numeric,
     netmaasbirimkodu text,
     nufusailesirano text,
@@ -1380,13 +1440,13 @@ CREATE TABLE db1.personel (
     perscikissebepid integer,
     persgorevid integer,
     persmeslektanimid integer,
-    personelid integer,
+    personelid integer PRIMARY KEY,
     perspuantajgrupid integer,
     primodeniyor text,
     resmibrutmaas numeric,
     resminetmaas numeric,
-    seferprimi text,
-    seferprimiodeniyor text,
+    seferprimi numeric,
+    seferprimiodeniyor integer,
     seyahatengeli text,
     sgkemeklicalismagunu text,
     sgksubeid integer,
@@ -1399,8 +1459,9 @@ CREATE TABLE db1.personel (
     terormagduru text,
     tip integer,
     vergisicilno text,
-    yemekucretigunluk text,
-    yolucretigunluk text
+    yemekucretigunluk numeric,
+    yolucretigunluk numeric,
+    egitimdurumu text
 );
 
 CREATE TABLE db1.pt_arac_hatlari (
@@ -1718,22 +1779,22 @@ CREATE TABLE db1.pys_soforler (
 CREATE TABLE db1.rapor_kull_grup_yetki (
     kullgrupid integer,
     raporkodu text,
-    yetki text
+    yetki integer
 );
 
 CREATE TABLE db1.raporlar (
-    defyetki text,
-    raporkodu text
+    defyetki integer NOT NULL DEFAULT 0,
+    raporkodu text PRIMARY KEY
 );
 
 CREATE TABLE db1.resmi_tatil_gunleri (
-    tatilsure text,
-    tatiltarihi timestamp
+    tatilsure numeric,
+    tatiltarihi timestamp PRIMARY KEY
 );
 
 CREATE TABLE db1.sayaclar (
-    anahtar text,
-    sayac text
+    anahtar text PRIMARY KEY,
+    sayac integer NOT NULL DEFAULT 0
 );
 
 CREATE TABLE db1.sgk_subeleri (
@@ -1747,7 +1808,7 @@ CREATE TABLE db1.sgk_subeleri (
     sgkisyeriadresi text,
     sgksicilno text,
     sgksubeadi text,
-    sgksubeid integer,
+    sgksubeid integer PRIMARY KEY,
     sirket integer
 );
 
@@ -2167,7 +2228,7 @@ CREATE TABLE db1.toplu_islemler (
     aciklama text,
     islem text,
     islemzamani timestamp,
-    topluislemid integer,
+    topluislemid integer PRIMARY KEY,
     userkodu text
 );
 
