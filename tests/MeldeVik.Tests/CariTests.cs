@@ -149,10 +149,10 @@ namespace MeldeVik.Tests
             Db.Calistir(@"insert into guven_kasalar_yetki (userkodu, kasaid, belgetipid, oku, duzenle, ekle, sil) values
                     ('t913', 9131, 9131, 1, 0, 1, 0), ('t913', 9131, 9131, 0, 1, 0, 0);
                 insert into kull_grup_ind (kullgrupid, userkodu) values (9131, 't913'), (9132, 't913');
-                insert into guven_ozel_yetki_kodlari (guvenozelyetkikodu, yetki1, yetki2) select k, '0', '0' from unnest(array['FATURA_ODEME_TALEP', 'FATURA_ODEME_DURUM']) k
+                insert into guven_ozel_yetki_kodlari (guvenozelyetkikodu, yetki1, yetki2) select k, 0, 0 from unnest(array['FATURA_ODEME_TALEP', 'FATURA_ODEME_DURUM']) k
                     where not exists (select 1 from guven_ozel_yetki_kodlari where guvenozelyetkikodu = k);
                 insert into guven_kull_grup_ozel_yetki (guvenozelyetkikodu, kullgrupid, yetki1, yetki2) values
-                    ('FATURA_ODEME_TALEP', 9131, '1', '0'), ('FATURA_ODEME_TALEP', 9132, '0', '2'), ('FATURA_ODEME_DURUM', 9132, '1', null);");
+                    ('FATURA_ODEME_TALEP', 9131, 1, 0), ('FATURA_ODEME_TALEP', 9132, 0, 2), ('FATURA_ODEME_DURUM', 9132, 1, 0);");
             using (var c = Db.Baglan())
             {
                 KasaUtils.Kasa k = KasaUtils.KasaBilgiAl(9131, c);
