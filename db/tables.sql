@@ -2,24 +2,24 @@
 -- Loaded by schema.sql; every relation lives in db1 (the period schema db12008 holds cari_har).
 
 CREATE TABLE db1.alsat_birim_belge_yetkileri (
-    aktif integer,
+    aktif integer NOT NULL DEFAULT 1,
     alsatbirimid integer,
     belgetipid integer,
-    deg integer,
-    ekle integer,
+    deg integer NOT NULL DEFAULT 0,
+    ekle integer NOT NULL DEFAULT 0,
     kullgrupid integer,
-    oku integer,
-    onay1 integer,
-    onay2 integer,
-    onay3 integer,
-    onay4 integer,
-    onaybeklemez text,
-    sil integer,
+    oku integer NOT NULL DEFAULT 0,
+    onay1 integer NOT NULL DEFAULT 0,
+    onay2 integer NOT NULL DEFAULT 0,
+    onay3 integer NOT NULL DEFAULT 0,
+    onay4 integer NOT NULL DEFAULT 0,
+    onaybeklemez integer NOT NULL DEFAULT 0,
+    sil integer NOT NULL DEFAULT 0,
     userkodu text
 );
 
 CREATE TABLE db1.alsat_birimleri (
-    alsatbirimid integer
+    alsatbirimid integer PRIMARY KEY
 );
 
 CREATE TABLE db1.arac_alt_markalari (
@@ -58,6 +58,15 @@ CREATE TABLE db1.arac_kira_sozlesmeleri (
     sonlanmasekli text,
     sozlesmetipi integer,
     yakitorani numeric
+);
+
+-- The equipment assigned to a vehicle (fn_arac_ekipman_zimmet_duzenle keeps it).
+CREATE TABLE db1.arac_ekipmanlari (
+    aracid integer NOT NULL,
+    ststokid integer NOT NULL,
+    serino text,
+    demirbasno text,
+    ststokharid integer
 );
 
 CREATE TABLE db1.arac_list_kademe_deger (
@@ -169,7 +178,7 @@ CREATE TABLE db1.araclar (
 CREATE TABLE db1.banka_hesaplari (
     aciklama text,
     aktif integer,
-    bankahesapid integer,
+    bankahesapid integer PRIMARY KEY,
     bankaid integer,
     bankasubeadi text,
     bankasubeid integer
@@ -187,92 +196,108 @@ CREATE TABLE db1.bankalar (
 );
 
 CREATE TABLE db1.belge_tipleri (
-    aktif integer,
+    aktif integer DEFAULT 1,
     alacakmhhesaptanimid integer,
     belgetipadi text,
-    belgetipid integer,
+    belgetipid integer PRIMARY KEY,
     borcmhhesaptanimid integer,
-    cariborcalacak numeric,
+    cariborcalacak integer NOT NULL DEFAULT 0,
     carigruplar text,
-    cariharalacakhesaptipi text,
-    cariharbaslikhesapborcalacak numeric,
-    cariharborchesaptipi text,
-    cariharkilitleme text,
-    demirbas text,
-    ekrantipi text,
-    ekrantipi2 text,
-    entegrasyon text,
+    cariharalacakhesaptipi integer,
+    cariharbaslikhesapborcalacak text,
+    cariharborchesaptipi integer,
+    cariharkilitleme integer,
+    demirbas integer NOT NULL DEFAULT 0,
+    ekrantipi integer,
+    ekrantipi2 integer,
+    entegrasyon integer,
     etiket_belgeno text,
-    etiket_belgetarihi timestamp,
+    etiket_belgetarihi text,
     evrakbaslik text,
-    faturagoster text,
-    gidertipi text,
-    giriscikis integer,
-    hesaptipi text,
-    hizmet integer,
+    faturagoster integer NOT NULL DEFAULT 0,
+    gidertipi integer,
+    giriscikis integer NOT NULL DEFAULT 0,
+    hesaptipi integer,
+    hizmet integer NOT NULL DEFAULT 0,
     iade integer,
     iptal integer,
     iptalbelgetipid integer,
-    iskonto text,
-    karmerkezi text,
-    kasayetkikontrol text,
-    kaynaktipi text,
-    masrafdetayhizmet text,
-    masrafdetaymal text,
-    masrafdetaytransit text,
-    modul text,
-    odemekontrol text,
-    onay1 integer,
-    onay2 integer,
-    onay3 integer,
-    onay4 integer,
-    siparisodeme text,
-    sirketbelgesi text,
-    stok integer,
-    stokkodutekrarlamaz text,
-    telteriatipi text,
-    teslimalan text,
-    teslimeden text,
-    transit text,
-    zimmet text
+    iskonto integer,
+    karmerkezi integer,
+    kasayetkikontrol integer DEFAULT 0,
+    kaynaktipi integer,
+    masrafdetayhizmet integer NOT NULL DEFAULT 0,
+    masrafdetaymal integer NOT NULL DEFAULT 0,
+    masrafdetaytransit integer NOT NULL DEFAULT 0,
+    modul integer,
+    odemekontrol integer,
+    onay1 integer NOT NULL DEFAULT 0,
+    onay2 integer NOT NULL DEFAULT 0,
+    onay3 integer NOT NULL DEFAULT 0,
+    onay4 integer NOT NULL DEFAULT 0,
+    siparisodeme integer,
+    sirketbelgesi integer,
+    stok integer NOT NULL DEFAULT 0,
+    stokkodutekrarlamaz integer NOT NULL DEFAULT 0,
+    telteriatipi integer,
+    teslimalan integer,
+    teslimeden integer,
+    transit integer NOT NULL DEFAULT 0,
+    zimmet integer
 );
 
 CREATE TABLE db1.bl_bildirim_alicilar (
-    blbildirimaliciid integer,
+    blbildirimaliciid serial PRIMARY KEY,
     blbildirimid integer,
-    durum integer,
+    durum integer DEFAULT 10,
     eposta text,
-    geribildirim text
+    geribildirim integer DEFAULT 0
 );
 
 CREATE TABLE db1.bl_bildirim_detay (
     alttext text,
-    blbildirimdetayid integer,
+    blbildirimdetayid serial PRIMARY KEY,
     blbildirimid integer,
     icerik text,
-    iceriktipi text,
+    iceriktipi integer DEFAULT 1,
     konu text
 );
 
 CREATE TABLE db1.bl_bildirim_detay_dosya (
-    blbildirimdetaydosyaid integer,
+    blbildirimdetaydosyaid serial PRIMARY KEY,
     blbildirimdetayid integer,
     dosya text,
-    embedded text
+    embedded integer DEFAULT 0
 );
 
 CREATE TABLE db1.bl_bildirimler (
-    blbildirimid integer,
+    blbildirimid serial PRIMARY KEY,
     bltanimid integer,
-    bltipid integer,
-    denemesay text,
-    durum integer,
+    bltipid integer DEFAULT 1,
+    denemesay integer DEFAULT 0,
+    durum integer DEFAULT 20,
     gonderen text,
-    uyari text
+    uyari text,
+    kaynakid integer,
+    kod integer,
+    islemtipi text,
+    acuserkodu text,
+    aczaman timestamp DEFAULT now()
+);
+
+-- The recipients of a notification definition (fn_bl_yeni, fn_bl_kont_edi copy them).
+CREATE TABLE db1.bl_tanim_alicilar (
+    bltanimid integer NOT NULL,
+    eposta text,
+    geribildirim integer DEFAULT 0
 );
 
 CREATE TABLE db1.bl_tanimlari (
-    bltanimid integer
+    bltanimid integer PRIMARY KEY,
+    bltanimadi text,
+    konu text,
+    icerik text,
+    iceriktipi integer DEFAULT 1
 );
 
 CREATE TABLE db1.cari_grup (
@@ -295,7 +320,7 @@ CREATE TABLE db12008.cari_har (
     belgeseri text,
     belgetipid integer,
     borc numeric,
-    borcalacak numeric,
+    borcalacak text,
     carigrupindid integer,
     cariharfisid integer,
     deguserkodu text,
@@ -305,8 +330,8 @@ CREATE TABLE db12008.cari_har (
     durumid integer,
     evrakno text,
     harekozellikkullan text,
-    harid integer,
-    hartipi text,
+    harid integer PRIMARY KEY,
+    hartipi integer,
     hesapid integer,
     islem text,
     islemid integer,
@@ -316,7 +341,7 @@ CREATE TABLE db12008.cari_har (
     pb3tutar numeric,
     pb4tutar numeric,
     pttrfogrenciid integer,
-    satirno text,
+    satirno integer,
     sirket integer,
     ststokharbaslikid integer,
     tarih timestamp,
@@ -327,11 +352,26 @@ CREATE TABLE db1.cari_har_fisi (
     acuserkodu text,
     aczaman timestamp,
     belgetipid integer,
-    cariharfisid integer,
+    cariharfisid integer PRIMARY KEY,
     cikishesapid integer,
     deguserkodu text,
     degzaman timestamp,
-    girishesapid integer
+    girishesapid integer,
+    belgeseri text,
+    belgeno text,
+    tarih timestamp,
+    giristutar numeric,
+    girisdovizkuru numeric,
+    girisparabirimi text,
+    cikistutar numeric,
+    cikisdovizkuru numeric,
+    cikisparabirimi text,
+    durumid integer,
+    tltutar numeric,
+    islemid integer,
+    donem text,
+    aciklama text,
+    evrakno integer
 );
 
 CREATE TABLE db1.departmanlar (
@@ -359,13 +399,13 @@ CREATE TABLE db1.dokuman_listesi (
     deguserkodu text,
     degzaman timestamp,
     dokumanadi text,
-    dokumanlisteid integer,
+    dokumanlisteid serial PRIMARY KEY,
     dokumantipid integer,
     dokumantipleridetayid integer,
     dosyaadi text,
     dosyauzantisi text,
     masterid integer,
-    onsecili text,
+    onsecili integer NOT NULL DEFAULT 0,
     perspuantajizintaleplistid integer
 );
 
@@ -373,9 +413,9 @@ CREATE TABLE db1.dokuman_tipleri (
     aciklama text,
     adi text,
     dizin text,
-    dokumantipid integer,
-    kucukresim text,
-    yetkituru text
+    dokumantipid integer PRIMARY KEY,
+    kucukresim integer NOT NULL DEFAULT 0,
+    yetkituru integer NOT NULL DEFAULT 0
 );
 
 CREATE TABLE db1.dokuman_tipleri_detay (
@@ -417,10 +457,12 @@ CREATE TABLE dorlaria.dorlaria_params (
 );
 
 CREATE TABLE dorlaria.dorlaria_pers_aktarim (
-    aktarmadurumu text,
+    aktarmadurumu integer,
     masrafmid integer,
-    sirket integer,
-    sonaktarmauserkodu text
+    sirket integer PRIMARY KEY,
+    sonaktarmauserkodu text,
+    sonaktarmatarih timestamp,
+    hatalog text
 );
 
 CREATE TABLE db1.ehliyet_tipleri (
@@ -455,13 +497,13 @@ CREATE TABLE db1.guven_form (
     action text,
     area text,
     controller text,
-    defaracgrup text,
-    defgenel text,
-    defkendi text,
-    defmasrafmerkezi text,
-    defsirket text,
+    defaracgrup integer NOT NULL DEFAULT 0,
+    defgenel integer NOT NULL DEFAULT 0,
+    defkendi integer NOT NULL DEFAULT 0,
+    defmasrafmerkezi integer NOT NULL DEFAULT 0,
+    defsirket integer NOT NULL DEFAULT 0,
     formadi text,
-    guvenformid integer,
+    guvenformid integer PRIMARY KEY,
     tip integer
 );
 
@@ -476,25 +518,35 @@ CREATE TABLE db1.guven_kasalar_yetki (
     onay3 integer,
     onay4 integer,
     sil integer,
-    talepsizkayit text,
+    talepsizkayit integer,
     userkodu text
 );
 
 CREATE TABLE db1.guven_kont_depo_yetki (
-    degsure text,
+    degsure integer,
     duzenle integer,
     ekle integer,
-    kontcheckdigit text,
+    kontcheckdigit integer,
     kontdepoid integer,
     oku integer,
-    ontanimli text,
-    raporkilit text,
+    ontanimli integer,
+    raporkilit integer,
     sil integer,
-    talepgerial text,
-    taleponay text,
-    talepreddet text,
-    transfer text,
+    talepgerial integer,
+    taleponay integer,
+    talepreddet integer,
+    transfer integer,
     userkodu text
+);
+
+CREATE TABLE db1.guven_kull_grup_belge_yetki (
+    belgetipid integer,
+    duzenle integer,
+    ekle integer,
+    kullgrupid integer,
+    oku integer,
+    sil integer,
+    talepsizkayit integer
 );
 
 CREATE TABLE db1.guven_kull_grup_form_yetki (
@@ -516,11 +568,11 @@ CREATE TABLE db1.guven_kull_grup_kar_mer_yetki (
 CREATE TABLE db1.guven_kull_grup_ozel_yetki (
     guvenozelyetkikodu text,
     kullgrupid integer,
-    yetki1 text,
-    yetki2 text,
-    yetki3 text,
-    yetki4 text,
-    yetki5 text
+    yetki1 integer NOT NULL DEFAULT 0,
+    yetki2 integer NOT NULL DEFAULT 0,
+    yetki3 integer NOT NULL DEFAULT 0,
+    yetki4 integer NOT NULL DEFAULT 0,
+    yetki5 integer NOT NULL DEFAULT 0
 );
 
 CREATE TABLE db1.guven_kull_yakit_depo_yetki (
@@ -539,12 +591,12 @@ CREATE TABLE db1.guven_mus_tems_grp_yetki (
 );
 
 CREATE TABLE db1.guven_ozel_yetki_kodlari (
-    guvenozelyetkikodu text,
-    yetki1 text,
-    yetki2 text,
-    yetki3 text,
-    yetki4 text,
-    yetki5 text
+    guvenozelyetkikodu text PRIMARY KEY,
+    yetki1 integer NOT NULL DEFAULT 0,
+    yetki2 integer NOT NULL DEFAULT 0,
+    yetki3 integer NOT NULL DEFAULT 0,
+    yetki4 integer NOT NULL DEFAULT 0,
+    yetki5 integer NOT NULL DEFAULT 0
 );
 
 CREATE TABLE db1.guven_pers_banka_sirket_yetki (
@@ -555,19 +607,21 @@ CREATE TABLE db1.guven_pers_banka_sirket_yetki (
 
 CREATE TABLE db1.guven_pers_belge_yetki (
     belgetipid integer,
-    degsure text,
+    degsure integer,
     oku integer,
     userkodu text
 );
 
 CREATE TABLE db1.guven_pers_puantaj_yetki (
-    degsure text,
+    degsure integer,
     ekle integer,
     haftakontrol text,
     oku integer,
-    onay text,
+    onay integer,
     perspuantajgrupid integer,
-    userkodu text
+    userkodu text,
+    guvenperspuantajyetkiid serial PRIMARY KEY,
+    degsurekontrol integer
 );
 
 CREATE TABLE db1.guven_snr_grp_hsp_karti_yetki (
@@ -596,6 +650,7 @@ CREATE TABLE db1.guven_teknik_servis_atolye_yetki (
 CREATE TABLE db1.hesap_kartlari (
     hesapkartadi text,
     hesapkartkodu integer PRIMARY KEY,
+    karttipi integer,
     musterikodu text,
     vd text,
     vdno text
@@ -606,19 +661,28 @@ CREATE TABLE db1.hesap_kartlari_kar_merk_ind (
     karmerkezid integer
 );
 
+-- The fixtures assigned to an account card (fn_hesap_kartlari_zimmet_duzenle keeps it).
+CREATE TABLE db1.hesap_kartlari_zimmetleri (
+    hesapkartkodu integer NOT NULL,
+    ststokid integer NOT NULL,
+    serino text,
+    demirbasno text,
+    ststokharid integer
+);
+
 CREATE TABLE db1.hesaplar (
     acuserkodu text,
     aczaman timestamp,
     aktif integer,
     bankahesapid integer,
     carikodu text,
-    defhesap text,
+    defhesap integer,
     deguserkodu text,
     degzaman timestamp,
     extid integer,
-    extsira text,
-    hesapid integer,
-    hesapkartkodu text,
+    extsira integer,
+    hesapid integer PRIMARY KEY,
+    hesapkartkodu integer,
     hesapkodu text,
     hesaptipid integer,
     kasaid integer,
@@ -634,7 +698,7 @@ CREATE TABLE db1.hizmetler (
     aktif integer,
     birimid integer,
     hizmetadi text,
-    hizmetid integer,
+    hizmetid integer PRIMARY KEY,
     hizmetkodu text,
     hzmkasatipid integer,
     hzmkategoriid integer,
@@ -706,10 +770,10 @@ CREATE TABLE db1.kasalar (
     deguserkodu text,
     degzaman timestamp,
     kasaadi text,
-    kasaeldenodemekatsayi text,
-    kasaeldenodemelimit text,
-    kasaid integer,
-    kasatipi text
+    kasaeldenodemekatsayi numeric NOT NULL DEFAULT 0,
+    kasaeldenodemelimit numeric NOT NULL DEFAULT 0,
+    kasaid integer PRIMARY KEY,
+    kasatipi integer
 );
 
 CREATE TABLE db1.kon_acentalar (
@@ -723,22 +787,32 @@ CREATE TABLE db1.kon_hatlar (
 );
 
 CREATE TABLE db1.kon_kont_bicimleri (
-    brandano text,
+    brandano integer,
     kontbicimadi text,
     kontbicimid integer,
     kontbicimkodu text
 );
 
 CREATE TABLE db1.kon_kont_boyutlari (
-    cifttasinir text,
+    cifttasinir integer,
     kontboyutadi text,
     kontboyutid integer
 );
 
 CREATE TABLE db1.kont_acenta_rapor_ind (
-    kontacentaraporindid integer,
+    kontacentaraporindid integer PRIMARY KEY,
     nakhizmettipid integer,
     raporsql text
+);
+
+-- When the EDI service sends an agent's report from a depot (fn_kont_edi_bl_islem): the time of
+-- day and the notification definition the files are registered under.
+CREATE TABLE db1.kont_acenta_rapor_saatleri (
+    kontdepoid integer NOT NULL,
+    konacentaid integer NOT NULL,
+    kontacentaraporindid integer NOT NULL,
+    bltanimid integer NOT NULL,
+    saat time NOT NULL
 );
 
 CREATE TABLE db1.kont_acenta_raporlari (
@@ -748,7 +822,8 @@ CREATE TABLE db1.kont_acenta_raporlari (
 
 CREATE TABLE db1.kont_depolari (
     kontdepoadi text,
-    kontdepoid integer
+    kontdepoid integer PRIMARY KEY,
+    degsure integer
 );
 
 CREATE TABLE db1.kont_durumlari (
@@ -757,14 +832,14 @@ CREATE TABLE db1.kont_durumlari (
 );
 
 CREATE TABLE db1.kont_kantar_parametre (
-    baudrate text,
-    birincitartikontrol text,
-    databit text,
-    fisyazdirmasayisi text,
-    ikincitartikontrol text,
-    islemtipi text,
+    baudrate integer,
+    birincitartikontrol integer,
+    databit integer,
+    fisyazdirmasayisi integer,
+    ikincitartikontrol integer,
+    islemtipi integer,
     kontdepoid integer,
-    packetbyte text,
+    packetbyte integer,
     parity text,
     port text,
     stopbit text
@@ -772,7 +847,7 @@ CREATE TABLE db1.kont_kantar_parametre (
 
 CREATE TABLE db1.kont_konteyner (
     aciklama text,
-    aktif integer,
+    aktif integer DEFAULT 1,
     blokekonacentaid integer,
     blokeuserkodu text,
     blokezaman timestamp,
@@ -785,54 +860,59 @@ CREATE TABLE db1.kont_konteyner (
     kontboyutid integer,
     kontdara numeric,
     kontdurumid integer,
-    konteynerid integer,
+    konteynerid integer PRIMARY KEY,
     konteynerno text,
     kontmaxkilo numeric,
     kontpayload numeric,
     kontstokharaktifid integer,
-    kontyukdurum text,
-    musterikartkodu text
+    kontyukdurum integer,
+    musterikartkodu integer
 );
 
 CREATE TABLE db1.kont_muhur_stok_har (
     konhatid integer,
     kontdepoid integer,
     muhurcikistarihi timestamp,
-    muhurno text
+    muhurno text,
+    kontmuhurstokharid serial PRIMARY KEY,
+    kontstokharid integer,
+    emanetstok integer,
+    muhurislemtipi integer,
+    muhurdurum integer
 );
 
 CREATE TABLE db1.kont_stok_har (
     aciklama text,
     aktifgirisid integer,
-    aracikartkodu text,
+    aracikartkodu integer,
     bookingno text,
-    dba text,
+    dba numeric,
     dosyano text,
-    edikontrol text,
-    ikincitarti text,
+    edikontrol integer DEFAULT 0,
+    ikincitarti numeric,
     kantardara numeric,
     kantarpayload numeric,
-    kantaryukcinsi text,
+    kantaryukcinsi integer,
     konacentaid integer,
     konhatid integer,
     kontbicimid integer,
     kontboyutid integer,
-    kontcikis text,
+    kontcikis integer DEFAULT 0,
     konteynerid integer,
-    kontgiris text,
+    kontgiris integer DEFAULT 0,
     kontharsureckodid integer,
     kontmalcinsid integer,
-    kontmuhursuz text,
+    kontmuhursuz integer,
     kontstokharbaslikid integer,
-    kontstokharid integer,
+    kontstokharid integer PRIMARY KEY,
     muhurno text,
-    musterikartkodu text,
+    musterikartkodu integer,
     nakambalajsekilid integer,
     nakgemiid integer,
     nakhizmettipid integer,
     naklimanid integer,
-    ptisetderecesi text,
-    ptisetdurum text,
+    ptisetderecesi numeric,
+    ptisetdurum integer,
     sevknakgemiid integer,
     sevknaklimanid integer,
     sevkuserkodu text,
@@ -842,31 +922,51 @@ CREATE TABLE db1.kont_stok_har (
     stfgemiseferno text,
     stfgozetim text,
     stfirsaliyeno text,
-    stfmetrekare text,
+    stfmetrekare numeric,
     stfmusteripartino text,
-    stfparcaadeti text,
+    stfparcaadeti integer,
     stfpono text,
-    stftoplamkg text
+    stftoplamkg numeric,
+    tamirbakimedioperasyontarihi timestamp,
+    tamirbakimedikapanditarihi timestamp,
+    deguserkodu text,
+    degzaman timestamp,
+    redaciklama text,
+    emanetstok integer DEFAULT 0
 );
 
 CREATE TABLE db1.kont_stok_har_baslik (
     acuserkodu text,
-    aktif integer,
-    birincitarti text,
-    devirkontrol text,
+    aktif integer DEFAULT 1,
+    birincitarti numeric,
+    devirkontrol integer DEFAULT 0,
     islemtarihi timestamp,
     kontdepoid integer,
     kontguzergahid integer,
-    kontstokharbaslikid integer,
+    kontstokharbaslikid integer PRIMARY KEY,
     pyssoforid integer,
     soforid integer,
-    stfpartino text
+    stfpartino integer,
+    aracid integer,
+    pysaracplaka text,
+    romorkaracid integer,
+    pysromorkplaka text
+);
+
+-- The damaged areas of a repair movement and their prices (fn_kont_stok_har_tamir_bakim_hizmet_hesapla).
+CREATE TABLE db1.kont_stok_har_tamir_bakim (
+    kontstokhartamirbakimid serial PRIMARY KEY,
+    kontstokharid integer NOT NULL,
+    konttamirbakimhasarbolgeid integer NOT NULL,
+    tutar numeric,
+    kdv numeric,
+    parabirimi text
 );
 
 CREATE TABLE db1.kull_grup (
-    fwmusteritemsilcisi text,
-    kullgrupid integer,
-    musteritemsilcisi text
+    fwmusteritemsilcisi integer,
+    kullgrupid integer PRIMARY KEY,
+    musteritemsilcisi integer
 );
 
 CREATE TABLE db1.kull_grup_ind (
@@ -895,7 +995,7 @@ CREATE TABLE db1.kullanicilar (
 );
 
 CREATE TABLE db1.log (
-    id integer,
+    id integer PRIMARY KEY,
     kod text,
     mesaj text,
     oturumid integer,
@@ -911,7 +1011,7 @@ CREATE TABLE db1.masraf_merkezleri (
 CREATE TABLE db1.mh_hesap_tanimlari (
     kisaadi text,
     mhhesaptanimadi text,
-    mhhesaptanimid integer,
+    mhhesaptanimid integer PRIMARY KEY,
     oran numeric,
     tip integer
 );
@@ -952,8 +1052,8 @@ CREATE TABLE db1.para_birimleri (
 
 CREATE TABLE db1.parametreler (
     deger text,
-    parametre text,
-    tip integer
+    parametre text PRIMARY KEY,
+    tip text
 );
 
 CREATE TABLE db1.pers_adresleri (
@@ -965,7 +1065,7 @@ CREATE TABLE db1.pers_adresleri (
     degzaman timestamp,
     ilce_semt text,
     koy_mahalle text,
-    persadresid integer,
+    persadresid integer PRIMARY KEY,
     personelid integer,
     postakodu text
 );
@@ -980,17 +1080,17 @@ CREATE TABLE db1.pers_banka_hesaplari (
     extid integer,
     iban text,
     maashesabi text,
-    persbankahesapid integer,
+    persbankahesapid integer PRIMARY KEY,
     personelid integer
 );
 
 CREATE TABLE db1.pers_cari_har (
     aciklama text,
     acuserkodu text,
-    aczaman timestamp,
+    aczaman timestamp DEFAULT now(),
     aktif integer,
     alacak numeric,
-    basimsayisi text,
+    basimsayisi integer DEFAULT 0,
     belgeserino text,
     belgetipid integer,
     bolgeid integer,
@@ -1002,17 +1102,17 @@ CREATE TABLE db1.pers_cari_har (
     departmanid integer,
     donem text,
     dovizkuru numeric,
-    ekrantipi text,
+    ekrantipi integer,
     eldenodemekasaid integer,
     evrakno text,
-    hesapkesim text,
+    hesapkesim integer,
     islemtarihi timestamp,
     masrafmid integer,
-    odeme text,
+    odeme integer DEFAULT 0,
     odemezaman timestamp,
     parabirimi text,
     pb2tutar numeric,
-    perscariharid integer,
+    perscariharid integer PRIMARY KEY,
     personelid integer,
     sirket integer,
     taksitid integer,
@@ -1022,13 +1122,35 @@ CREATE TABLE db1.pers_cari_har (
     trafikcezaid integer
 );
 
+CREATE TABLE db1.pers_cari_har_odeme_talep (
+    perscariharodemetalepid serial PRIMARY KEY,
+    personelid integer NOT NULL,
+    belgetipid integer,
+    tutar numeric NOT NULL,
+    durum integer NOT NULL DEFAULT 10,
+    aciklama text,
+    surecaciklama text,
+    perscariharid integer,
+    acuserkodu text,
+    aczaman timestamp DEFAULT now(),
+    deguserkodu text,
+    degzaman timestamp
+);
+
 CREATE TABLE db1.pers_demirbaslari (
-    id integer
+    id integer,
+    personelid integer,
+    ststokid integer,
+    serino text,
+    demirbasno text,
+    ststokharid integer
 );
 
 CREATE TABLE db1.pers_departman_birimleri (
+    aktif integer DEFAULT 1,
     departmanbirimadi text,
-    persdepartmanbirimid integer,
+    departmanid integer,
+    persdepartmanbirimid integer PRIMARY KEY,
     personelid integer,
     ustdepartmanbirimid integer
 );
@@ -1040,14 +1162,15 @@ CREATE TABLE db1.pers_ehliyet (
     deguserkodu text,
     degzaman timestamp,
     ehliyettipid integer,
-    persehliyetid integer,
+    persehliyetid integer PRIMARY KEY,
     personelid integer,
     verilistarihi timestamp
 );
 
 CREATE TABLE db1.pers_gorevleri (
-    persgorevid integer,
-    perssifatid integer
+    persgorevid integer PRIMARY KEY,
+    perssifatid integer,
+    persgorevadi text
 );
 
 CREATE TABLE db1.pers_hakedis (
@@ -1056,22 +1179,26 @@ CREATE TABLE db1.pers_hakedis (
     ay integer,
     brutmaas numeric,
     brutucret numeric,
-    damgavergisi text,
+    damgavergisi numeric,
     deguserkodu text,
     degzaman timestamp,
     extid integer,
-    gelirvergisi text,
-    genelekmaliyet text,
+    gelirvergisi numeric,
+    genelekmaliyet numeric,
     hesapkesimuserkodu text,
     iscisgkkesintiprim numeric,
-    issizliksigortaiscipayi text,
-    issizliksigortaisverenpayi text,
-    isverenmalimesuliyet text,
-    oncekiaydandevir text,
-    pershakedisid integer,
+    issizliksigortaiscipayi numeric,
+    issizliksigortaisverenpayi numeric,
+    isverenmalimesuliyet numeric,
+    oncekiaydandevir numeric,
+    pershakedisid integer PRIMARY KEY,
     personelid integer,
-    sgkisverenpayi text,
-    yil integer
+    sgkisverenpayi numeric,
+    yil integer,
+    hesapkesimtarihi timestamp,
+    hesapkesimturu integer,
+    hesapkesimdurum integer,
+    hesapkesimhatalog text
 );
 
 CREATE TABLE db1.pers_hakedis_ucret_hesap_pusulasi (
@@ -1122,7 +1249,7 @@ CREATE TABLE db1.pers_hakedis_ucret_hesap_pusulasi (
     ozelkesintiicrataksidi text,
     ozelkesintiizinavans text,
     ozelkesintitersbakiye numeric,
-    pershakedisucrethesappusulaid integer,
+    pershakedisucrethesappusulaid integer PRIMARY KEY,
     personelid integer,
     sosyalyardimgeneltoplam text,
     sosyalyardimihbartaz text,
@@ -1161,7 +1288,7 @@ CREATE TABLE db1.pers_masraf_merkezleri (
     aktif integer,
     masrafmid integer,
     oran numeric,
-    persmasrafmid integer,
+    persmasrafmid integer PRIMARY KEY,
     personelid integer
 );
 
@@ -1173,54 +1300,85 @@ CREATE TABLE db1.pers_meslek_tanimlari (
     degzaman timestamp,
     persmeslekadi text,
     persmeslekkodu text,
-    persmeslektanimid integer
+    persmeslektanimid integer PRIMARY KEY
 );
 
 CREATE TABLE db1.pers_puantaj (
     acuserkodu text,
     aczaman timestamp,
     ay integer,
-    bayrammesaisi text,
-    ekstramesai text,
-    ekstramesai2 text,
-    haftaicifazlamesai text,
-    haftasonumesaisi text,
-    mazeretizni text,
-    mazeretsizgelmemek text,
+    bayrammesaisi numeric DEFAULT 0,
+    ekstramesai numeric DEFAULT 0,
+    ekstramesai2 numeric DEFAULT 0,
+    haftaicifazlamesai numeric DEFAULT 0,
+    haftasonumesaisi numeric DEFAULT 0,
+    mazeretizni numeric DEFAULT 0,
+    mazeretsizgelmemek numeric DEFAULT 0,
     personelid integer,
-    perspuantajid integer,
-    rapor text,
-    toplamgun text,
-    ucretsizizin text,
+    perspuantajid integer PRIMARY KEY,
+    rapor numeric DEFAULT 0,
+    toplamgun numeric,
+    ucretsizizin numeric DEFAULT 0,
     yil integer,
-    yillikizin text
+    yillikizin numeric DEFAULT 0,
+    UNIQUE (personelid, yil, ay)
 );
 
 CREATE TABLE db1.pers_puantaj_detay (
     personelid integer,
     perspuantajkodid integer,
-    perspuantajtarihi timestamp
+    perspuantajtarihi date,
+    perspuantajdetayid serial PRIMARY KEY,
+    mesai numeric DEFAULT 0,
+    perspuantajgrupid integer,
+    persgorevid integer,
+    acuserkodu text,
+    aczaman timestamp DEFAULT now(),
+    deguserkodu text,
+    degzaman timestamp,
+    UNIQUE (personelid, perspuantajtarihi)
 );
 
 CREATE TABLE db1.pers_puantaj_gruplari (
     aktif integer,
-    ayicimesaikontrol text,
-    ayliksabitprimgunlimit text,
-    ayliksabitprimmazeret text,
-    gunlimit text,
-    perspuantajgrupid integer
+    ayicimesaikontrol integer,
+    ayliksabitprimgunlimit integer,
+    ayliksabitprimmazeret integer,
+    gunlimit integer,
+    perspuantajgrupid integer PRIMARY KEY
 );
 
 CREATE TABLE db1.pers_puantaj_kodlari (
-    mesaidurum text,
-    perspuantajkodid integer,
+    mesaidurum integer DEFAULT 0,
+    perspuantajkodid integer PRIMARY KEY,
     puantajkodu text,
-    toplamcalismagunu text
+    toplamcalismagunu integer DEFAULT 0,
+    haftatatilikontrol integer DEFAULT 0,
+    resmitatilkontrol integer DEFAULT 0,
+    yarimguncalismakontrol integer DEFAULT 0
 );
 
 CREATE TABLE db1.pers_puantaj_onay (
     perspuantajgrupid integer,
-    perspuantajtarihi timestamp
+    perspuantajtarihi date,
+    acuserkodu text,
+    aczaman timestamp DEFAULT now(),
+    PRIMARY KEY (perspuantajgrupid, perspuantajtarihi)
+);
+
+CREATE TABLE db1.pers_puantaj_izin_talep_list (
+    perspuantajizintaleplistid serial PRIMARY KEY,
+    personelid integer NOT NULL,
+    izintipi integer,
+    izinbaslangictarihi timestamp,
+    isebaslamatarihi timestamp,
+    izingun integer,
+    durum integer NOT NULL DEFAULT 10,
+    aciklama text,
+    acuserkodu text,
+    aczaman timestamp DEFAULT now(),
+    deguserkodu text,
+    degzaman timestamp
 );
 
 CREATE TABLE db1.pers_telefonlari (
@@ -1231,7 +1389,7 @@ CREATE TABLE db1.pers_telefonlari (
     degzaman timestamp,
     mikroknt text,
     personelid integer,
-    perstelid integer,
+    perstelid integer PRIMARY KEY,
     telno text,
     teltipid integer
 );
@@ -1251,7 +1409,7 @@ CREATE TABLE db1.pers_yakinlari (
     ilksoyadi text,
     okuyor text,
     personelid integer,
-    persyakinid integer,
+    persyakinid integer PRIMARY KEY,
     sakatlik text,
     soyadi text,
     tckimlikno text,
@@ -1264,7 +1422,7 @@ CREATE TABLE db1.personel (
     aczaman timestamp,
     adi text,
     adlisicilkaydi text,
-    agiodenmiyor text,
+    agiodenmiyor integer,
     aktif integer,
     anaadi text,
     ayliksabitprim numeric,
@@ -1294,7 +1452,7 @@ CREATE TABLE db1.personel (
     eskihukumlu text,
     fazlamesaiatap text,
     fazlamesaimikro text,
-    genelekmaliyet1 text,
+    genelekmaliyet1 numeric,
     gozalti text,
     irsaliyeucretiodeniyor text,
     isegiristarihi timestamp,
@@ -1309,7 +1467,7 @@ CREATE TABLE db1.personel (
     mazotprimiodeniyor text,
     mecburihizmet text,
     medenidurum text,
-    mesaiodeniyor text,
+    mesaiodeniyor integer,
     netmaas numeric,
     netmaasbirimkodu text,
     nufusailesirano text,
@@ -1330,13 +1488,13 @@ CREATE TABLE db1.personel (
     perscikissebepid integer,
     persgorevid integer,
     persmeslektanimid integer,
-    personelid integer,
+    personelid integer PRIMARY KEY,
     perspuantajgrupid integer,
     primodeniyor text,
     resmibrutmaas numeric,
     resminetmaas numeric,
-    seferprimi text,
-    seferprimiodeniyor text,
+    seferprimi numeric,
+    seferprimiodeniyor integer,
     seyahatengeli text,
     sgkemeklicalismagunu text,
     sgksubeid integer,
@@ -1349,8 +1507,9 @@ CREATE TABLE db1.personel (
     terormagduru text,
     tip integer,
     vergisicilno text,
-    yemekucretigunluk text,
-    yolucretigunluk text
+    yemekucretigunluk numeric,
+    yolucretigunluk numeric,
+    egitimdurumu text
 );
 
 CREATE TABLE db1.pt_arac_hatlari (
@@ -1599,7 +1758,11 @@ CREATE TABLE db1.pys_sofor_telefonlari (
     pyssoforid integer,
     pyssofortelid integer,
     telno text,
-    teltipid integer
+    teltipid integer,
+    acuserkodu text,
+    aczaman timestamp,
+    deguserkodu text,
+    degzaman timestamp
 );
 
 CREATE TABLE db1.pys_soforler (
@@ -1671,22 +1834,22 @@ CREATE TABLE db1.pys_soforler (
 CREATE TABLE db1.rapor_kull_grup_yetki (
     kullgrupid integer,
     raporkodu text,
-    yetki text
+    yetki integer
 );
 
 CREATE TABLE db1.raporlar (
-    defyetki text,
-    raporkodu text
+    defyetki integer NOT NULL DEFAULT 0,
+    raporkodu text PRIMARY KEY
 );
 
 CREATE TABLE db1.resmi_tatil_gunleri (
-    tatilsure text,
-    tatiltarihi timestamp
+    tatilsure numeric,
+    tatiltarihi timestamp PRIMARY KEY
 );
 
 CREATE TABLE db1.sayaclar (
-    anahtar text,
-    sayac text
+    anahtar text PRIMARY KEY,
+    sayac integer NOT NULL DEFAULT 0
 );
 
 CREATE TABLE db1.sgk_subeleri (
@@ -1700,7 +1863,7 @@ CREATE TABLE db1.sgk_subeleri (
     sgkisyeriadresi text,
     sgksicilno text,
     sgksubeadi text,
-    sgksubeid integer,
+    sgksubeid integer PRIMARY KEY,
     sirket integer
 );
 
@@ -1761,10 +1924,10 @@ CREATE TABLE db1.st_bagli_stoklar (
 );
 
 CREATE TABLE db1.st_demirbas_kural_tipleri (
-    defarackural text,
-    defhesapkartikural text,
-    defisletmekural text,
-    defpersonelkural text,
+    defarackural integer,
+    defhesapkartikural integer,
+    defisletmekural integer,
+    defpersonelkural integer,
     stdemirbaskuraltipid integer
 );
 
@@ -1773,18 +1936,18 @@ CREATE TABLE db1.st_demirbas_kurallari (
     acuserkodu text,
     aczaman timestamp,
     aktif integer,
-    arackural text,
+    arackural integer,
     aracmulkiyet text,
     aracogssinifi text,
     aracturid integer,
-    belgesirketkural text,
+    belgesirketkural integer,
     deguserkodu text,
     degzaman timestamp,
-    hesapkartikural text,
-    isletmekural text,
+    hesapkartikural integer,
+    isletmekural integer,
     mesaj text,
-    personelkural text,
-    sirketkural text,
+    personelkural integer,
+    sirketkural integer,
     stdemirbaskuralid integer,
     stdemirbaskuraltipid integer,
     ststokid integer,
@@ -1798,10 +1961,10 @@ CREATE TABLE db1.st_depo_adresleri (
 );
 
 CREATE TABLE db1.st_depolar (
-    eksicalisir text,
-    giriscikiseslestir text,
+    eksicalisir integer,
+    giriscikiseslestir integer,
     stdepoadi text,
-    stdepoid integer
+    stdepoid integer PRIMARY KEY
 );
 
 CREATE TABLE db1.st_kategoriler (
@@ -1814,7 +1977,7 @@ CREATE TABLE db1.st_serino_kayit (
     aracid integer,
     aracmulkiyet text,
     aracturid integer,
-    aylikodeme text,
+    aylikodeme numeric,
     bankahesapno text,
     bankaid integer,
     bankasubeid integer,
@@ -1832,25 +1995,25 @@ CREATE TABLE db1.st_serino_kayit (
 );
 
 CREATE TABLE db1.st_serino_kayit_kural_tanimlari (
-    araccinsi text,
-    arackural text,
-    aracmulkiyet text,
-    aracogssinifi text,
-    aracturu text,
-    banka text,
-    bankahesapbilgi text,
-    belgesirketkural text,
-    garantibilgi text,
-    garantibitis text,
-    hesapkartikural text,
-    isletmekural text,
-    odemehesap text,
+    araccinsi integer,
+    arackural integer,
+    aracmulkiyet integer,
+    aracogssinifi integer,
+    aracturu integer,
+    banka integer,
+    bankahesapbilgi integer,
+    belgesirketkural integer,
+    garantibilgi integer,
+    garantibitis integer,
+    hesapkartikural integer,
+    isletmekural integer,
+    odemehesap integer,
     odemetutar numeric,
-    pcnetwork text,
-    personelkural text,
-    sirketkural text,
+    pcnetwork integer,
+    personelkural integer,
+    sirketkural integer,
     stserinokayitkuraltanimid integer,
-    teltarife text
+    teltarife integer
 );
 
 CREATE TABLE db1.st_serino_kayit_kurallari (
@@ -1863,10 +2026,10 @@ CREATE TABLE db1.st_stok_har (
     acuserkodu text,
     aczaman timestamp,
     aracid integer,
-    aratoplam text,
-    aratoplambaslik text,
-    aratoplambasliktl text,
-    aratoplamtl text,
+    aratoplam numeric,
+    aratoplambaslik numeric,
+    aratoplambasliktl numeric,
+    aratoplamtl numeric,
     bagliaracid integer,
     birimfiyat numeric,
     birimid integer,
@@ -1879,58 +2042,59 @@ CREATE TABLE db1.st_stok_har (
     donem text,
     dovizkuru numeric,
     extid integer,
-    gidertipi text,
+    gidertipi integer,
     girismiktar numeric,
     girisstdepoadresid integer,
     girisstdepoid integer,
     girisststokharid integer,
-    hesapkartkodugider text,
+    hesapkartkodugider integer,
     hizmetid integer,
     iptalststokharid integer,
     isk_orani numeric,
     isk_suzbirimfiyat numeric,
     isk_tutari numeric,
     isletmegiderid integer,
-    kalan text,
+    kalan numeric,
     karmerkezid integer,
     kdv numeric,
-    kdvbaslik text,
+    kdvbaslik numeric,
     kdvmhhesaptanimid integer,
     kdvorani numeric,
-    kdvtl text,
+    kdvtl numeric,
     kontstokhartamirbakimid integer,
     masrafbolgeid integer,
     masrafmid integer,
-    otv text,
-    otvbaslik text,
+    otv numeric,
+    otvbaslik numeric,
     otvmhhesaptanimid integer,
     otvorani numeric,
-    otvtl text,
+    otvtl numeric,
     parabirimi text,
-    parcalikullanim text,
+    parcalikullanim integer,
     personelid integer,
-    satirno text,
-    satirtipi text,
+    satirno integer NOT NULL,
+    satirtipi integer NOT NULL,
     serino text,
     sirket integer,
     stasiparisid integer,
     stdepoadresid integer,
     ststokharbaslikid integer,
-    ststokharid integer,
+    ststokharid integer PRIMARY KEY,
     ststokid integer,
-    tevkifat text,
-    tevkifatbaslik text,
+    tevkifat numeric,
+    tevkifatbaslik numeric,
     tevkifatmhhesaptanimid integer,
-    tevkifattl text,
+    tevkifattl numeric,
     tsservisid integer,
     tutar numeric,
-    tutarbaslik text,
-    tutarpb2 text,
-    tutartl text,
+    tutarbaslik numeric,
+    tutarpb2 numeric,
+    tutartl numeric,
     urunserino text,
     urunststokid integer,
-    yatirim text,
-    zimmet text
+    yatirim integer NOT NULL DEFAULT 0,
+    zimmet integer NOT NULL DEFAULT 0,
+    aracmasrafmid integer
 );
 
 CREATE TABLE db1.st_stok_har_baslik (
@@ -1940,31 +2104,31 @@ CREATE TABLE db1.st_stok_har_baslik (
     adres text,
     adresid integer,
     alsatbirimid integer,
-    belgeno text,
+    belgeno bigint,
     belgeseri text,
     belgetarihi timestamp,
-    belgetipid integer,
+    belgetipid integer NOT NULL,
     carigrupindid integer,
-    cikis text,
+    cikis integer,
     deguserkodu text,
     degzaman timestamp,
     donem text,
     dovizkuru numeric,
     ebelgeno text,
-    ekrantipi text,
-    evrakno text,
+    ekrantipi integer,
+    evrakno integer,
     extdurumid integer,
     extid integer,
-    faturagirisno text,
+    faturagirisno integer,
     faturagirisseri text,
-    faturano text,
+    faturano bigint,
     faturaseri text,
     faturatarihi timestamp,
-    giris text,
+    giris integer,
     hesapid integer,
-    hesapkartkodu text,
+    hesapkartkodu integer,
     iptalststokharbaslikid integer,
-    islemzamani timestamp,
+    islemzamani timestamp NOT NULL,
     karmerkezid integer,
     kaynaktipid integer,
     masrafmid integer,
@@ -1981,22 +2145,24 @@ CREATE TABLE db1.st_stok_har_baslik (
     parabirimi text,
     sirket integer,
     stasiparisbaslikid integer,
-    ststokharbaslikid integer,
+    ststokharbaslikid integer PRIMARY KEY,
     sttevkifattanimid integer,
     teslimalanpersid integer,
     teslimedenpersid integer,
     tevkifatmhhesaptanimid integer,
-    toparatoplam text,
-    toparatoplamtl text,
+    toparatoplam numeric,
+    toparatoplamtl numeric,
     topkdv numeric,
-    topkdvtl text,
-    topotv text,
-    topotvtl text,
-    toptevkifat text,
-    toptevkifattl text,
+    topkdvtl numeric,
+    topotv numeric,
+    topotvtl numeric,
+    toptevkifat numeric,
+    toptevkifattl numeric,
     toptutar numeric,
-    toptutartl text,
-    vadetarihi timestamp
+    toptutartl numeric,
+    vadetarihi timestamp,
+    cikisstdepoid integer,
+    ebelgecinsi integer
 );
 
 CREATE TABLE db1.st_stok_ozellikleri (
@@ -2012,7 +2178,7 @@ CREATE TABLE db1.st_stok_ozellikleri (
 );
 
 CREATE TABLE db1.st_stoklar (
-    baglistok text,
+    baglistok integer,
     birimid integer,
     defdepoadres text,
     girisbirimfiyat numeric,
@@ -2020,12 +2186,22 @@ CREATE TABLE db1.st_stoklar (
     kdvorani numeric,
     muhasebekodu text,
     otvorani numeric,
-    parcalikullanim text,
-    serinotakip text,
+    parcalikullanim integer,
+    serinotakip integer,
     stokadi text,
     stokkodu text,
-    ststokid integer,
-    zimmetlerkenbirimfiyathesapla text
+    ststokid integer PRIMARY KEY,
+    zimmetlerkenbirimfiyathesapla integer
+);
+
+-- The parts mounted in an assembled product (fn_st_urun_montaj_zimmet_duzenle keeps it).
+CREATE TABLE db1.st_urun_montajlari (
+    urunststokid integer NOT NULL,
+    urunserino text NOT NULL,
+    ststokid integer NOT NULL,
+    serino text,
+    demirbasno text,
+    ststokharid integer
 );
 
 CREATE TABLE db1.st_teklif_detay (
@@ -2130,7 +2306,7 @@ CREATE TABLE db1.talep_arac_tipleri (
 );
 
 CREATE TABLE db1.tel_tipleri (
-    ceptel text,
+    ceptel integer,
     teltipid integer
 );
 
@@ -2138,7 +2314,7 @@ CREATE TABLE db1.toplu_islemler (
     aciklama text,
     islem text,
     islemzamani timestamp,
-    topluislemid integer,
+    topluislemid integer PRIMARY KEY,
     userkodu text
 );
 
@@ -2147,28 +2323,28 @@ CREATE TABLE db1.trf_kont_tamir_bakim_baslik (
     aczaman timestamp,
     baslamatarihi timestamp,
     bitistarihi timestamp,
-    iptalkodu text,
+    iptalkodu integer DEFAULT 0,
     kdvorani numeric,
     konhatid integer,
     konhatparabirimkodu text,
     kontdepoid integer,
-    kontdepoiscilikucretcarpani text,
+    kontdepoiscilikucretcarpani numeric,
     kontdepoparabirimkodu text,
-    trfkonttamirbakimbaslikid integer
+    trfkonttamirbakimbaslikid integer PRIMARY KEY
 );
 
 CREATE TABLE db1.trf_kont_tamir_bakim_detay (
     aciklama text,
     acuserkodu text,
     aczaman timestamp,
-    aktif integer,
+    aktif integer DEFAULT 1,
     iscilikucreti numeric,
-    iszamani timestamp,
+    iszamani numeric,
     konttamirbakimhasarbolgeid integer,
     malzemefiyati numeric,
     toplamtutar numeric,
     trfkonttamirbakimbaslikid integer,
-    trfkonttamirbakimdetayid integer
+    trfkonttamirbakimdetayid integer PRIMARY KEY
 );
 
 CREATE TABLE db1.web_ilceler (
@@ -2239,6 +2415,9 @@ CREATE SEQUENCE db1.araclar_seq;
 CREATE SEQUENCE db1.cari_har_seq;
 CREATE SEQUENCE dorlaria.dorlaria_komutlari_seq;
 CREATE SEQUENCE db1.isletme_odemeleri_seq;
+CREATE SEQUENCE db1.kont_konteyner_seq;
+CREATE SEQUENCE db1.kont_stok_har_baslik_seq;
+CREATE SEQUENCE db1.kont_stok_har_seq;
 CREATE SEQUENCE db1.log_seq;
 CREATE SEQUENCE db1.pers_adresleri_seq;
 CREATE SEQUENCE db1.pers_banka_hesaplari_seq;
@@ -2257,6 +2436,7 @@ CREATE SEQUENCE db1.pt_servisler_seq;
 CREATE SEQUENCE db1.sgk_subeleri_seq;
 CREATE SEQUENCE db1.st_bagli_stoklar_seq;
 CREATE SEQUENCE db1.st_stok_har_baslik_seq;
+CREATE SEQUENCE db1.st_stok_har_seq;
 CREATE SEQUENCE db1.toplu_islemler_seq;
 CREATE SEQUENCE db1.trf_kont_tamir_bakim_baslik_seq;
 CREATE SEQUENCE db1.trf_kont_tamir_bakim_detay_seq;
