@@ -16,7 +16,7 @@ INSERT INTO guven_form (guvenformid, formadi, tip, area, controller, action,
 -- The orders list (siparis/Siparis): one row per order.
 CREATE VIEW v_w_siparis_list AS
 SELECT s.siparisid, s.musterikartkodu, s.sipariszamani, s.irsaliyeno, s.tahminibitiszamani, s.durumid,
-       s.yukagirligi, s.varisyeriiladi, s.varisyeriilceadi, s.varisyerisipariskonumadi, s.yuklemeyeriiladi,
+       s.yukagirligi::double precision AS yukagirligi, s.varisyeriiladi, s.varisyeriilceadi, s.varisyerisipariskonumadi, s.yuklemeyeriiladi,
        s.yuklemeyeriilceadi, s.yuklemeyerisipariskonumadi, s.kargo_aliciadi, s.kargo_teslimalan,
        s.issonlanmazamani, s.sevk_aciklama, s.faturakesilmeyecek, s.musteriirsaliyeno, s.karmerkezid,
        s.musterireferansno, s.sevkirsaliyeid
@@ -30,7 +30,7 @@ SELECT t.stteklifid, t.tedarikcihesapkartkodu, t.aciklama, t.acuserkodu, t.aczam
        CASE t.durumid WHEN 5 THEN 'İPTAL' WHEN 10 THEN 'HAZIRLIK' WHEN 20 THEN 'TEKLİF ALINIYOR'
                       WHEN 30 THEN 'ONAYLANDI' END AS durumadi
 FROM st_teklifler t
-LEFT JOIN hesap_kartlari h ON h.hesapkartkodu = t.tedarikcihesapkartkodu::text;
+LEFT JOIN hesap_kartlari h ON h.hesapkartkodu = t.tedarikcihesapkartkodu;
 
 -- Quote lines with the name and code of what is quoted: a stock item, a service or a business expense.
 CREATE VIEW v_st_teklif_detay AS
@@ -54,15 +54,15 @@ SELECT o.stteklifstokozellikid, o.stteklifdetayid, o.ststokid, o.ststokozellikid
 FROM st_teklif_stok_ozellikleri o;
 
 -- Contracted vehicles (Dokuman/SozlAracDok): one row per vehicle rental contract, with the
--- contract's customer, the vehicle and the contract's driver. The document columns are not kept
--- in these tables and stay empty.
+-- contract's customer, the vehicle and the contract's driver. The document and second-driver
+-- columns are not kept in these tables and stay empty.
 CREATE VIEW v_w_arac_list_aktif_ayrinti AS
 SELECT a.aracid, k.musterihesapkartkodu AS hesapkartkodu, a.plaka, k.fesihtarihi AS kirafesihtarihi,
-       NULL::text AS aracaltmarkaadi, NULL::text AS model, NULL::numeric AS yolcusayisi,
-       NULL::text AS taleparactipadi, NULL::text AS servisbaslyeri, NULL::text AS ruhsat_ruhsatsahibi,
+       m.aracaltmarkaadi, a.model::text AS model, a.yolcusayisi::numeric AS yolcusayisi,
+       t.adi AS taleparactipadi, NULL::text AS servisbaslyeri, NULL::text AS ruhsat_ruhsatsahibi,
        k.pyssoforid AS soforid, p.adi || ' ' || coalesce(p.soyadi, '') AS soforadi,
-       (SELECT t.telno FROM pys_sofor_telefonlari t WHERE t.pyssoforid = k.pyssoforid
-         ORDER BY t.pyssofortelid LIMIT 1) AS sofortel,
+       (SELECT st.telno FROM pys_sofor_telefonlari st WHERE st.pyssoforid = k.pyssoforid
+         ORDER BY st.pyssofortelid LIMIT 1) AS sofortel,
        NULL::text AS telefon, NULL::integer AS yedeksoforid, NULL::text AS yedeksoforadi,
        NULL::integer AS ehliyet, NULL::integer AS ruhsat, NULL::integer AS sicilkaydi,
        NULL::integer AS soforehliyet, NULL::integer AS trafik_sig, NULL::integer AS ferdikaza,
@@ -71,4 +71,6 @@ SELECT a.aracid, k.musterihesapkartkodu AS hesapkartkodu, a.plaka, k.fesihtarihi
        NULL::integer AS yedeksicilkaydi, NULL::integer AS aracvize
 FROM arac_kira_sozlesmeleri k
 JOIN araclar a ON a.aracid = k.aracid
+LEFT JOIN arac_alt_markalari m ON m.aracaltmarkaid = a.aracaltmarkaid
+LEFT JOIN talep_arac_tipleri t ON t.taleparactipid = a.taleparactipid
 LEFT JOIN pys_soforler p ON p.pyssoforid = k.pyssoforid;
