@@ -62,11 +62,11 @@ LANGUAGE sql AS $$
 $$;
 
 -- The latest transport tariff of a customer card (GuvenHesapKarti's spot filter): at most one row.
-CREATE FUNCTION fn_trf_son_tarifeid(p_hesapkartkodu text,
+CREATE FUNCTION fn_trf_son_tarifeid(p_hesapkartkodu integer,
     OUT p_musterikartkodu text, OUT p_iptalkodu integer) RETURNS SETOF record
 LANGUAGE sql STABLE AS $$
     SELECT m.musterikartkodu::text, m.iptalkodu::integer FROM pt_trf_musteriler m
-    WHERE m.musterikartkodu::text = p_hesapkartkodu ORDER BY m.pttrfmusteriid DESC LIMIT 1
+    WHERE m.musterikartkodu::text = p_hesapkartkodu::text ORDER BY m.pttrfmusteriid DESC LIMIT 1
 $$;
 
 -- Document types of the purchase and sales units: the active ones.

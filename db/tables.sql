@@ -308,7 +308,7 @@ CREATE TABLE db1.cari_grup (
 
 CREATE TABLE db1.cari_grup_ind (
     carigrupid integer,
-    carikodu text
+    carikodu integer
 );
 
 CREATE TABLE db12008.cari_har (
@@ -657,7 +657,7 @@ CREATE TABLE db1.hesap_kartlari (
 );
 
 CREATE TABLE db1.hesap_kartlari_kar_merk_ind (
-    hesapkartkodu text,
+    hesapkartkodu integer,
     karmerkezid integer
 );
 

@@ -122,19 +122,17 @@ namespace EFNpgsql
             public List<string> OrderBy;
             public List<string> Columns;      // "expr AS name"; null selects the input row
             public List<string> GroupBy;
-            public bool Distinct;
             public string Offset;
             public string Limit;
 
             public bool IsBare
             {
-                get { return Where.Count == 0 && OrderBy == null && Columns == null && GroupBy == null && !Distinct && Offset == null && Limit == null; }
+                get { return Where.Count == 0 && OrderBy == null && Columns == null && GroupBy == null && Offset == null && Limit == null; }
             }
 
             public string ToSql(SqlGenerator gen)
             {
                 var sb = new StringBuilder("SELECT ");
-                if (Distinct) sb.Append("DISTINCT ");
                 sb.Append(Columns != null ? string.Join(", ", Columns) : string.Join(", ", gen.PassThrough(this, null)));
                 sb.Append(" FROM ").Append(From);
                 if (Where.Count > 0) sb.Append(" WHERE ").Append(string.Join(" AND ", Where));
@@ -259,7 +257,7 @@ namespace EFNpgsql
                 {
                     var f = (DbFilterExpression)e;
                     Select s = Relation(f.Input.Expression);
-                    if (s.Columns != null || s.Limit != null || s.Offset != null || s.GroupBy != null || s.Distinct)
+                    if (s.Columns != null || s.Limit != null || s.Offset != null || s.GroupBy != null)
                         s = Wrap(s);
                     _scope[f.Input.VariableName] = s.Sym;
                     s.Where.Add(f.Predicate.Accept(this));
@@ -286,7 +284,7 @@ namespace EFNpgsql
                 {
                     var o = (DbSortExpression)e;
                     Select s = Relation(o.Input.Expression);
-                    if (s.Columns != null || s.Limit != null || s.Offset != null || s.GroupBy != null || s.Distinct)
+                    if (s.Columns != null || s.Limit != null || s.Offset != null || s.GroupBy != null)
                         s = Wrap(s);
                     _scope[o.Input.VariableName] = s.Sym;
                     s.OrderBy = o.SortOrder.Select(SortKey).ToList();
@@ -296,7 +294,7 @@ namespace EFNpgsql
                 {
                     var k = (DbSkipExpression)e;
                     Select s = Relation(k.Input.Expression);
-                    if (s.Columns != null || s.Limit != null || s.Offset != null || s.GroupBy != null || s.Distinct)
+                    if (s.Columns != null || s.Limit != null || s.Offset != null || s.GroupBy != null)
                         s = Wrap(s);
                     _scope[k.Input.VariableName] = s.Sym;
                     s.OrderBy = k.SortOrder.Select(SortKey).ToList();
@@ -317,7 +315,7 @@ namespace EFNpgsql
                 {
                     var g = (DbGroupByExpression)e;
                     Select s = Relation(g.Input.Expression);
-                    if (s.Columns != null || s.Limit != null || s.Offset != null || s.OrderBy != null || s.GroupBy != null || s.Distinct)
+                    if (s.Columns != null || s.Limit != null || s.Offset != null || s.OrderBy != null || s.GroupBy != null)
                         s = Wrap(s);
                     _scope[g.Input.VariableName] = s.Sym;
                     _scope[g.Input.GroupVariableName] = s.Sym;
@@ -336,17 +334,8 @@ namespace EFNpgsql
                     s.RowType = ElementType(g);
                     return s;
                 }
-                case DbExpressionKind.Distinct:
-                {
-                    Select s = Relation(((DbDistinctExpression)e).Argument);
-                    if (s.Limit != null || s.Offset != null || s.Distinct)
-                        s = Wrap(s);
-                    s.Distinct = true;
-                    return s;
-                }
                 case DbExpressionKind.InnerJoin:
                 case DbExpressionKind.LeftOuterJoin:
-                case DbExpressionKind.FullOuterJoin:
                 {
                     var j = (DbJoinExpression)e;
                     Select left = FromItem(j.Left.Expression);
@@ -358,59 +347,11 @@ namespace EFNpgsql
                     sym.Types[j.Right.VariableName] = right.RowType;
                     _scope[j.Left.VariableName] = left.Sym;
                     _scope[j.Right.VariableName] = right.Sym;
-                    string kind = e.ExpressionKind == DbExpressionKind.InnerJoin ? " INNER JOIN "
-                        : e.ExpressionKind == DbExpressionKind.LeftOuterJoin ? " LEFT OUTER JOIN " : " FULL OUTER JOIN ";
+                    string kind = e.ExpressionKind == DbExpressionKind.InnerJoin ? " INNER JOIN " : " LEFT OUTER JOIN ";
                     return new Select
                     {
                         From = "(" + left.From + kind + right.From + " ON " + j.JoinCondition.Accept(this) + ")",
                         Sym = sym,
-                        RowType = ElementType(e)
-                    };
-                }
-                case DbExpressionKind.CrossJoin:
-                {
-                    var j = (DbCrossJoinExpression)e;
-                    var sym = new JoinSym();
-                    var froms = new List<string>();
-                    foreach (DbExpressionBinding b in j.Inputs)
-                    {
-                        Select item = FromItem(b.Expression);
-                        sym.Members[b.VariableName] = item.Sym;
-                        sym.Types[b.VariableName] = item.RowType;
-                        _scope[b.VariableName] = item.Sym;
-                        froms.Add(item.From);
-                    }
-                    return new Select { From = "(" + string.Join(" CROSS JOIN ", froms) + ")", Sym = sym, RowType = ElementType(e) };
-                }
-                case DbExpressionKind.CrossApply:
-                case DbExpressionKind.OuterApply:
-                {
-                    var a = (DbApplyExpression)e;
-                    Select input = FromItem(a.Input.Expression);
-                    _scope[a.Input.VariableName] = input.Sym;
-                    Select apply = Relation(a.Apply.Expression);
-                    apply = Wrap(apply);
-                    _scope[a.Apply.VariableName] = apply.Sym;
-                    var sym = new JoinSym();
-                    sym.Members[a.Input.VariableName] = input.Sym;
-                    sym.Types[a.Input.VariableName] = input.RowType;
-                    sym.Members[a.Apply.VariableName] = apply.Sym;
-                    sym.Types[a.Apply.VariableName] = apply.RowType;
-                    string from = e.ExpressionKind == DbExpressionKind.CrossApply
-                        ? input.From + " CROSS JOIN LATERAL " + apply.From
-                        : input.From + " LEFT OUTER JOIN LATERAL " + apply.From + " ON TRUE";
-                    return new Select { From = "(" + from + ")", Sym = sym, RowType = ElementType(e) };
-                }
-                case DbExpressionKind.UnionAll:
-                {
-                    var u = (DbUnionAllExpression)e;
-                    string left = Relation(u.Left).ToSql(this);
-                    string right = Relation(u.Right).ToSql(this);
-                    string alias = NewAlias();
-                    return new Select
-                    {
-                        From = "((" + left + ") UNION ALL (" + right + ")) AS " + Quote(alias),
-                        Sym = new TableSym(alias, null),
                         RowType = ElementType(e)
                     };
                 }
@@ -442,14 +383,11 @@ namespace EFNpgsql
             var f = a as DbFunctionAggregate;
             if (f == null || f.Function.NamespaceName != "Edm")
                 throw new NotSupportedException("Aggregate " + a.GetType().Name + " is not supported");
-            string arg = (f.Distinct ? "DISTINCT " : "") + f.Arguments[0].Accept(this);
+            string arg = f.Arguments[0].Accept(this);
             switch (f.Function.Name)
             {
                 case "Count":
-                case "BigCount":
                     return "CAST(COUNT(" + arg + ") AS " + StoreTypeName(f.ResultType) + ")";
-                case "Sum": case "Min": case "Max": case "Avg":
-                    return "CAST(" + f.Function.Name.ToUpperInvariant() + "(" + arg + ") AS " + StoreTypeName(f.ResultType) + ")";
                 default:
                     throw new NotSupportedException("Aggregate " + f.Function.Name + " is not supported");
             }
@@ -542,38 +480,14 @@ namespace EFNpgsql
             return sb.ToString();
         }
 
-        public override string Visit(DbCastExpression e)
-        {
-            return "CAST(" + e.Argument.Accept(this) + " AS " + StoreTypeName(e.ResultType) + ")";
-        }
-
-        public override string Visit(DbArithmeticExpression e)
-        {
-            if (e.ExpressionKind == DbExpressionKind.UnaryMinus)
-                return "(-" + e.Arguments[0].Accept(this) + ")";
-            string op = e.ExpressionKind == DbExpressionKind.Plus ? " + " : e.ExpressionKind == DbExpressionKind.Minus ? " - "
-                : e.ExpressionKind == DbExpressionKind.Multiply ? " * " : e.ExpressionKind == DbExpressionKind.Divide ? " / " : " % ";
-            return "(" + e.Arguments[0].Accept(this) + op + e.Arguments[1].Accept(this) + ")";
-        }
-
-        public override string Visit(DbFunctionExpression e)
-        {
-            if (e.Function.NamespaceName == "Edm")
-            {
-                switch (e.Function.Name)
-                {
-                    case "CurrentDateTime": return "LOCALTIMESTAMP";
-                    case "TruncateTime": return "date_trunc('day', " + e.Arguments[0].Accept(this) + ")";
-                }
-            }
-            throw new NotSupportedException("Function " + e.Function.FullName + " is not supported");
-        }
-
         // Shapes the three contexts never produce.
         public override string Visit(DbExpression e) { throw Unsupported(e); }
         public override string Visit(DbVariableReferenceExpression e) { throw Unsupported(e); }
         public override string Visit(DbNewInstanceExpression e) { throw Unsupported(e); }
         public override string Visit(DbLikeExpression e) { throw Unsupported(e); }
+        public override string Visit(DbCastExpression e) { throw Unsupported(e); }
+        public override string Visit(DbArithmeticExpression e) { throw Unsupported(e); }
+        public override string Visit(DbFunctionExpression e) { throw Unsupported(e); }
         public override string Visit(DbLimitExpression e) { throw Unsupported(e); }
         public override string Visit(DbLambdaExpression e) { throw Unsupported(e); }
         public override string Visit(DbTreatExpression e) { throw Unsupported(e); }

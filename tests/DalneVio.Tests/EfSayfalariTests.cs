@@ -38,7 +38,7 @@ namespace DalneVio.Tests
                 " (97107, 97001, '2019-03-05 13:00', 60, 1, 7, 'g', 'Fatura'), (97108, 97001, '2019-03-05 14:00', 60, 0, 8, 'h', 'Merkez')," +
                 " (97109, 97001, @p0, 60, 0, 7, 'i', 'Bugün'), (97110, 97001, @p1, 60, 0, 7, 'j', 'Dün')",
                 DateTime.Now, DateTime.Today.AddDays(-1));
-            Kullanici("w7_hesapsiz", 9704, 3, null, new[] { 9002 });
+            Kullanici("w7_hesapsiz", 9704, 3, null, new[] { 9001, 9002 });
             Site.Sql("delete from araclar where aracid between 97201 and 97299; delete from arac_kira_sozlesmeleri where arackirasozlesmeid between 97201 and 97299;" +
                 "delete from pt_arac_hatlari where ptarachatid = 97201; delete from pys_soforler where pyssoforid = 97201;" +
                 "insert into araclar (aracid, plaka) values (97201, '34 W7 201'), (97202, '34 W7 202'), (97203, '34 W7 203'), (97204, '34 W7 204');" +
@@ -93,6 +93,8 @@ namespace DalneVio.Tests
         public void SiparisListesi_tarihleri_uc_bicimde_suzer_numarayla_bulur_iki_yone_siralar()
         {
             var c = site.Oturum("w7_mus", "s");
+            string bugun = DateTime.Today.Day + "." + DateTime.Today.Month + "." + DateTime.Today.Year;
+            Assert.Contains("name=\"myFilter[0][value]\" value=\"" + bugun + "\"", c.GetStringAsync("siparis/Siparis/List").Result);
 
             Assert.Equal("97101,97102", Numaralar(Siparisler(c, "5.3.2019", "6.3.2019", ""), "siparisid"));
             Assert.Equal("97102,97101", Numaralar(Siparisler(c, "5/3/2019", "6/3/2019", "", "sipariszamani", "desc"), "siparisid"));
@@ -103,7 +105,7 @@ namespace DalneVio.Tests
         }
 
         [Fact]
-        public void SiparisListesi_rol3_yalniz_yetkili_hesabin_gecmis_siparislerini_gorur_rol6_hepsini()
+        public void SiparisListesi_rol3_yalniz_yetkili_hesaplarin_siparislerini_gorur_rol6_hepsini()
         {
             string[] gunun = { "5.3.2019", "5.3.2019", "" };
 
@@ -111,6 +113,8 @@ namespace DalneVio.Tests
             string hepsi = Numaralar(Siparisler(site.Oturum("w7_gen", "s"), gunun[0], gunun[1], gunun[2]), "siparisid");
             foreach (string no in new[] { "97101", "97105", "97106", "97107", "97108" })
                 Assert.Contains(no, hepsi);
+            // no account given to the user's groups: no rows
+            Assert.Equal("", Numaralar(Siparisler(site.Oturum("w7_hesapsiz", "s"), gunun[0], gunun[1], gunun[2]), "siparisid"));
         }
 
         [Fact]
@@ -168,7 +172,7 @@ namespace DalneVio.Tests
             Assert.Equal(2, ((JArray)sayfa["records"][1]["ls_st_teklif_detay"]).Count);
             Assert.Equal("97302,97301,97303", Numaralar(Post(c, "satinalma/TTeklif/GetTeklifList", "sort[0][field]", "aciklama", "sort[0][direction]", "asc"), "stteklifid"));
             Assert.Equal("97303,97302", Numaralar(Post(c, "satinalma/TTeklif/GetTeklifList", "sort[0][field]", "stteklifid", "sort[0][direction]", "desc", "limit", "2"), "stteklifid"));
-            Assert.Contains("97304", Numaralar(Post(site.Oturum("w7_gen", "s"), "satinalma/TTeklif/GetTeklifList"), "stteklifid"));
+            Assert.Equal("97304,97303", Numaralar(Post(site.Oturum("w7_gen", "s"), "satinalma/TTeklif/GetTeklifList", "sort[0][field]", "stteklifid", "sort[0][direction]", "desc", "limit", "2"), "stteklifid"));
             Assert.Equal("", Numaralar(Post(site.Oturum("w7_hesapsiz", "s"), "satinalma/TTeklif/GetTeklifList"), "stteklifid"));
         }
 

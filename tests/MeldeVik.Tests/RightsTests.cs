@@ -74,16 +74,16 @@ delete from alsat_birim_belge_yetkileri where userkodu like 'l8\_%' or kullgrupi
 insert into alsat_birim_belge_yetkileri (userkodu, kullgrupid, alsatbirimid, belgetipid, oku, ekle, onay1) values
     ('l8_ali', null, 8003, 8005, 1, 1, 10), (null, 8001, null, 8006, 1, 0, 0);
 
-delete from hesap_kartlari_kar_merk_ind where hesapkartkodu like 'L8C%';
-insert into hesap_kartlari_kar_merk_ind values ('L8C1', 81), ('L8C2', 81), ('L8C3', 82);
+delete from hesap_kartlari_kar_merk_ind where hesapkartkodu between 8101 and 8109;
+insert into hesap_kartlari_kar_merk_ind values (8101, 81), (8102, 81), (8103, 82);
 delete from guven_kull_grup_kar_mer_yetki where kullgrupid between 8001 and 8009;
 insert into guven_kull_grup_kar_mer_yetki (karmerkezid, kullgrupid, oku) values (81, 8001, 1), (82, 8001, 0);
 delete from guven_snr_grp_hsp_karti_yetki where kullgrupid between 8001 and 8009;
-insert into guven_snr_grp_hsp_karti_yetki (kullgrupid, hesapkartkodu) values (8001, 'L8C1');
+insert into guven_snr_grp_hsp_karti_yetki (kullgrupid, hesapkartkodu) values (8001, 8101);
 delete from cari_grup where carigrupid between 8091 and 8094;
 insert into cari_grup values (8092, 'Müşteriler', null), (8093, 'Yurtiçi', 8092), (8094, 'Diğer', null);
 delete from cari_grup_ind where carigrupid between 8091 and 8094;
-insert into cari_grup_ind values (8091, 'L8C4'), (8093, 'L8C2'), (8094, 'L8C1');
+insert into cari_grup_ind values (8091, 8104), (8093, 8102), (8094, 8101);
 delete from guven_carigrup_kullgrup_yetki where kullgrupid between 8001 and 8009;
 insert into guven_carigrup_kullgrup_yetki values (8092, 8001);
 delete from pt_trf_musteriler where pttrfmusteriid between 8001 and 8003;
@@ -288,7 +288,7 @@ insert into rapor_kull_grup_yetki values (8001, 'L8R2', 2), (8002, 'L8R2', 1);")
         [Fact]
         public void Hesap_karti_suzgecleri_izinli_kartlari_birakir()
         {
-            const string kartlar = "(1, 'L8C1', 1), (2, 'L8C2', 1), (3, 'L8C3', 3), (4, 'L8C4', 3), (5, '8005', 3), (6, '8006', 3), (7, 'L8C7', 3), (8, 'L8C7', 1)";
+            const string kartlar = "(1, 8101, 1), (2, 8102, 1), (3, 8103, 3), (4, 8104, 3), (5, 8005, 3), (6, 8006, 3), (7, 8107, 3), (8, 8107, 1)";
             const string hk = "hk(id, hesapkartkodu, karttipi) where 1=1 ";
             Oturum.Kullanici("l8_ali");
             Assert.Equal(new[] { 1, 2 }, Oturum.Suz(kartlar, hk + GuvenHesapKarti.GetHesapKartiGuvenlikKosulu("l8_ali", "hk")));
@@ -316,8 +316,8 @@ insert into rapor_kull_grup_yetki values (8001, 'L8R2', 2), (8002, 'L8R2', 1);")
         [Fact]
         public void Siparis_suzgecleri_temsilci_grubu_kar_merkezi_ve_sorumluya_gore()
         {
-            const string sp = "(1, 8001, 81, 'x', 'L8C1'), (2, 8004, 81, 'x', 'L8C1'), (3, 8005, 81, 'x', 'L8C1'), (4, null, null, 'x', 'L8C1'),"
-                + " (5, 8005, 82, 'l8_veli', 'L8C2'), (6, 8001, 82, 'x', 'L8C1'), (7, 8005, 82, 'l8_ali', 'L8C2'), (8, 8001, 81, 'x', 'L8C2')";
+            const string sp = "(1, 8001, 81, 'x', 8101), (2, 8004, 81, 'x', 8101), (3, 8005, 81, 'x', 8101), (4, null, null, 'x', 8101),"
+                + " (5, 8005, 82, 'l8_veli', 8102), (6, 8001, 82, 'x', 8101), (7, 8005, 82, 'l8_ali', 8102), (8, 8001, 81, 'x', 8102)";
             const string s = "s(id, musteritemsgrupid, karmerkezid, opsorumlusuuserkodu, musterikartkodu) where 1=1 ";
             Oturum.Kullanici("l8_ali");
             Assert.Equal(new[] { 1, 2, 4, 5, 7 }, Oturum.Suz(sp, s + GuvenSiparis.GetSiparisSQLGuvenlikKosulu("l8_ali", "s")));
