@@ -86,8 +86,8 @@ delete from cari_grup_ind where carigrupid between 8091 and 8094;
 insert into cari_grup_ind values (8091, 'L8C4'), (8093, 'L8C2'), (8094, 'L8C1');
 delete from guven_carigrup_kullgrup_yetki where kullgrupid between 8001 and 8009;
 insert into guven_carigrup_kullgrup_yetki values (8092, 8001);
-delete from pt_trf_musteriler where musterikartkodu like 'L8C%';
-insert into pt_trf_musteriler (pttrfmusteriid, musterikartkodu, iptalkodu) values (8001, 'L8C5', '0'), (8002, 'L8C6', '0'), (8003, 'L8C6', '1');
+delete from pt_trf_musteriler where pttrfmusteriid between 8001 and 8003;
+insert into pt_trf_musteriler (pttrfmusteriid, musterikartkodu, iptalkodu) values (8001, 8005, '0'), (8002, 8006, '0'), (8003, 8006, '1');
 
 delete from guven_mus_tems_grp_yetki where kullgrupid between 8001 and 8009;
 insert into guven_mus_tems_grp_yetki values (8004, 8001, 1);
@@ -288,7 +288,7 @@ insert into rapor_kull_grup_yetki values (8001, 'L8R2', 2), (8002, 'L8R2', 1);")
         [Fact]
         public void Hesap_karti_suzgecleri_izinli_kartlari_birakir()
         {
-            const string kartlar = "(1, 'L8C1', 1), (2, 'L8C2', 1), (3, 'L8C3', 3), (4, 'L8C4', 3), (5, 'L8C5', 3), (6, 'L8C6', 3), (7, 'L8C7', 3), (8, 'L8C7', 1)";
+            const string kartlar = "(1, 'L8C1', 1), (2, 'L8C2', 1), (3, 'L8C3', 3), (4, 'L8C4', 3), (5, '8005', 3), (6, '8006', 3), (7, 'L8C7', 3), (8, 'L8C7', 1)";
             const string hk = "hk(id, hesapkartkodu, karttipi) where 1=1 ";
             Oturum.Kullanici("l8_ali");
             Assert.Equal(new[] { 1, 2 }, Oturum.Suz(kartlar, hk + GuvenHesapKarti.GetHesapKartiGuvenlikKosulu("l8_ali", "hk")));
