@@ -41,6 +41,7 @@ namespace MelneZa.Tests
                 byte[] b = Encoding.UTF8.GetBytes(cevap);
                 ctx.Response.ContentType = "application/json; charset=utf-8";
                 ctx.Response.ContentLength64 = b.Length;
+                ctx.Response.KeepAlive = false;
                 ctx.Response.OutputStream.Write(b, 0, b.Length);
                 ctx.Response.Close();
                 l.Stop();
