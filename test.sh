@@ -5,7 +5,7 @@ set -uo pipefail
 cd "$(dirname "$0")"
 dotnet build ERP.sln -v q -nologo || exit 1
 out=$(mktemp)
-xvfb-run -a dotnet test ERP.sln --no-build -nologo 2>&1 | tee "$out"
+xvfb-run -a dotnet test ERP.sln --no-build -nologo -m:1 2>&1 | tee "$out"
 rc=${PIPESTATUS[0]}
 passed=$(grep -oE 'Passed: +[0-9]+' "$out" | awk '{s+=$2} END {print s+0}')
 failed=$(grep -oE 'Failed: +[0-9]+' "$out" | awk '{s+=$2} END {print s+0}')
