@@ -8,8 +8,6 @@ using System.Collections.Generic;
 using Npgsql;
 using Xunit;
 
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 namespace DalneVio.Tests
 {
     /// <summary>
