@@ -48,8 +48,8 @@ namespace DalneVio.Tests
             var c = site.Istemci();
 
             Assert.Contains("<title>Dorlaria</title>", c.GetStringAsync("dorlaria/TelteRia/Index").Result);
-            Assert.Equal("[\"value1\",\"value2\"]", c.GetStringAsync("api/TelteRiaApi/Get").Result);
-            Assert.Equal("\"value\"", c.GetStringAsync("api/TelteRiaApi/Get/5").Result);
+            Assert.Equal("[\"value1\",\"value2\"]", c.GetStringAsync("api/TelteRiaApi").Result);
+            Assert.Equal("\"value\"", c.GetStringAsync("api/TelteRiaApi/5").Result);
             Assert.Contains("ok - Npgsql.NpgsqlConnection", c.GetStringAsync("api/TelteRiaApi/pgTest?i=1").Result);
         }
 

@@ -44,7 +44,10 @@ namespace MeldeVik.Tests
                   (911401, 911302, '" + ek + @"', 0), (911402, 911302, '/yok/resim911.jpg', 1);
                 insert into bl_bildirim_alicilar (blbildirimaliciid, blbildirimid, eposta, durum, geribildirim) values
                   (911201, 911101, 'a911@ornek.com', 10, 0), (911202, 911101, 'b911@ornek.com', 10, 1),
-                  (911203, 911101, 'bozuk adres', 10, 0), (911204, 911102, 'c911@ornek.com', 10, 0)");
+                  (911203, 911101, 'bozuk adres', 10, 0), (911204, 911102, 'c911@ornek.com', 10, 0),
+                  (911205, 911102, 'd911@ornek.com', 10, 0), (911206, 911102, 'e911@ornek.com', 10, 1);
+                insert into parametreler (parametre, deger, tip) values ('DOMAIN_USER', '" + SifreUtils.sifrele("erp") + @"', 'DOMAIN')
+                  on conflict do nothing");
 
             Assert.Equal(0, BildirimUtils.EPostaGonder(Db.Genel));
 
@@ -53,8 +56,8 @@ namespace MeldeVik.Tests
                 var b = prj1.MyDBUtils.GetAsTable("select blbildirimid, durum, denemesay from bl_bildirimler where blbildirimid in (911101, 911102) order by 1", c);
                 Assert.Equal(new[] { 50, 50 }, b.Rows.Cast<System.Data.DataRow>().Select(r => Convert.ToInt32(r["durum"])));
                 Assert.Equal(1, Convert.ToInt32(b.Rows[0]["denemesay"]));
-                var a = prj1.MyDBUtils.GetAsTable("select durum from bl_bildirim_alicilar where blbildirimaliciid between 911201 and 911204 order by blbildirimaliciid", c);
-                Assert.Equal(new[] { 30, 30, 5, 30 }, a.Rows.Cast<System.Data.DataRow>().Select(r => Convert.ToInt32(r["durum"])));
+                var a = prj1.MyDBUtils.GetAsTable("select durum from bl_bildirim_alicilar where blbildirimaliciid between 911201 and 911206 order by blbildirimaliciid", c);
+                Assert.Equal(new[] { 30, 30, 5, 30, 30, 30 }, a.Rows.Cast<System.Data.DataRow>().Select(r => Convert.ToInt32(r["durum"])));
                 // The missing inline picture is only logged.
                 Assert.NotEmpty(prj1.MyDBUtils.GetAsTable("select 1 from log where mesaj like 'DOSYA BULUNAMADI!%resim911.jpg'", c).Rows);
             }
@@ -64,10 +67,15 @@ namespace MeldeVik.Tests
             Assert.Contains("X-MailFrom: erp@ornek.com", m);
             Assert.Contains("Merhaba", m);
             Assert.NotNull(Gelen("b911@ornek.com", "Test 911101 (Geri Bildirim)"));
-            string html = Gelen("c911@ornek.com", "Rapor 911102");
-            Assert.NotNull(html);
-            Assert.Contains("text/html", html);
-            Assert.Contains("bildirim911.pdf", html);
+            // Every recipient of the HTML mail, the feedback copy too, gets its body and its file.
+            foreach (var (alici, konu) in new[] { ("c911@ornek.com", "Rapor 911102"), ("d911@ornek.com", "Rapor 911102"), ("e911@ornek.com", "Rapor 911102 (Geri Bildirim)") })
+            {
+                string html = Gelen(alici, konu);
+                Assert.NotNull(html);
+                Assert.Contains("bildirim911.pdf", html);
+                Assert.Contains("<p>Rapor</p>", html);
+                Assert.Contains(Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes("ek dosya")), html);
+            }
         }
     }
 }

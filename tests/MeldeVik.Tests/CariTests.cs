@@ -92,6 +92,7 @@ namespace MeldeVik.Tests
             Assert.Equal(-60d, CariKartUtils.BakiyeAl(91399, 0, null, null, Db.Genel));
             Assert.Equal(-100d, CariKartUtils.BakiyeAl(91399, 0, null, new DateTime(2025, 3, 5), Db.Genel));
             Assert.Equal(40d, CariKartUtils.BakiyeAl(91399, 0, new DateTime(2025, 3, 5), new DateTime(2025, 3, 31), Db.Genel));
+            Assert.Equal(0d, CariKartUtils.BakiyeAl(91398, 0, null, null, Db.Genel));
         }
 
         static DataRow Fis(int id, int belgeTipi, int giris, int cikis, decimal tutar)

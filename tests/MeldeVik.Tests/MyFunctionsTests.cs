@@ -20,6 +20,7 @@ namespace MeldeVik.Tests
         {
             Assert.Equal(12, MyFunctions.TamSayiOlarak((object)12L));
             Assert.Equal(12, "12".TamSayiOlarak());
+            Assert.Equal(12, "12,7".TamSayiOlarak());
             Assert.Equal(0, DBNull.Value.TamSayiOlarak());
             // BelgeUtils hands it a document type's name.
             Assert.Equal(-1, MyFunctions.TamSayiOlarak("Satış Faturası", -1));

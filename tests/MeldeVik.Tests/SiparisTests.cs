@@ -36,7 +36,7 @@ namespace MeldeVik.Tests
                     yuklemeyeriiladi, yuklemeyeriilceadi, yuklemeyerisipariskonumadi, varisyeriiladi, varisyeriilceadi,
                     varisyerisipariskonumadi, yukagirligi, musteriirsaliyeno, sg_yukbedeli, odenecektutartl, kon_kontmalcinsid) values
                     (92051, 150, 92001, 92011, 92002, 92031, 92032, 'İzmir', 'Kemalpaşa', 'Fabrika', 'İstanbul', 'Tuzla', 'Liman',
-                     24000, 'IRS-7', 300000, 15250.40, 92041);
+                     24000, 'IRS-7', 300000, 9875.60, 92041);
                 insert into siparis (siparisid, durumid, musterikartkodu, issonlanmazamani) values
                     (92052, 200, 92003, now() - interval '3 days'), (92053, 200, 92003, now() - interval '1 day'),
                     (92054, 200, 92001, now() - interval '5 days'), (92055, 150, 92003, now() - interval '5 days');");
@@ -107,8 +107,8 @@ namespace MeldeVik.Tests
             Assert.Contains("Yükleme Yeri : İzmir Kemalpaşa Fabrika", satirlar);
             Assert.Contains("Varış Yeri   : İstanbul Tuzla Liman", satirlar);
             Assert.Contains("Malın Cinsi  : Mermer", satirlar);
-            Assert.Contains("Taşıma Ücreti: 15250,40 TL", satirlar);
-            Assert.Contains("Yalnız       : OnBeşBinİkiYüzElliTL", satirlar);
+            Assert.Contains("Taşıma Ücreti: 9875,60 TL", satirlar);
+            Assert.Contains("Yalnız       : DokuzBinSekizYüzYetmişBeşTL", satirlar);
         }
 
         [Fact]

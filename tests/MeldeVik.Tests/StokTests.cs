@@ -319,6 +319,7 @@ namespace MeldeVik.Tests
                 Assert.True(d.eksiCalisir);
                 Assert.True(d.girisCikisEslestir);
                 Assert.Same(d, StokDepoUtils.DepoBilgiAl(9121, c));
+                Assert.Null(StokDepoUtils.DepoBilgiAl(9129, c));
                 Assert.False(StokDepoUtils.DepoBilgiAl(9122, c).eksiCalisir);
                 Assert.Equal(new[] { "A-1", "B-1" }, d.DepoAdresleri.Select(a => a.StDepoAdresAdi));
                 Assert.Equal(1, d.GetDepoAdresIndex(91202));

@@ -498,7 +498,7 @@ namespace prj1
                     }
                     else
                     {
-                        npgsAdapt.SelectCommand.Parameters.Add(new NpgsqlParameter("p" + (i + 1).ToString(), parameterList[i]));
+                        npgsAdapt.SelectCommand.Parameters.Add(new NpgsqlParameter("p" + (i + 1).ToString(), NpgsqlTypes.NpgsqlDbType.Unknown) { Value = parameterList[i] });
                     }
                 }
             }

@@ -142,9 +142,8 @@ namespace MeldeVik.stok
         }
         public static List<DepoBilgi> Depolar { get { return depolar; } set { depolar = value; } }
         /// <summary>
-        /// Returns a cached warehouse or loads and caches it. A failed load adds a null entry to
-        /// the list, and the lookup loop reads item.stDepoId on every entry, so a null entry throws
-        /// on later lookups for other ids.
+        /// Returns a cached warehouse or loads and caches it. A failed load returns null and is not
+        /// cached.
         /// </summary>
         public static DepoBilgi DepoBilgiAl(int p_stDepoId, NpgsqlConnection p_cnn)
         {
@@ -153,7 +152,7 @@ namespace MeldeVik.stok
             {
                 d = DepoBilgiYukle(p_stDepoId, p_cnn);
                 depolar = new List<DepoBilgi>();
-                depolar.Add(d);
+                if (d != null) depolar.Add(d);
             }
             else
             {
@@ -167,7 +166,7 @@ namespace MeldeVik.stok
                 if (d == null)
                 {
                     d = DepoBilgiYukle(p_stDepoId, p_cnn);
-                    depolar.Add(d);
+                    if (d != null) depolar.Add(d);
                 }
             }
             return d;

@@ -484,6 +484,7 @@ namespace MeldeVik.utils
                               {
                                   // Only SMTP exceptions are caught here; any other error leaves
                                   // this method and the notification stays at sending.
+                                  AkislariBasaSar(msg);
                                   client.Send(msg);
                               }
                               catch (SmtpFailedRecipientsException ex)
@@ -663,6 +664,7 @@ namespace MeldeVik.utils
                           {
                               msg.To.Clear();
                               msg.To.Add(eposta);
+                              AkislariBasaSar(msg);
                               client.Send(msg);
 
                           }
@@ -691,6 +693,20 @@ namespace MeldeVik.utils
           }
 
           return 0;
+      }
+
+      /// <summary>
+      /// SmtpClient reads the body's and the attachments' streams from where the last send left
+      /// them, so a message sent to another recipient is rewound first.
+      /// </summary>
+      static void AkislariBasaSar(MailMessage msg)
+      {
+          foreach (Attachment att in msg.Attachments) att.ContentStream.Position = 0;
+          foreach (AlternateView v in msg.AlternateViews)
+          {
+              v.ContentStream.Position = 0;
+              foreach (LinkedResource r in v.LinkedResources) r.ContentStream.Position = 0;
+          }
       }
 
     }

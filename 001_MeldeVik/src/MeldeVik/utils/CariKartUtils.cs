@@ -226,7 +226,7 @@ namespace MeldeVik.utils
                 bakiye = genel.myDBUtils.ExecScaler("SELECT sum(alacak) - sum(borc) as bakiye from cari_har WHERE hesapid = " + Convert.ToString(p_hesapid) + " and tarih >= " + MyFunctions.SQLTarihSaat((DateTime)p_basl_tar, 1, "null",0) + " and tarih <= " + MyFunctions.SQLTarihSaat((DateTime)p_bitis_tar, 1, "null",0) + strCari_Har_id_kosul);
             }
 
-            return System.Convert.ToDouble(bakiye);
+            return bakiye == DBNull.Value ? 0 : System.Convert.ToDouble(bakiye);
         }
 
         /// <summary>

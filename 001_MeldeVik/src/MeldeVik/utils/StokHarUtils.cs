@@ -527,8 +527,9 @@ namespace MeldeVik.utils
             else
             {
                 // An existing document is changed in place: its header and lines are loaded first.
-                MyDBUtils.AddToTable(s1dt, "SELECT * FROM st_stok_har_baslik WHERE ststokharbaslikid = " + baslik.ststokharbaslikid, pgConn);
-                MyDBUtils.AddToTable(s2dt, "SELECT * FROM st_stok_har WHERE ststokharbaslikid = " + baslik.ststokharbaslikid, pgConn);
+                string[] prm = { baslik.ststokharbaslikid.ToString() };
+                MyDBUtils.AddToTable(s1dt, "SELECT * FROM st_stok_har_baslik WHERE ststokharbaslikid = :p1", pgConn, prm);
+                MyDBUtils.AddToTable(s2dt, "SELECT * FROM st_stok_har WHERE ststokharbaslikid = :p1", pgConn, prm);
                 s1Row = s1dt.Rows[0];
             }
             SatirDoldur(s1Row, baslik);

@@ -34,9 +34,9 @@ namespace prj1.utils
             {
                 if (int.TryParse(s.Trim(), NumberStyles.Integer, CultureInfo.InvariantCulture, out int i)) return i;
                 decimal d = OndalikSayiOlarak(s, decimal.MinValue);
-                return d == decimal.MinValue || d > int.MaxValue || d < int.MinValue ? varsayilan : Convert.ToInt32(d);
+                return d == decimal.MinValue || d > int.MaxValue || d < int.MinValue ? varsayilan : (int)d;
             }
-            try { return Convert.ToInt32(o); }
+            try { return (int)Convert.ToDecimal(o); }
             catch (Exception) { return varsayilan; }
         }
 
