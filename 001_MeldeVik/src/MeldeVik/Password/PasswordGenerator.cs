@@ -114,6 +114,11 @@ namespace MeldeVik.Password
             int i;
             // Length must be at least the number of selected classes. Otherwise the check below
             // can never pass.
+            int classes = ((int)Mode & 1) + (((int)Mode >> 1) & 1) + (((int)Mode >> 2) & 1);
+            if (Length < classes)
+            {
+                throw new InvalidOperationException("Length is smaller than the number of character classes selected by Mode.");
+            }
             for (i = 0; i < Length; i++)
             {
                 Password += Temp[NextIndex(r, Temp.Length)];
