@@ -62,7 +62,7 @@ namespace MeldeVik.Tests
                 Assert.Equal(new object[] { "KDV 913", 9131, -1 }, new object[] { mh.hesapKartAdi, mh.KartKodu(), mh.LandatraHesapTipi() });
                 Assert.Null(CariUtils.HesapBilgiAl(91319, c));
                 Assert.Throws<InvalidCastException>(() => KasaUtils.HesapBilgiAl(91311, c));
-                Assert.Throws<NullReferenceException>(() => CariUtils.HesapBilgiAl(91317, c));
+                Assert.Null(CariUtils.HesapBilgiAl(91317, c));
                 Assert.Equal(91316, MuhasebeUtils.MuhasebeHesapBul(9131, 2, c));
                 Assert.Null(MuhasebeUtils.MuhasebeHesapBul(9131, 1, c));
             }

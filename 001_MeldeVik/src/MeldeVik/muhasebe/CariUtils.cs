@@ -55,8 +55,10 @@ namespace MeldeVik.muhasebe
                 gHesap = MuhasebeUtils.HesapBilgiYukle(r);
             }
 
-            // If none of the four id columns is filled, gHesap is still null here and this line
-            // throws NullReferenceException.
+            // If none of the four id columns is filled, gHesap is still null here and null is
+            // returned.
+            if (gHesap == null)
+                return null;
             gHesap.HesapId = Convert.ToInt32(r["hesapid"]);
             gHesap.hesapKodu = Convert.ToString(r["hesapkodu"]);
             gHesap.paraBirimi = Convert.ToString(r["parabirimi"]);
