@@ -108,7 +108,7 @@ namespace MeldeVik.Tests
             Assert.Contains("Varış Yeri   : İstanbul Tuzla Liman", satirlar);
             Assert.Contains("Malın Cinsi  : Mermer", satirlar);
             Assert.Contains("Taşıma Ücreti: 9875,60 TL", satirlar);
-            Assert.Contains("Yalnız       : DokuzBinSekizYüzYetmişBeşTL", satirlar);
+            Assert.Contains("Yalnız       : DokuzBinSekizYüzYetmişBeşTLAltmışKrş", satirlar);
         }
 
         [Fact]

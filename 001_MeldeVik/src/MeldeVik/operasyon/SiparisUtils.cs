@@ -149,9 +149,8 @@ namespace MeldeVik.operasyon
             foreach (DataRow dr in dt.Rows)
             {
                 string yaziily ;
-                // The amount is cut to an integer before it is written in words, so the fractional
-                // part is dropped.
-                yaziily = MyFunctions.sayioku(Convert.ToDouble( MyFunctions.TamSayiOlarak( dr["odenecektutartl"])),
+                // The amount is written in words together with its fractional part.
+                yaziily = MyFunctions.sayioku(Convert.ToDouble( dr["odenecektutartl"]),
                     GenelStatic.ayarlar.fatura.ANA_PB,
                     GenelStatic.ayarlar.fatura.ALT_PB, 2);
 
