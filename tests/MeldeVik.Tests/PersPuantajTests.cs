@@ -39,6 +39,10 @@ namespace MeldeVik.Tests
             Assert.Equal(1, PersPuantajUtils.PuantajEkstraMesai(90105, 4, 2024, 1, cnn));
             Assert.Equal(1, PersPuantajUtils.PuantajEkstraMesai(90105, 4, 2024, 0, cnn));
             Assert.Equal("3|0", PersOrtak.Deger("select ekstramesai || '|' || ekstramesai2 from pers_puantaj where personelid = 90105 and yil = 2024 and ay = 4"));
+
+            // A range over the turn of the year reaches the April rows as well.
+            Assert.Equal(1, PersPuantajUtils.PuantajTopluIslem(90105, 90105, 0, new DateTime(2023, 12, 30), T(9), 1, 1m, true, false, cnn));
+            Assert.Equal(1m, PersOrtak.Deger("select mesai from pers_puantaj_detay where personelid = 90105 and perspuantajtarihi = '2024-04-09'"));
         }
 
         [Fact]

@@ -178,10 +178,9 @@ namespace MeldeVik.personel
                 {
                     kosul += " and pp.personelid = " + pid;
                 }
-                // Year and month are bounded separately, not as one combined date. For example, a
-                // range from November 2023 to February 2024 gives months between 11 and 2, which
-                // matches no month, so no rows are found.
-                kosul += " and (pp.yil between '" + tarih1.Year + "' and '" + tarih2.Year + "') and (pp.ay between '" + tarih1.Month + "' and '" + tarih2.Month + "') ";
+                // Year and month are combined into one yyyymm value, so a range such as November
+                // 2023 to February 2024 matches every month in between.
+                kosul += " and ((pp.yil * 100 + pp.ay) between " + (tarih1.Year * 100 + tarih1.Month) + " and " + (tarih2.Year * 100 + tarih2.Month) + ") ";
                 // A person appears once per monthly row in range, so the bulk function can be
                 // called more than once for the same person.
                 DataTable dt = MyDBUtils.GetAsTable(@"select personelid from pers_puantaj pp
