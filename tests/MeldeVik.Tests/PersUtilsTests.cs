@@ -49,6 +49,7 @@ namespace MeldeVik.Tests
             Assert.True(PersUtils.KimlikDogrula("10000000146"));
             Assert.False(PersUtils.KimlikDogrula("10000000147"));
             Assert.False(PersUtils.KimlikDogrula("123"));
+            Assert.False(PersUtils.KimlikDogrula("1000000014a"));
             Assert.False(PersUtils.KimlikDogrula("00000000000"));
 
             Assert.True(PersUtils.IbanKont("TR330006100519786457841326"));

@@ -292,7 +292,11 @@ namespace MeldeVik.personel
             bool ret = false;
             if (tcKimlikNo.Length == 11 && tcKimlikNo[0] != '0') //TC kimlik nolar 11 karakter uzunluğundadır
             {
-                long TCKimlikNosu = long.Parse(tcKimlikNo); // Bize gelen string formatındaki TC nosunu long formatına dönüştürdük
+                long TCKimlikNosu;
+                if (!long.TryParse(tcKimlikNo, out TCKimlikNosu)) // Bize gelen string formatındaki TC nosunu long formatına dönüştürdük
+                {
+                    return false;
+                }
                 long ilk9 = TCKimlikNosu / 100;
                 long kontrol10 = TCKimlikNosu / 100;
                 long d1 = ilk9 % 10;
