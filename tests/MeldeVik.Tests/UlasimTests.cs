@@ -28,7 +28,7 @@ namespace MeldeVik.Tests
                 delete from hesap_kartlari where hesapkartkodu in (91001, 91002);
                 delete from nak_hizmet_tipleri where nakhizmettipid = 91003;
                 delete from talep_arac_tipleri where taleparactipid = 91004;
-                delete from pt_hatlar where pthatid between 91007 and 91009;
+                delete from pt_hatlar where pthatid between 91006 and 91009;
                 delete from pys_soforler where pyssoforid = 91301;
                 delete from pt_sefer_saat_tanimlari where ptsefersaattanimid = 91501;
 
@@ -37,17 +37,20 @@ namespace MeldeVik.Tests
                 insert into nak_hizmet_tipleri (nakhizmettipid, nakhizmettipadi, personeltasima, ptsefertalepsayi)
                     values (91003, 'Personel Servisi', 1, 1);
                 insert into talep_arac_tipleri (taleparactipid, adi) values (91004, 'Midibüs');
-                insert into pt_hatlar (pthatid, pthatadi) values (91007, 'Hat 7'), (91008, 'Hat 8'), (91009, 'Hat 9');
+                insert into pt_hatlar (pthatid, pthatadi) values (91006, 'Hat 6'), (91007, 'Hat 7'), (91008, 'Hat 8'), (91009, 'Hat 9');
                 insert into pt_trf_musteriler (pttrfmusteriid, musterikartkodu, iptalkodu) values (91010, 91001, 0);
                 insert into pt_trf_musteri_hatlari (pttrfmusterihatid, pttrfmusteriid, nakhizmettipid, pthatid, ptpuantajtipid, yas, iptalkodu) values
                     (91020, 91010, 91003, 91007, 2, null, 0),
                     (91021, 91010, 91003, 91009, 2, null, 0), (91022, 91010, 91003, 91009, 2, null, 0),
                     (91023, 91010, 91003, 91008, 2, 3, 0), (91024, 91010, 91003, 91008, 2, 5, 0), (91025, 91010, 91003, 91008, 2, 8, 0);
+                insert into pt_trf_musteri_hatlari (pttrfmusterihatid, pttrfmusteriid, nakhizmettipid, pthatid, ptpuantajtipid, minmesafe, maxmesafe, iptalkodu) values
+                    (91026, 91010, 91003, 91006, 2, 0, 50, 0), (91027, 91010, 91003, 91006, 2, 51, 100, 0);
                 insert into pt_trf_musteri_hat_fiyatlari (pttrfmusterihatfiyatid, pttrfmusterihatid, taleparactipid, fiyat, parabirimi,
                     odenecekfiyat, odenecekparabirimi, iptalkodu) values
                     (91030, 91020, 91004, 1500, 'TL', 1200, 'TL', 0), (91031, 91021, 91004, 700, 'TL', 600, 'TL', 0),
                     (91032, 91022, 91004, 800, 'TL', 700, 'TL', 0), (91033, 91023, 91004, 1000, 'TL', 900, 'TL', 0),
-                    (91034, 91024, 91004, 1100, 'TL', 1000, 'TL', 0), (91035, 91025, 91004, 1200, 'TL', 1100, 'TL', 0);
+                    (91034, 91024, 91004, 1100, 'TL', 1000, 'TL', 0), (91035, 91025, 91004, 1200, 'TL', 1100, 'TL', 0),
+                    (91036, 91026, 91004, 400, 'TL', 300, 'TL', 0), (91037, 91027, 91004, 650, 'TL', 500, 'TL', 0);
                 insert into pys_soforler (pyssoforid, adi, soyadi) values (91301, 'Ali', 'Veli');
                 insert into araclar (aracid, plaka, mulkiyet, ozmaldurum, kiraliksirketcarikodu, taleparactipid, model) values
                     (91101, 'T10 PT 01', 'K', null, 91002, 91004, 2020), (91102, 'T10 PT 02', 'Ö', 1, null, 91004, 2019);
@@ -132,6 +135,9 @@ namespace MeldeVik.Tests
                 Assert.Equal(5m, y.yas);
                 Assert.Equal(1, y.yasaBagli);
 
+                // By distance: the line whose range holds the trip's 75 km.
+                Assert.Equal(650m, PTUtils.TarifeBul(91001, 91003, 91006, 91004, 2, 75m, null, c, 1, ref hata).fiyat);
+
                 // Two plain lines for one route, and a missing route: no tariff.
                 Assert.Null(PTUtils.TarifeBul(91001, 91003, 91009, 91004, 2, null, null, c, 1, ref hata));
                 Assert.Equal("Şartları sağlayan Birden fazla geçerli teklif bulundu.", hata);
@@ -177,6 +183,13 @@ namespace MeldeVik.Tests
                 Assert.Equal(SiparisDurumKodlari.talep, PTUtils.ServisDurumBelirle(this, baslik.Rows[0], detay.Clone()));
                 baslik.Rows[0]["ptpuantajtipid"] = 1;
                 Assert.Equal(SiparisDurumKodlari.kapandi, PTUtils.ServisDurumBelirle(this, baslik.Rows[0], detay));
+
+                // Loaded without a status and given one since: the stored status counts as none.
+                baslik.Rows[0]["ptpuantajtipid"] = 2;
+                baslik.Rows[0]["ptdurumkodid"] = DBNull.Value;
+                baslik.AcceptChanges();
+                baslik.Rows[0]["ptdurumkodid"] = 20;
+                Assert.Equal(SiparisDurumKodlari.yok, PTUtils.ServisDurumBelirle(this, baslik.Rows[0], null));
             }
         }
 

@@ -381,11 +381,15 @@ namespace MeldeVik.personeltasima
                                     and f.iptalkodu = 0
                                 
                                 ";
+                // The trip's distance travels as :p6 and keeps the lines whose range holds it.
+                string mesafeMetin = Mesafe?.ToString(System.Globalization.CultureInfo.InvariantCulture);
+                if (Mesafe != null)
+                    query2 += " and (h.minmesafe is null or h.minmesafe <= :p6) and (h.maxmesafe is null or h.maxmesafe >= :p6) ";
                 // The age-limited lookup runs only when a vehicle age is given.
                 if (aracYasi != null)
                 {
                     tb2 = MyDBUtils.GetAsTable(query2 +
-                    and, con, hesapKartKodu.ToString(), ptNakHizmetId.ToString(), ptHatId.ToString(), talepAracTipId.ToString(), puantajTipId.ToString());
+                    and, con, hesapKartKodu.ToString(), ptNakHizmetId.ToString(), ptHatId.ToString(), talepAracTipId.ToString(), puantajTipId.ToString(), mesafeMetin);
 
                 }
                 if (tb2 != null && tb2.Rows.Count > 0)
@@ -398,7 +402,7 @@ namespace MeldeVik.personeltasima
                 {
                     // Second fallback: lines with no age limit. The first row returned is used,
                     // and several matches are not treated as an error here.
-                    tb2 = MyDBUtils.GetAsTable(query2 + " AND h.yas is null ", con, hesapKartKodu.ToString(), ptNakHizmetId.ToString(), ptHatId.ToString(), talepAracTipId.ToString(), puantajTipId.ToString());
+                    tb2 = MyDBUtils.GetAsTable(query2 + " AND h.yas is null ", con, hesapKartKodu.ToString(), ptNakHizmetId.ToString(), ptHatId.ToString(), talepAracTipId.ToString(), puantajTipId.ToString(), mesafeMetin);
 
                     if (tb2 != null && tb2.Rows.Count > 0)
                     {
@@ -491,6 +495,10 @@ namespace MeldeVik.personeltasima
             else if (rBaslik.RowState == DataRowState.Added || rBaslik.RowState == DataRowState.Detached)
             {
                 siparisDurumKodu = Sabitler.PersonelTasima.SiparisDurumKodlari.talep;
+            }
+            else if (Convert.IsDBNull(rBaslik["ptdurumkodid", DataRowVersion.Original]))
+            {
+                siparisDurumKodu = Sabitler.PersonelTasima.SiparisDurumKodlari.yok;
             }
             else
             {
