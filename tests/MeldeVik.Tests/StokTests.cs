@@ -230,6 +230,7 @@ namespace MeldeVik.Tests
             b.Baslik.Hesapla();
             Assert.Equal(new decimal?[] { 5, 55, 1650, 150 }, new[] { h.tevkifat, h.tutar, h.tutartl, h.tevkifattl });
             Assert.Equal(14m, b.Baslik.toptevkifat);
+            Assert.Equal(4500m, b.Baslik.toparatoplamtl);
             using (var c = Db.Baglan())
                 Assert.Equal("M-HZ912", b.Hareketler[1].DorlariaMuhasebeKodu(1, c));
 

@@ -231,6 +231,9 @@ namespace MeldeVik.stok
                 toplam = stStokHarBilgi.Hareketler.Sum(h => h.aratoplambaslik.Value);
                 if (toparatoplam != toplam)
                     toparatoplam = toplam;
+                toplam = stStokHarBilgi.Hareketler.Sum(h => h.aratoplamtl.Value);
+                if (toparatoplamtl != toplam)
+                    toparatoplamtl = toplam;
 
                 toplam = stStokHarBilgi.Hareketler.Sum(h => h.kdvbaslik.Value);
                 if (topkdv != toplam)
