@@ -181,8 +181,8 @@ namespace MeldeVik.unis
             cB.ValueMember = "Deger";
             cB.DisplayMember = "Metin";
             cB.DataSource = cB.Items;
-            // With no default and a blank row, the blank row is selected; with a default, defDeger
-            // must parse as an integer or Convert.ToInt32 throws.
+            // With no default and a blank row, the blank row is selected; with a default, the row
+            // whose string value equals defDeger is selected.
             if (string.IsNullOrEmpty(defDeger))
             {
                 if (bosSatirMetin != null && bosSatirMetin != "")
@@ -192,7 +192,7 @@ namespace MeldeVik.unis
             }
             else
             {
-                cB.SelectedValue = Convert.ToInt32(defDeger);
+                cB.SelectedValue = defDeger;
             }
             // Binds SelectedValue to pDataMember only when a data view manager is given.
             if (ds != null)
