@@ -36,7 +36,7 @@ namespace MeldeVik.Tests
                   ('BL_USER', 'erp', 'BİLGİ'), ('BL_SIFRE', 'gizli', 'BİLGİ'), ('BL_EPOSTA', 'erp@ornek.com', 'BİLGİ');
                 insert into bl_tanimlari (bltanimid, bltanimadi) values (911001, 'TEST');
                 insert into bl_bildirimler (blbildirimid, bltanimid, bltipid, durum, denemesay) values
-                  (911101, 911001, 1, 20, 0), (911102, 911001, 1, 20, 0);
+                  (911101, 911001, 1, 20, 0), (911102, 911001, 1, 20, 0), (911103, 911001, 1, 20, 0);
                 insert into bl_bildirim_detay (blbildirimdetayid, blbildirimid, iceriktipi, konu, icerik, alttext) values
                   (911301, 911101, 1, 'Test 911101', 'Merhaba', null),
                   (911302, 911102, 2, 'Rapor 911102', '<p>Rapor</p><img src=""cid:c_911402""/>', 'Rapor');
@@ -45,7 +45,8 @@ namespace MeldeVik.Tests
                 insert into bl_bildirim_alicilar (blbildirimaliciid, blbildirimid, eposta, durum, geribildirim) values
                   (911201, 911101, 'a911@ornek.com', 10, 0), (911202, 911101, 'b911@ornek.com', 10, 1),
                   (911203, 911101, 'bozuk adres', 10, 0), (911204, 911102, 'c911@ornek.com', 10, 0),
-                  (911205, 911102, 'd911@ornek.com', 10, 0), (911206, 911102, 'e911@ornek.com', 10, 1);
+                  (911205, 911102, 'd911@ornek.com', 10, 0), (911206, 911102, 'e911@ornek.com', 10, 1),
+                  (911207, 911103, 'f911@ornek.com', 10, 0);
                 insert into parametreler (parametre, deger, tip) values ('DOMAIN_USER', '" + SifreUtils.sifrele("erp") + @"', 'DOMAIN')
                   on conflict do nothing");
 
@@ -53,11 +54,12 @@ namespace MeldeVik.Tests
 
             using (var c = Db.Baglan())
             {
-                var b = prj1.MyDBUtils.GetAsTable("select blbildirimid, durum, denemesay from bl_bildirimler where blbildirimid in (911101, 911102) order by 1", c);
-                Assert.Equal(new[] { 50, 50 }, b.Rows.Cast<System.Data.DataRow>().Select(r => Convert.ToInt32(r["durum"])));
+                var b = prj1.MyDBUtils.GetAsTable("select blbildirimid, durum, denemesay from bl_bildirimler where blbildirimid in (911101, 911102, 911103) order by 1", c);
+                // A notification without detail stops at 5 and mails nobody.
+                Assert.Equal(new[] { 50, 50, 5 }, b.Rows.Cast<System.Data.DataRow>().Select(r => Convert.ToInt32(r["durum"])));
                 Assert.Equal(1, Convert.ToInt32(b.Rows[0]["denemesay"]));
-                var a = prj1.MyDBUtils.GetAsTable("select durum from bl_bildirim_alicilar where blbildirimaliciid between 911201 and 911206 order by blbildirimaliciid", c);
-                Assert.Equal(new[] { 30, 30, 5, 30, 30, 30 }, a.Rows.Cast<System.Data.DataRow>().Select(r => Convert.ToInt32(r["durum"])));
+                var a = prj1.MyDBUtils.GetAsTable("select durum from bl_bildirim_alicilar where blbildirimaliciid between 911201 and 911207 order by blbildirimaliciid", c);
+                Assert.Equal(new[] { 30, 30, 5, 30, 30, 30, 10 }, a.Rows.Cast<System.Data.DataRow>().Select(r => Convert.ToInt32(r["durum"])));
                 // The missing inline picture is only logged.
                 Assert.NotEmpty(prj1.MyDBUtils.GetAsTable("select 1 from log where mesaj like 'DOSYA BULUNAMADI!%resim911.jpg'", c).Rows);
             }

@@ -263,9 +263,9 @@ namespace MeldeVik.utils
                   if (tblAlicilar.Rows.Count > 0)
                   {
                       // VARSAYILAN GONDERICI
-                      SmtpClient client = new SmtpClient(SmtpServer, Port);
-                      
-                      MailMessage msg = new MailMessage();
+                      using (SmtpClient client = new SmtpClient(SmtpServer, Port))
+                      using (MailMessage msg = new MailMessage())
+                      {
                       NetworkCredential netCred = new NetworkCredential(User, Sifre);
                       // SSL False
                       client.UseDefaultCredentials = false;
@@ -287,10 +287,9 @@ namespace MeldeVik.utils
 
                       if (tblDetay.Rows.Count == 0)
                       {
-                          // Without detail the notification is marked 5 here, but the recipients
-                          // are still processed with an empty message and the status is then
-                          // overwritten with sent.
+                          // Without detail the notification is marked 5 here and no mail is sent.
                           genel.myDBUtils.execSQL("UPDATE bl_bildirimler set durum = 5, uyari = 'e.posta detayı bulunamadı.' where blbildirimid = " + id);
+                          continue;
                       }
                       else
                       {
@@ -520,6 +519,7 @@ namespace MeldeVik.utils
                                     where a.blbildirimaliciid = " + System.Convert.ToString(rwAlici["blbildirimaliciid"]));
                           }
                       }
+                      }
                   }
                   // The notification is marked sent even when some or all recipients failed;
                   // per-recipient results live only in bl_bildirim_alicilar.
@@ -543,8 +543,9 @@ namespace MeldeVik.utils
                                                     ", id));
                   if (tblAlicilar.Rows.Count > 0)
                   {
-                      SmtpClient client = new SmtpClient(SmtpServer, Port);
-                      MailMessage msg = new MailMessage();
+                      using (SmtpClient client = new SmtpClient(SmtpServer, Port))
+                      using (MailMessage msg = new MailMessage())
+                      {
                       NetworkCredential netCred = new NetworkCredential(User, Sifre);
 
                       client.UseDefaultCredentials = false;
@@ -564,6 +565,7 @@ namespace MeldeVik.utils
                       if (tblDetay.Rows.Count == 0)
                       {
                           genel.myDBUtils.execSQL("UPDATE bl_bildirimler set durum = 5, uyari = 'e.posta detayı bulunamadı.' where blbildirimid = " + id);
+                          continue;
                       }
                       else
                       {
@@ -681,7 +683,7 @@ namespace MeldeVik.utils
                                     set durum = " + sonDurum + " where a.blbildirimaliciid = " + System.Convert.ToString(rwAlici["blbildirimaliciid"]));
 
                       }
-                      
+                      }
                   }
                   // Reached for every sent notification, even one with no feedback recipients, so
                   // each ends as GeriBildirildi and leaves the 20/30 queue.
