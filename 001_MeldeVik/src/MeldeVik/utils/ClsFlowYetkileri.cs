@@ -8,7 +8,7 @@ namespace MeldeVik.utils
 {
     /// <summary>
     /// Loads the forwarding (FW_) permissions of the logged-in user. A code the user's groups hold
-    /// no row for leaves its fields at 0. A code they do hold takes the highest value found across
+    /// no row for takes its defaults. A code they do hold takes the highest value found across
     /// all of the user's groups.
     /// </summary>
     public class ClsForrwarderYetkileri
@@ -40,10 +40,10 @@ namespace MeldeVik.utils
                 y.yetki1, y.yetki2, y.yetki3, y.yetki4, y.yetki5
                 FROM guven_ozel_yetki_kodlari k
                 LEFT JOIN guven_kull_grup_ozel_yetki y ON k.guvenozelyetkikodu = y.guvenozelyetkikodu
-            WHERE k.guvenozelyetkikodu like ('FW_%' ) 
-            and kullgrupid in (select kullgrupid from kull_grup_ind where userkodu = :p1)", c, GenelStatic.ayarlar.kullanici);
+                and y.kullgrupid in (select kullgrupid from kull_grup_ind where userkodu = :p1)
+            WHERE k.guvenozelyetkikodu like ('FW_%' )", c, GenelStatic.ayarlar.kullanici);
 
-            // Finding no FW_LIST rows means none of the user's groups carry this code, so both
+            // Finding no FW_LIST rows means the code itself is not defined, so both
             // list permissions stay at 0.
             DataRow[] rows = yetkiler.Select("kkod = 'FW_LIST'");
             if (rows.Length == 0)
@@ -53,9 +53,9 @@ namespace MeldeVik.utils
             }
             else
             {
-                // Defaults from the code table are used only when the code column of the first
+                // Defaults from the code table are used only when the ykod column of the first
                 // matching row is null.
-                if (Convert.IsDBNull(rows[0]["kkod"]))
+                if (Convert.IsDBNull(rows[0]["ykod"]))
                 {
                     FW_LIST_EXCEL_EXPORT = Convert.ToInt32(rows[0]["defyetki1"]);
                     FW_LIST_TOPLAM_GOSTER = Convert.ToInt32(rows[0]["defyetki2"]);
@@ -83,7 +83,7 @@ namespace MeldeVik.utils
             }
             else
             {
-                if (Convert.IsDBNull(rows[0]["kkod"]))
+                if (Convert.IsDBNull(rows[0]["ykod"]))
                 {
                     FW_BUTUN_KAYTILARI_GORME = Convert.ToInt32(rows[0]["defyetki1"]);
                 }
@@ -103,7 +103,7 @@ namespace MeldeVik.utils
             }
             else
             {
-                if (Convert.IsDBNull((rows[0]["kkod"])))
+                if (Convert.IsDBNull((rows[0]["ykod"])))
                 {
                     FW_FIYAT_GORME_ALINAN = Convert.ToInt32(rows[0]["defyetki1"]);
                     FW_FIYAT_GORME_VERILEN = Convert.ToInt32(rows[0]["defyetki2"]);
@@ -121,7 +121,7 @@ namespace MeldeVik.utils
 
     /// <summary>
     /// Loads the transport operation (PT_) permissions. Each code is read the same way: 0 when the
-    /// code has no row, the code's defaults when the code column is null, and otherwise the maximum
+    /// code has no row, the code's defaults when ykod is null, and otherwise the maximum
     /// over the user's groups.
     /// </summary>
     public class ClsPTYetkileri
@@ -177,8 +177,8 @@ namespace MeldeVik.utils
                 y.yetki1, y.yetki2, y.yetki3, y.yetki4, y.yetki5
                 FROM guven_ozel_yetki_kodlari k
                 LEFT JOIN guven_kull_grup_ozel_yetki y ON k.guvenozelyetkikodu = y.guvenozelyetkikodu
-            WHERE k.guvenozelyetkikodu like ('PT_%' ) 
-            and kullgrupid in (select kullgrupid from kull_grup_ind where userkodu = :p1)", c, GenelStatic.ayarlar.kullanici);
+                and y.kullgrupid in (select kullgrupid from kull_grup_ind where userkodu = :p1)
+            WHERE k.guvenozelyetkikodu like ('PT_%' )", c, GenelStatic.ayarlar.kullanici);
 
             // For three-slot codes, slot 1 is the base permission, slot 2 is edit and slot 3 is
             // delete or cancel.
@@ -191,7 +191,7 @@ namespace MeldeVik.utils
             }
             else
             {
-                if (Convert.IsDBNull(rows[0]["kkod"]))
+                if (Convert.IsDBNull(rows[0]["ykod"]))
                 {
                     PT_TALEP_YETKI = Convert.ToInt32(rows[0]["defyetki1"]);
                     PT_TALEP_DUZENLE = Convert.ToInt32(rows[0]["defyetki2"]);
@@ -217,7 +217,7 @@ namespace MeldeVik.utils
             }
             else
             {
-                if (Convert.IsDBNull(rows[0]["kkod"]))
+                if (Convert.IsDBNull(rows[0]["ykod"]))
                 {
                     PT_OPERASYON_YETKI = Convert.ToInt32(rows[0]["defyetki1"]);
                     PT_OPERASYON_DUZENLE = Convert.ToInt32(rows[0]["defyetki2"]);
@@ -245,7 +245,7 @@ namespace MeldeVik.utils
             }
             else
             {
-                if (Convert.IsDBNull(rows[0]["kkod"]))
+                if (Convert.IsDBNull(rows[0]["ykod"]))
                 {
                     PT_ARAC_OPERASYON_ONAY = Convert.ToInt32(rows[0]["defyetki1"]);
                     PT_ARAC_OPERASYON_ONAY_DUZENLE = Convert.ToInt32(rows[0]["defyetki2"]);
@@ -271,7 +271,7 @@ namespace MeldeVik.utils
             }
             else
             {
-                if (Convert.IsDBNull(rows[0]["kkod"]))
+                if (Convert.IsDBNull(rows[0]["ykod"]))
                 {
                     PT_KAPATMA_YETKI = Convert.ToInt32(rows[0]["defyetki1"]);
                     PT_KAPATMA_DUZENLE = Convert.ToInt32(rows[0]["defyetki2"]);
@@ -297,7 +297,7 @@ namespace MeldeVik.utils
             }
             else
             {
-                if (Convert.IsDBNull(rows[0]["kkod"]))
+                if (Convert.IsDBNull(rows[0]["ykod"]))
                 {
                     PT_FATURALAMA_YETKI = Convert.ToInt32(rows[0]["defyetki1"]);
                     PT_FATURALAMA_DUZENLE = Convert.ToInt32(rows[0]["defyetki2"]);
@@ -323,7 +323,7 @@ namespace MeldeVik.utils
             }
             else
             {
-                if (Convert.IsDBNull(rows[0]["kkod"]))
+                if (Convert.IsDBNull(rows[0]["ykod"]))
                 {
                     PT_OP_FATURALAMA_YETKI = Convert.ToInt32(rows[0]["defyetki1"]);
                     PT_OP_FATURALAMA_DUZENLE = Convert.ToInt32(rows[0]["defyetki2"]);
@@ -348,7 +348,7 @@ namespace MeldeVik.utils
             }
             else
             {
-                if (Convert.IsDBNull(rows[0]["kkod"]))
+                if (Convert.IsDBNull(rows[0]["ykod"]))
                 {
                     PT_ALINAN_UCRETLERI_GORME = Convert.ToInt32(rows[0]["defyetki1"]);
                     PT_VERILEN_UCRETLERI_GORME = Convert.ToInt32(rows[0]["defyetki2"]);
@@ -374,7 +374,7 @@ namespace MeldeVik.utils
             }
             else
             {
-                if (Convert.IsDBNull(rows[0]["kkod"]))
+                if (Convert.IsDBNull(rows[0]["ykod"]))
                 {
                     PT_SINIRLI_KULLANICI_DIS = Convert.ToInt32(rows[0]["defyetki1"]);
                 }
@@ -393,7 +393,7 @@ namespace MeldeVik.utils
             }
             else
             {
-                if (Convert.IsDBNull(rows[0]["kkod"]))
+                if (Convert.IsDBNull(rows[0]["ykod"]))
                 {
                     PT_KILITLI_TARIHTEN_ONCESINE_KAYIT = Convert.ToInt32(rows[0]["defyetki1"]);
                 }
@@ -497,7 +497,7 @@ namespace MeldeVik.utils
             }
             else
             {
-                if (Convert.IsDBNull(rows[0]["kkod"]))
+                if (Convert.IsDBNull(rows[0]["ykod"]))
                 {
                     SURELI_BELGE_DENETIM = Convert.ToInt32(rows[0]["defyetki1"]);
                     SURELI_BELGE_SIGORTA_NET_PRIMLERI_GORME = Convert.ToInt32(rows[0]["defyetki2"]);
@@ -546,8 +546,8 @@ namespace MeldeVik.utils
                 y.yetki1, y.yetki2, y.yetki3, y.yetki4, y.yetki5
                 FROM guven_ozel_yetki_kodlari k
                 LEFT JOIN guven_kull_grup_ozel_yetki y ON k.guvenozelyetkikodu = y.guvenozelyetkikodu
-            WHERE k.guvenozelyetkikodu like ('YAKIT_%' ) 
-            and kullgrupid in (select kullgrupid from kull_grup_ind where userkodu = :p1)", c, GenelStatic.ayarlar.kullanici);
+                and y.kullgrupid in (select kullgrupid from kull_grup_ind where userkodu = :p1)
+            WHERE k.guvenozelyetkikodu like ('YAKIT_%' )", c, GenelStatic.ayarlar.kullanici);
 
             DataRow[] rows = yetkiler.Select("kkod = 'YAKIT_DEPO_SIFIRLAMA'");
             if (rows.Length == 0)
@@ -556,7 +556,7 @@ namespace MeldeVik.utils
             }
             else
             {
-                if (Convert.IsDBNull(rows[0]["kkod"]))
+                if (Convert.IsDBNull(rows[0]["ykod"]))
                 {
                     YAKIT_DEPO_SIFIRLAMA_TUMU = Convert.ToInt32(rows[0]["defyetki1"]);
                 }
@@ -593,17 +593,16 @@ namespace MeldeVik.utils
                                                 WHERE k.guvenozelyetkikodu like ('TEK_SER_%' ) 
                                                 and kullgrupid in (select kullgrupid from kull_grup_ind where userkodu = :p1)", c, GenelStatic.ayarlar.kullanici);
 
-            // An empty filter returns all rows, so this only checks whether any TEK_SER_ code
-            // reached the user. The Compute below still filters to the single code it needs.
-            DataRow[] rows = yetkiler.Select("");
+            // This checks whether the workshop code itself reached the user. The Compute below
+            // filters to the same code.
+            DataRow[] rows = yetkiler.Select("guvenozelyetkikodu = 'TEK_SER_ATOLYE_YETKI'");
             if (rows.Length == 0)
             {
                 TEK_SER_ATOLYE_YETKI = 0;
             }
             else
             {
-                // If other TEK_SER_ codes exist but this one does not, Compute has no rows to work
-                // on and returns DBNull.
+                // Compute takes the maximum yetki1 over the rows of this code.
                 Object maxDeger = yetkiler.Compute("Max(yetki1)", "guvenozelyetkikodu = 'TEK_SER_ATOLYE_YETKI'");
                 TEK_SER_ATOLYE_YETKI = Convert.ToInt32(maxDeger);
             }
@@ -636,9 +635,9 @@ namespace MeldeVik.utils
                                                 WHERE k.guvenozelyetkikodu like ('ARAC_SOK_KONTROL_%' ) 
                                                 and kullgrupid in (select kullgrupid from kull_grup_ind where userkodu = :p1)", c, GenelStatic.ayarlar.kullanici);
 
-            // This checks whether any row matched the prefix, not the specific code. The per-code
+            // This checks whether the approval code itself reached the user. The same per-code
             // filter is applied in Compute.
-            DataRow[] rows = yetkiler.Select("");
+            DataRow[] rows = yetkiler.Select("guvenozelyetkikodu = 'ARAC_SOK_KONTROL_ONAY'");
             if (rows.Length == 0)
             {
                 ARAC_SOK_KONTROL_ONAY_YETKI = 0;
