@@ -35,8 +35,8 @@ namespace MeldeVik.utils
                 y.yetki1, y.yetki2, y.yetki3, y.yetki4, y.yetki5
                 FROM guven_ozel_yetki_kodlari k
                 LEFT JOIN guven_kull_grup_ozel_yetki y ON k.guvenozelyetkikodu = y.guvenozelyetkikodu
-            WHERE k.guvenozelyetkikodu like ('FORM_%' ) 
-            and kullgrupid in (select kullgrupid from kull_grup_ind where userkodu = :p1)"
+                and y.kullgrupid in (select kullgrupid from kull_grup_ind where userkodu = :p1)
+            WHERE k.guvenozelyetkikodu like ('FORM_%' )"
             ,conn2,GenelStatic.ayarlar.kullanici);
 
 
@@ -46,8 +46,8 @@ namespace MeldeVik.utils
             DataRow[] dr = mDt.Select("kkod = 'FORM_SALT_OKUMA'");
             if (dr.Length>0){
                 DataRow drx = dr[0];
-                // A null kkod takes the code's default from defyetki1 instead of group values.
-                if (Convert.IsDBNull(drx["kkod"])){ //varsayılanı kullan
+                // A null ykod takes the code's default from defyetki1 instead of group values.
+                if (Convert.IsDBNull(drx["ykod"])){ //varsayılanı kullan
                    FORM_SALT_OKUMA = Convert.ToInt32(drx["defyetki1"]);
                 }else{ // daha önce defineedilmiş
                     // The highest yetki1 across the user's groups wins.
