@@ -54,7 +54,7 @@ namespace MeldeVik.utils
 
         /// <summary>
         /// Each code carries a group of related flags in yetki1 to yetki4. Missing codes give 0, a
-        /// null kkod gives the code defaults, and otherwise each column takes its maximum across
+        /// null ykod gives the code defaults, and otherwise each column takes its maximum across
         /// groups.
         /// </summary>
         public ClsSatinAlmaOzelYetkileri(NpgsqlConnection conn)
@@ -69,8 +69,8 @@ namespace MeldeVik.utils
                 y.yetki1, y.yetki2, y.yetki3, y.yetki4, y.yetki5
                 FROM guven_ozel_yetki_kodlari k
                 LEFT JOIN guven_kull_grup_ozel_yetki y ON k.guvenozelyetkikodu = y.guvenozelyetkikodu
-                        WHERE k.guvenozelyetkikodu like ('SATIN_ALMA_%' ) 
-                        and kullgrupid in (select kullgrupid from kull_grup_ind where userkodu = :p1)"
+                and y.kullgrupid in (select kullgrupid from kull_grup_ind where userkodu = :p1)
+                        WHERE k.guvenozelyetkikodu like ('SATIN_ALMA_%' )"
             ,conn2,GenelStatic.ayarlar.kullanici);
 
 
@@ -82,14 +82,14 @@ namespace MeldeVik.utils
                 SATIN_ALMA_STA_ONAY_IPTAL = 0;
             }else{
                 DataRow drx = dr[0];
-                if (Convert.IsDBNull(drx["kkod"])){ //varsayılanı kullan
+                if (Convert.IsDBNull(drx["ykod"])){ //varsayılanı kullan
                     SATIN_ALMA_STA_ONAY = Convert.ToInt32(drx["defyetki1"]);
                     SATIN_ALMA_STA_ONAY_IPTAL = Convert.ToInt32(drx["defyetki2"]);
                 }else{ // daha önce defineedilmiş
                     object xTemp = mDt.Compute("Max(yetki1)", "kkod = 'SATIN_ALMA_STA_ONAY'");
-                    SATIN_ALMA_STA_ONAY = Convert.ToInt32(xTemp);
+                    SATIN_ALMA_STA_ONAY = Convert.IsDBNull(xTemp) ? 0 : Convert.ToInt32(xTemp);
                     xTemp = mDt.Compute("Max(yetki2)", "kkod = 'SATIN_ALMA_STA_ONAY'");
-                    SATIN_ALMA_STA_ONAY_IPTAL = Convert.ToInt32(xTemp);
+                    SATIN_ALMA_STA_ONAY_IPTAL = Convert.IsDBNull(xTemp) ? 0 : Convert.ToInt32(xTemp);
                 }
             }
 
@@ -104,7 +104,7 @@ namespace MeldeVik.utils
                 SATIN_ALMA_TALEP_TUM_DEP_ONAY_IPTAL = 0;
             }else{
                 DataRow drx = dr[0];
-                if (Convert.IsDBNull(drx["kkod"])){ //varsayılanı kullan
+                if (Convert.IsDBNull(drx["ykod"])){ //varsayılanı kullan
                     // Columns 1 to 4 map in order to warehouse approve, warehouse cancel,
                     // all-warehouse approve and all-warehouse cancel. Keep this order in step with
                     // the group branch below.
@@ -137,8 +137,8 @@ namespace MeldeVik.utils
                 y.yetki1, y.yetki2, y.yetki3, y.yetki4, y.yetki5
                 FROM guven_ozel_yetki_kodlari k
                 LEFT JOIN guven_kull_grup_ozel_yetki y ON k.guvenozelyetkikodu = y.guvenozelyetkikodu
-                        WHERE k.guvenozelyetkikodu like ('SATIN_ALMA_%' ) 
-                        and kullgrupid in (select kullgrupid from kull_grup_ind where userkodu = :p1)"
+                and y.kullgrupid in (select kullgrupid from kull_grup_ind where userkodu = :p1)
+                        WHERE k.guvenozelyetkikodu like ('SATIN_ALMA_%' )"
             ,conn2,GenelStatic.ayarlar.kullanici);
 
 
@@ -151,7 +151,7 @@ namespace MeldeVik.utils
                 SATIN_ALMA_STA_SIPARIS_KABUL_IPTAL = 0;
             }else{
                 DataRow drx = dr[0];
-                if (Convert.IsDBNull(drx["kkod"])){ //varsayılanı kullan
+                if (Convert.IsDBNull(drx["ykod"])){ //varsayılanı kullan
                     SATIN_ALMA_STA_SIPARS_KABUL = Convert.ToInt32(drx["defyetki1"]);
                     SATIN_ALMA_STA_SIPARIS_KABUL_IPTAL = Convert.ToInt32(drx["defyetki2"]);
                 }else{ // daha önce defineedilmiş
@@ -169,8 +169,8 @@ namespace MeldeVik.utils
                 y.yetki1, y.yetki2, y.yetki3, y.yetki4, y.yetki5
                 FROM guven_ozel_yetki_kodlari k
                 LEFT JOIN guven_kull_grup_ozel_yetki y ON k.guvenozelyetkikodu = y.guvenozelyetkikodu
-                        WHERE k.guvenozelyetkikodu like ('SATIN_ALMA_%' ) 
-                        and kullgrupid in (select kullgrupid from kull_grup_ind where userkodu = :p1)"
+                and y.kullgrupid in (select kullgrupid from kull_grup_ind where userkodu = :p1)
+                        WHERE k.guvenozelyetkikodu like ('SATIN_ALMA_%' )"
             ,conn2,GenelStatic.ayarlar.kullanici);
 
 
@@ -182,7 +182,7 @@ namespace MeldeVik.utils
                 SATIN_ALMA_STA_SIPARS_FATURALAMA_IPTAL = 0;
             }else{
                 DataRow drx = dr[0];
-                if (Convert.IsDBNull(drx["kkod"])){ //varsayılanı kullan
+                if (Convert.IsDBNull(drx["ykod"])){ //varsayılanı kullan
                     SATIN_ALMA_STA_SIPARS_FATURALAMA = Convert.ToInt32(drx["defyetki1"]);
                     SATIN_ALMA_STA_SIPARS_FATURALAMA_IPTAL = Convert.ToInt32(drx["defyetki2"]);
                 }else{ // daha önce defineedilmiş
