@@ -246,9 +246,11 @@ insert into rapor_kull_grup_yetki values (8001, 'L8R2', 2), (8002, 'L8R2', 1);")
             Assert.Equal(0, GuvenOzelYetkiler.TeknikServisYonetimYetkileri.TEK_SER_ATOLYE_YETKI);
             Assert.Equal(0, GuvenOzelYetkiler.FormOzelYetkileri.FORM_SALT_OKUMA);
 
-            // A user with no group has none, whatever the codes' defaults.
+            // A user with no group gets the codes' defaults.
+            Db.Calistir("insert into guven_ozel_yetki_kodlari (guvenozelyetkikodu, yetki1) values ('SP_KILITLI_AY_DEGISTIRME', 1) on conflict (guvenozelyetkikodu) do update set yetki1 = 1");
             Oturum.Kullanici("l8_veli");
             Assert.Equal(0, GuvenOzelYetkiler.SiparisYetkileri.SP_UCRET_GORME_TASIMA);
+            Assert.Equal(1, GuvenOzelYetkiler.SiparisYetkileri.SP_KILITLI_AY_DEGISTIRME);
             Assert.Equal(0, GuvenOzelYetkiler.AracYonetimYetkileri.ARAC_KIRALIK_DEGISTIR_GUN);
             Assert.Equal(0, GuvenOzelYetkiler.CariHareket.FATURA_ODEME_TALEP_KASA);
             Oturum.Kullanici("l8_ali");

@@ -22,7 +22,7 @@ namespace MeldeVik.utils
 
         /// <summary>
         /// With a null conn, the shared connection from GenelStatic.myDBUtils is used. Rows are
-        /// limited to the listed codes and the current settings user's groups.
+        /// limited to the listed codes, and group values to the current settings user's groups.
         /// </summary>
         public ClsAracYonetimYetkileri(NpgsqlConnection conn)
         {
@@ -42,13 +42,13 @@ namespace MeldeVik.utils
                 y.yetki1, y.yetki2, y.yetki3, y.yetki4, y.yetki5
                 FROM guven_ozel_yetki_kodlari k
                 LEFT JOIN guven_kull_grup_ozel_yetki y ON k.guvenozelyetkikodu = y.guvenozelyetkikodu
+                and y.kullgrupid in (select kullgrupid from kull_grup_ind where userkodu = :p1)
             WHERE k.guvenozelyetkikodu in (
                         'ARAC_OZMAL_TAM_DENETIM',
                         'ARAC_OZMAL_DOKUMAN_TAM_DENETIM',
                         'ARAC_KIRALIK_EKLE',
                         'ARAC_KIRALIK_DEGISTIR',
-                        'PYS_SOFOR_LISTE_EXPORT' ) 
-            and kullgrupid in (select kullgrupid from kull_grup_ind where userkodu = :p1)", xconn, GenelStatic.ayarlar.kullanici);
+                        'PYS_SOFOR_LISTE_EXPORT' )", xconn, GenelStatic.ayarlar.kullanici);
 
 
             DataRow[] dizi;

@@ -169,18 +169,18 @@ namespace MeldeVik.utils
                 connu = Genel.GenelStatic.myDBUtils.GetConn();
             
             // The LEFT JOIN keeps each code beside the user's group rows for it. The kullgrupid
-            // filter limits the rows to groups linked to the user in kull_grup_ind. A code with no
-            // row for any of the user's groups drops out, so its block below finds no match. Each
-            // code appears once per user group that defines it, and defyetkiN repeat the code's
-            // defaults on every row.
+            // condition in the join limits those rows to groups linked to the user in kull_grup_ind.
+            // A code with no row for any of the user's groups keeps one row with null ykod and
+            // yetkiN, so its block below uses the defaults. Otherwise each code appears once per
+            // user group that defines it, and defyetkiN repeat the code's defaults on every row.
             string sqlu = @"SELECT k.guvenozelyetkikodu kkod, y.guvenozelyetkikodu ykod,
                 k.yetki1 defYetki1, k.yetki2 defyetki2, k.yetki3 defyetki3, k.yetki4 defyetki4,  
                 k.yetki5 defyetki5, 
                 y.yetki1, y.yetki2, y.yetki3, y.yetki4, y.yetki5
                 FROM guven_ozel_yetki_kodlari k
                 LEFT JOIN guven_kull_grup_ozel_yetki y ON k.guvenozelyetkikodu = y.guvenozelyetkikodu
-            WHERE k.guvenozelyetkikodu like ('SP_%' ) 
-            and kullgrupid in (select kullgrupid from kull_grup_ind where userkodu = :p1)"
+                and y.kullgrupid in (select kullgrupid from kull_grup_ind where userkodu = :p1)
+            WHERE k.guvenozelyetkikodu like ('SP_%' )"
             ;
 
             // The user code is bound as :p1 rather than spliced into the SQL text. The whole
@@ -199,7 +199,7 @@ namespace MeldeVik.utils
             {
                 DataRow dr0 = dr[0];
                 //eðer bu yetki için tanýmlý kullanýcý bulunamadý ise
-                if (Convert.IsDBNull(dr0["kkod"]))
+                if (Convert.IsDBNull(dr0["ykod"]))
                 {
                     //kullanýcýya proje tanýmlý deðil ise, ilgili projenin default deðerleri kullanýlacak
                     SP_SONRAKI_GUN_KAPANAN_KAYIT_DEGISTIRME
@@ -227,7 +227,7 @@ namespace MeldeVik.utils
             {
                 DataRow dr0 = dr[0];
                 //eðer bu yetki için tanýmlý kullanýcý bulunamadý ise
-                if (Convert.IsDBNull(dr0["kkod"]))
+                if (Convert.IsDBNull(dr0["ykod"]))
                 {
                     //kullanýcýya proje tanýmlý deðil ise, ilgili projenin default deðerleri kullanýlacak
                     SP_FATURALANAN_SIPARIS_DEGISTIRME
@@ -261,7 +261,7 @@ namespace MeldeVik.utils
             {
                 DataRow dr0 = dr[0];
                 //eðer bu yetki için tanýmlý kullanýcý bulunamadý ise
-                if (Convert.IsDBNull(dr0["kkod"]))
+                if (Convert.IsDBNull(dr0["ykod"]))
                 {
                     //kullanýcýya proje tanýmlý deðil ise, ilgili projenin default deðerleri kullanýlacak
                     SP_KIRALIK_ODEME_YETKILERI_DEGISTIRME
@@ -301,7 +301,7 @@ namespace MeldeVik.utils
             {
                 DataRow dr0 = dr[0];
                 //eðer bu yetki için tanýmlý kullanýcý bulunamadý ise
-                if (Convert.IsDBNull(dr0["kkod"]))
+                if (Convert.IsDBNull(dr0["ykod"]))
                 {
                     //kullanýcýya proje tanýmlý deðil ise, ilgili projenin default deðerleri kullanýlacak
                     SP_KIRALIK_ODEME_KONTROL_YETKISI
@@ -323,7 +323,7 @@ namespace MeldeVik.utils
             {
                 DataRow dr0 = dr[0];
                 //eðer bu yetki için tanýmlý kullanýcý bulunamadý ise
-                if (Convert.IsDBNull(dr0["kkod"]))
+                if (Convert.IsDBNull(dr0["ykod"]))
                 {
                     //kullanýcýya proje tanýmlý deðil ise, ilgili projenin default deðerleri kullanýlacak
                     SP_KILITLI_AY_DEGISTIRME
@@ -347,7 +347,7 @@ namespace MeldeVik.utils
             {
                 DataRow dr0 = dr[0];
                 //eðer bu yetki için tanýmlý kullanýcý bulunamadý ise
-                if (Convert.IsDBNull(dr0["kkod"]))
+                if (Convert.IsDBNull(dr0["ykod"]))
                 {
                     //kullanýcýya proje tanýmlý deðil ise, ilgili projenin default deðerleri kullanýlacak
                     SP_TAHSILAT_YAPILDI_ISARETLEME
@@ -379,7 +379,7 @@ namespace MeldeVik.utils
             {
                 DataRow dr0 = dr[0];
                 //eðer bu yetki için tanýmlý kullanýcý bulunamadý ise
-                if (Convert.IsDBNull(dr0["kkod"]))
+                if (Convert.IsDBNull(dr0["ykod"]))
                 {
                     //kullanýcýya proje tanýmlý deðil ise, ilgili projenin default deðerleri kullanýlacak
                     SP_UCRET_DEGISTIRME_TASIMA
@@ -420,7 +420,7 @@ namespace MeldeVik.utils
             {
                 DataRow dr0 = dr[0];
                 //eðer bu yetki için tanýmlý kullanýcý bulunamadý ise
-                if (Convert.IsDBNull(dr0["kkod"]))
+                if (Convert.IsDBNull(dr0["ykod"]))
                 {
                     //kullanýcýya proje tanýmlý deðil ise, ilgili projenin default deðerleri kullanýlacak
                     SP_VERILEN_UCRET_DEGISTIRME_TASIMA
@@ -468,7 +468,7 @@ namespace MeldeVik.utils
             {
                 DataRow dr0 = dr[0];
                 //eðer bu yetki için tanýmlý kullanýcý bulunamadý ise
-                if (Convert.IsDBNull(dr0["kkod"]))
+                if (Convert.IsDBNull(dr0["ykod"]))
                 {
                     //kullanýcýya proje tanýmlý deðil ise, ilgili projenin default deðerleri kullanýlacak
                     SP_UCRET_GORME_TASIMA
@@ -509,7 +509,7 @@ namespace MeldeVik.utils
             {
                 DataRow dr0 = dr[0];
                 //eðer bu yetki için tanýmlý kullanýcý bulunamadý ise
-                if (Convert.IsDBNull(dr0["kkod"]))
+                if (Convert.IsDBNull(dr0["ykod"]))
                 {
                     //kullanýcýya proje tanýmlý deðil ise, ilgili projenin default deðerleri kullanýlacak
                     SP_VERILEN_UCRET_GORME_TASIMA
@@ -554,7 +554,7 @@ namespace MeldeVik.utils
             {
                 DataRow dr0 = dr[0];
                 //eðer bu yetki için tanýmlý kullanýcý bulunamadý ise
-                if (Convert.IsDBNull(dr0["kkod"]))
+                if (Convert.IsDBNull(dr0["ykod"]))
                 {
                     //kullanýcýya proje tanýmlý deðil ise, ilgili projenin default deðerleri kullanýlacak
                     SP_UCRET_EKLEME_TASIMA
@@ -594,7 +594,7 @@ namespace MeldeVik.utils
             {
                 DataRow dr0 = dr[0];
                 //eðer bu yetki için tanýmlý kullanýcý bulunamadý ise
-                if (Convert.IsDBNull(dr0["kkod"]))
+                if (Convert.IsDBNull(dr0["ykod"]))
                 {
                     //kullanýcýya proje tanýmlý deðil ise, ilgili projenin default deðerleri kullanýlacak
                     SP_VERILEN_UCRET_EKLEME_TASIMA
@@ -635,7 +635,7 @@ namespace MeldeVik.utils
             {
                 DataRow dr0 = dr[0];
                 //eðer bu yetki için tanýmlý kullanýcý bulunamadý ise
-                if (Convert.IsDBNull(dr0["kkod"]))
+                if (Convert.IsDBNull(dr0["ykod"]))
                 {
                     //kullanýcýya proje tanýmlý deðil ise, ilgili projenin default deðerleri kullanýlacak
                     SP_SPOT_UCRET_GORME_TASIMA
@@ -675,7 +675,7 @@ namespace MeldeVik.utils
             {
                 DataRow dr0 = dr[0];
                 //eðer bu yetki için tanýmlý kullanýcý bulunamadý ise
-                if (Convert.IsDBNull(dr0["kkod"]))
+                if (Convert.IsDBNull(dr0["ykod"]))
                 {
                     //kullanýcýya proje tanýmlý deðil ise, ilgili projenin default deðerleri kullanýlacak
                     SP_SPOT_VERILEN_UCRET_GORME_TASIMA
@@ -715,7 +715,7 @@ namespace MeldeVik.utils
             {
                 DataRow dr0 = dr[0];
                 //eðer bu yetki için tanýmlý kullanýcý bulunamadý ise
-                if (Convert.IsDBNull(dr0["kkod"]))
+                if (Convert.IsDBNull(dr0["ykod"]))
                 {
                     //kullanýcýya proje tanýmlý deðil ise, ilgili projenin default deðerleri kullanýlacak
                     SP_SPOT_UCRET_DEGISTIRME_TASIMA
@@ -755,7 +755,7 @@ namespace MeldeVik.utils
             {
                 DataRow dr0 = dr[0];
                 //eðer bu yetki için tanýmlý kullanýcý bulunamadý ise
-                if (Convert.IsDBNull(dr0["kkod"]))
+                if (Convert.IsDBNull(dr0["ykod"]))
                 {
                     //kullanýcýya proje tanýmlý deðil ise, ilgili projenin default deðerleri kullanýlacak
                     SP_SPOT_VERILEN_UCRET_DEGISTIRME_TASIMA
@@ -793,7 +793,7 @@ namespace MeldeVik.utils
             {
                 DataRow dr0 = dr[0];
                 //eðer bu yetki için tanýmlý kullanýcý bulunamadý ise
-                if (Convert.IsDBNull(dr0["kkod"]))
+                if (Convert.IsDBNull(dr0["ykod"]))
                 {
                     //kullanýcýya proje tanýmlý deðil ise, ilgili projenin default deðerleri kullanýlacak
                     SP_FATURA_NUMARASI_YETKILERI_GORME
@@ -824,7 +824,7 @@ namespace MeldeVik.utils
             {
                 DataRow dr0 = dr[0];
                 //eðer bu yetki için tanýmlý kullanýcý bulunamadý ise
-                if (Convert.IsDBNull(dr0["kkod"]))
+                if (Convert.IsDBNull(dr0["ykod"]))
                 {
                     //kullanýcýya proje tanýmlý deðil ise, ilgili projenin default deðerleri kullanýlacak
                     SP_SIPARIS_GORME_DURUM_YETKI_TALEP
@@ -860,7 +860,7 @@ namespace MeldeVik.utils
             {
                 DataRow dr0 = dr[0];
                 //eðer bu yetki için tanýmlý kullanýcý bulunamadý ise
-                if (Convert.IsDBNull(dr0["kkod"]))
+                if (Convert.IsDBNull(dr0["ykod"]))
                 {
                     //kullanýcýya proje tanýmlý deðil ise, ilgili projenin default deðerleri kullanýlacak
                     SP_MIKTAR_DEGISTIRME
@@ -889,7 +889,7 @@ namespace MeldeVik.utils
             {
                 DataRow dr0 = dr[0];
                 //eðer bu yetki için tanýmlý kullanýcý bulunamadý ise
-                if (Convert.IsDBNull(dr0["kkod"]))
+                if (Convert.IsDBNull(dr0["ykod"]))
                 {
                     //kullanýcýya proje tanýmlý deðil ise, ilgili projenin default deðerleri kullanýlacak
                     SP_SIGORTA_BILDIRIM_GORME
@@ -918,7 +918,7 @@ namespace MeldeVik.utils
             {
                 DataRow dr0 = dr[0];
                 //eðer bu yetki için tanýmlý kullanýcý bulunamadý ise
-                if (Convert.IsDBNull(dr0["kkod"]))
+                if (Convert.IsDBNull(dr0["ykod"]))
                 {
                     //kullanýcýya proje tanýmlý deðil ise, ilgili projenin default deðerleri kullanýlacak
                     SP_TAM_YETKI_KAR_MERKEZI
@@ -947,7 +947,7 @@ namespace MeldeVik.utils
             {
                 DataRow dr0 = dr[0];
                 //eðer bu yetki için tanýmlý kullanýcý bulunamadý ise
-                if (Convert.IsDBNull(dr0["kkod"]))
+                if (Convert.IsDBNull(dr0["ykod"]))
                 {
                     //kullanýcýya proje tanýmlý deðil ise, ilgili projenin default deðerleri kullanýlacak
                     SP_LISTE_EK_HIZMET_OZET_GORME
@@ -973,7 +973,7 @@ namespace MeldeVik.utils
             {
                 DataRow dr0 = dr[0];
                 //eðer bu yetki için tanýmlý kullanýcý bulunamadý ise
-                if (Convert.IsDBNull(dr0["kkod"]))
+                if (Convert.IsDBNull(dr0["ykod"]))
                 {
                     //kullanýcýya proje tanýmlý deðil ise, ilgili projenin default deðerleri kullanýlacak
                     SP_KAPANAN_ISLERI_KOPYALA
@@ -995,7 +995,7 @@ namespace MeldeVik.utils
             {
                 DataRow dr0 = dr[0];
                 //eðer bu yetki için tanýmlý kullanýcý bulunamadý ise
-                if (Convert.IsDBNull(dr0["kkod"]))
+                if (Convert.IsDBNull(dr0["ykod"]))
                 {
                     //kullanýcýya proje tanýmlý deðil ise, ilgili projenin default deðerleri kullanýlacak
                     SP_OZEL_NOT_GORME
@@ -1017,7 +1017,7 @@ namespace MeldeVik.utils
             {
                 DataRow dr0 = dr[0];
                 //eðer bu yetki için tanýmlý kullanýcý bulunamadý ise
-                if (Convert.IsDBNull(dr0["kkod"]))
+                if (Convert.IsDBNull(dr0["ykod"]))
                 {
                     //kullanýcýya proje tanýmlý deðil ise, ilgili projenin default deðerleri kullanýlacak
                     SP_KIRALIK_FATURA_ONAY
@@ -1044,7 +1044,7 @@ namespace MeldeVik.utils
             {
                 DataRow dr0 = dr[0];
                 //eðer bu yetki için tanýmlý kullanýcý bulunamadý ise
-                if (Convert.IsDBNull(dr0["kkod"]))
+                if (Convert.IsDBNull(dr0["ykod"]))
                 {
                     //kullanýcýya proje tanýmlý deðil ise, ilgili projenin default deðerleri kullanýlacak
                     SP_OZMAL_IRSALIYE_ONAY_ODEME
@@ -1082,7 +1082,7 @@ namespace MeldeVik.utils
             {
                 DataRow dr0 = dr[0];
                 //eðer bu yetki için tanýmlý kullanýcý bulunamadý ise
-                if (Convert.IsDBNull(dr0["kkod"]))
+                if (Convert.IsDBNull(dr0["ykod"]))
                 {
                     //kullanýcýya proje tanýmlý deðil ise, ilgili projenin default deðerleri kullanýlacak
                     SP_EK_HIZMET_TEDARIKCI_ODEME
@@ -1118,7 +1118,7 @@ namespace MeldeVik.utils
             {
                 DataRow dr0 = dr[0];
                 //eðer bu yetki için tanýmlý kullanýcý bulunamadý ise
-                if (Convert.IsDBNull(dr0["kkod"]))
+                if (Convert.IsDBNull(dr0["ykod"]))
                 {
                     //kullanýcýya proje tanýmlý deðil ise, ilgili projenin default deðerleri kullanýlacak
                     SP_EK_HIZMET_TEDARIKCI_ODEME_DEG_ODEME_ONCESI
@@ -1143,7 +1143,7 @@ namespace MeldeVik.utils
             {
                 DataRow dr0 = dr[0];
                 //eðer bu yetki için tanýmlý kullanýcý bulunamadý ise
-                if (Convert.IsDBNull(dr0["kkod"]))
+                if (Convert.IsDBNull(dr0["ykod"]))
                 {
                     //kullanýcýya proje tanýmlý deðil ise, ilgili projenin default deðerleri kullanýlacak
                     SP_EK_HIZMET_MUSTERI_FATURALANMAZ_DEG
@@ -1169,7 +1169,7 @@ namespace MeldeVik.utils
             {
                 DataRow dr0 = dr[0];
                 //eðer bu yetki için tanýmlý kullanýcý bulunamadý ise
-                if (Convert.IsDBNull(dr0["kkod"]))
+                if (Convert.IsDBNull(dr0["ykod"]))
                 {
                     //kullanýcýya proje tanýmlý deðil ise, ilgili projenin default deðerleri kullanýlacak
                     SP_KARGO_SEVK_ACIKLAMA_DEGISTIRME
@@ -1191,7 +1191,7 @@ namespace MeldeVik.utils
             {
                 DataRow dr0 = dr[0];
                 //eðer bu yetki için tanýmlý kullanýcý bulunamadý ise
-                if (Convert.IsDBNull(dr0["kkod"]))
+                if (Convert.IsDBNull(dr0["ykod"]))
                 {
                     //kullanýcýya proje tanýmlý deðil ise, ilgili projenin default deðerleri kullanýlacak
                     SP_KARGO_KAYIT_FORM_KISIT
@@ -1215,7 +1215,7 @@ namespace MeldeVik.utils
             {
                 DataRow dr0 = dr[0];
                 //eðer bu yetki için tanýmlý kullanýcý bulunamadý ise
-                if (Convert.IsDBNull(dr0["kkod"]))
+                if (Convert.IsDBNull(dr0["ykod"]))
                 {
                     //kullanýcýya proje tanýmlý deðil ise, ilgili projenin default deðerleri kullanýlacak
                     SP_EK_HIZMET_KILIT
@@ -1241,7 +1241,7 @@ namespace MeldeVik.utils
             {
                 DataRow dr0 = dr[0];
                 //eðer bu yetki için tanýmlý kullanýcý bulunamadý ise
-                if (Convert.IsDBNull(dr0["kkod"]))
+                if (Convert.IsDBNull(dr0["ykod"]))
                 {
                     //kullanýcýya proje tanýmlý deðil ise, ilgili projenin default deðerleri kullanýlacak
                     SP_MUSTERI_TEKLIF_ONAY_YETKISI
@@ -1265,7 +1265,7 @@ namespace MeldeVik.utils
             {
                 DataRow dr0 = dr[0];
                 //eðer bu yetki için tanýmlý kullanýcý bulunamadý ise
-                if (Convert.IsDBNull(dr0["kkod"]))
+                if (Convert.IsDBNull(dr0["ykod"]))
                 {
                     //kullanýcýya proje tanýmlý deðil ise, ilgili projenin default deðerleri kullanýlacak
                     SP_GUMRUK_BEYANNAME_DUZENLEME
@@ -1287,7 +1287,7 @@ namespace MeldeVik.utils
             {
                 DataRow dr0 = dr[0];
                 //eðer bu yetki için tanýmlý kullanýcý bulunamadý ise
-                if (Convert.IsDBNull(dr0["kkod"]))
+                if (Convert.IsDBNull(dr0["ykod"]))
                 {
                     //kullanýcýya proje tanýmlý deðil ise, ilgili projenin default deðerleri kullanýlacak
                     SP_KARGO_SPOT_DESTEK_KAPANMIS_IS_DUZENLE
@@ -1310,7 +1310,7 @@ namespace MeldeVik.utils
             {
                 DataRow dr0 = dr[0];
                 //eðer bu yetki için tanýmlý kullanýcý bulunamadý ise
-                if (Convert.IsDBNull(dr0["kkod"]))
+                if (Convert.IsDBNull(dr0["ykod"]))
                 {
                     //kullanýcýya proje tanýmlý deðil ise, ilgili projenin default deðerleri kullanýlacak
                     SP_KARGO_BELRIVAN_TESLIMAT_LISTESI_AL
