@@ -40,7 +40,7 @@ namespace MeldeVik.utils
 
         /// <summary>
         /// Loads STOK_ and DORLARIA_ rows together. Each field then falls back to 0 when its code is
-        /// absent, or to the code default when kkod is null. Otherwise it takes the highest value
+        /// absent, or to the code default when ykod is null. Otherwise it takes the highest value
         /// across groups.
         /// </summary>
         public ClsStokOzelYetkileri(NpgsqlConnection conn)
@@ -48,8 +48,7 @@ namespace MeldeVik.utils
             NpgsqlConnection conn2 = null;
             if (conn != null) conn2 = conn;
             if (conn2==null) conn2 = GenelStatic.myDBUtils.GetConn();
-            // The OR is wrapped in parentheses so the group filter applies to both prefixes.
-            // Without them, AND would bind only to the DORLARIA_ condition.
+            // The group filter is in the join's ON clause, so it applies to both prefixes.
             DataTable mDt = MyDBUtils.GetAsTable(
             @"SELECT k.guvenozelyetkikodu kkod, y.guvenozelyetkikodu ykod,
                 k.yetki1 defYetki1, k.yetki2 defyetki2, k.yetki3 defyetki3, k.yetki4 defyetki4,  
@@ -57,11 +56,11 @@ namespace MeldeVik.utils
                 y.yetki1, y.yetki2, y.yetki3, y.yetki4, y.yetki5
                 FROM guven_ozel_yetki_kodlari k
                 LEFT JOIN guven_kull_grup_ozel_yetki y ON k.guvenozelyetkikodu = y.guvenozelyetkikodu
+                and y.kullgrupid in (select kullgrupid from kull_grup_ind where userkodu = :p1)
             WHERE ( k.guvenozelyetkikodu like ('STOK_%' ) 
                     or
                     k.guvenozelyetkikodu like ('DORLARIA_%' ) 
-                   )
-            and kullgrupid in (select kullgrupid from kull_grup_ind where userkodu = :p1)"
+                   )"
             ,conn2,GenelStatic.ayarlar.kullanici);
 
 
@@ -74,11 +73,11 @@ namespace MeldeVik.utils
                 // Only the first row is checked to choose between default and group values. The
                 // group value itself is still the maximum over all rows for the code.
                 DataRow drx = dr[0];
-                if (Convert.IsDBNull(drx["kkod"])){ //varsayılanı kullan
+                if (Convert.IsDBNull(drx["ykod"])){ //varsayılanı kullan
                     STOK_HAR_CARI_YETKI = Convert.ToInt32(drx["defyetki1"]);
                 }else{ // daha önce defineedilmiş
                     object xTemp = mDt.Compute("Max(yetki1)", "kkod = 'STOK_HAR_CARI_YETKI'");
-                    STOK_HAR_CARI_YETKI = Convert.ToInt32(xTemp);
+                    STOK_HAR_CARI_YETKI = Convert.IsDBNull(xTemp) ? Convert.ToInt32(drx["defyetki1"]) : Convert.ToInt32(xTemp);
                 }
             }
 
@@ -92,7 +91,7 @@ namespace MeldeVik.utils
                 DORLARIA_ENTEGRASYON_TAM_YETKI = 0;
             }else{
                 DataRow drx = dr[0];
-                if (Convert.IsDBNull(drx["kkod"])){ //varsayılanı kullan
+                if (Convert.IsDBNull(drx["ykod"])){ //varsayılanı kullan
                     // Default columns defyetki1, defyetki2 and defyetki3 map in order to send,
                     // receive and full permission.
                     DORLARIA_ENTEGRASYON_GONDER = Convert.ToInt32(drx["defyetki1"]);
@@ -118,7 +117,7 @@ namespace MeldeVik.utils
                 STOK_BIRIM_BELGE_TAM_YETKI = 0;
             }else{
                 DataRow drx = dr[0];
-                if (Convert.IsDBNull(drx["kkod"])){ 
+                if (Convert.IsDBNull(drx["ykod"])){ 
                    STOK_BIRIM_BELGE_TAM_YETKI = Convert.ToInt32(drx["defyetki1"]);
                 }else{ 
                     object xTemp = mDt.Compute("Max(yetki1)", "kkod = 'STOK_BIRIM_BELGE_TAM_YETKI'");
@@ -134,7 +133,7 @@ namespace MeldeVik.utils
                 STOK_YANSTIMA_TAM_YETKI = 0;
             }else{
                 DataRow drx = dr[0];
-                if (Convert.IsDBNull(drx["kkod"])){ 
+                if (Convert.IsDBNull(drx["ykod"])){ 
                    STOK_YANSTIMA_TAM_YETKI = Convert.ToInt32(drx["defyetki1"]);
                 }else{ 
                     object xTemp = mDt.Compute("Max(yetki1)", "kkod = 'STOK_YANSTIMA'");
