@@ -244,9 +244,9 @@ namespace MeldeVik.utils
         /// </summary>
         public static bool ResimMi( string uzanti)
         {
-            if (uzanti.ToUpper().Trim() == "JPG" || uzanti.ToUpper().Trim() == "JPEG"
-                                        || uzanti.ToUpper().Trim() == "GIF" || uzanti.ToUpper().Trim() == "PNG"
-                                        || uzanti.ToUpper().Trim() == "BMP")
+            if (uzanti.ToUpperInvariant().Trim() == "JPG" || uzanti.ToUpperInvariant().Trim() == "JPEG"
+                                        || uzanti.ToUpperInvariant().Trim() == "GIF" || uzanti.ToUpperInvariant().Trim() == "PNG"
+                                        || uzanti.ToUpperInvariant().Trim() == "BMP")
                 return true;
             return false;
         }
