@@ -325,6 +325,12 @@ namespace MeldeVik.utils
             topIslemYetkileri = null;
             sureliBelgeYetkileri = null;
             yakitYetkileri = null;
+            formOzelYetkileri = null;
+            stokOzelYetkileri = null;
+            satinAlmaOzelYetkileri = null;
+            cariHareket = null;
+            teknikServisYonetimYetkileri = null;
+            aracSokKontrolYetkileri = null;
         }
 
         public static ClsTeknikServisYonetimYetkileri TeknikServisYonetimYetkileri
@@ -348,8 +354,7 @@ namespace MeldeVik.utils
         }
 
         /// <summary>
-        /// Lazily loaded like the others. YetkiSifirla does not include this field in the fields it
-        /// clears.
+        /// Lazily loaded like the others. YetkiSifirla also clears this field.
         /// </summary>
         public static ClsAracSokKontrolYetkileri AracSokKontrolYetkileri
         {
