@@ -67,7 +67,7 @@ namespace MeldeVik.utils.sabitler
             pysAracDurumlari.Add(id, new ClsAracDurum(id, id, "Sağlam"));
 
             id = Convert.ToInt32(AracDurumKodlari.ReferansiVar);
-            pysAracDurumlari.Add(id, new ClsAracDurum(id, id, "Onay Gerekli"));
+            pysAracDurumlari.Add(id, new ClsAracDurum(id, id, "Referansı Var"));
 
             id = Convert.ToInt32(AracDurumKodlari.Bilinmiyor);
             pysAracDurumlari.Add(id, new ClsAracDurum(id, id, "Bilinmiyor"));
@@ -109,7 +109,7 @@ namespace MeldeVik.utils.sabitler
             pysSoforDurumlari.Add(id, new ClsSoforDurum(id, id, "Sağlam"));
 
             id = Convert.ToInt32(SoforDurumKodlari.ReferansiVar);
-            pysSoforDurumlari.Add(id, new ClsSoforDurum(id, id, "Onay Gerekli"));
+            pysSoforDurumlari.Add(id, new ClsSoforDurum(id, id, "Referansı Var"));
 
             id = Convert.ToInt32(SoforDurumKodlari.Bilinmiyor);
             pysSoforDurumlari.Add(id, new ClsSoforDurum(id, id, "Bilinmiyor"));
