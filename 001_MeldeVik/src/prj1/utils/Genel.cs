@@ -447,9 +447,10 @@ namespace prj1.utils
         public void HataYetki(String mesaj, String baslik, String formName)
         {
             MesajObj newMesajObj = new MesajObj("YETKİ", mesaj, baslik, formName);
-            // Unlike the other message methods, this raises the event without a null check. With
-            // no subscriber it throws NullReferenceException.
-            this.evnHataMesaj(newMesajObj);
+            // Like the other message methods, this raises the event only when a subscriber is
+            // attached.
+            if (this.evnHataMesaj != null)
+                this.evnHataMesaj(newMesajObj);
         }
 
         public void Kaydedildi(String mesaj, String baslik)
@@ -620,8 +621,9 @@ namespace prj1.utils
 
         public void NullForm(string formName)
         {
-            // There is no null check, so calling this with no subscriber throws.
-            this.evnNullForm(formName);
+            // With no subscriber, nothing is raised.
+            if (this.evnNullForm != null)
+                this.evnNullForm(formName);
         }
     }
 }
