@@ -325,7 +325,7 @@ namespace prj1.utils
         {
             foreach (ToolStripItem item in m.Items)// bütün üst menüler
             {
-                if(item.Tag != "x")
+                if(item.Tag != "x" && item is ToolStripMenuItem)
                 MenuFazlalikTemizle((ToolStripMenuItem)item);
             }
             return 0;
