@@ -107,7 +107,7 @@ namespace DalneVio.Areas.Dokuman.Controllers
                             else
                                 using (DokHelper.DokUserCredentials(d2.dizin, conn))
                                 {
-                                    return File(d2.dizin + "\\" + d2.dosyaAdi, "image/jpg");
+                                    return File(System.IO.File.ReadAllBytes(d2.dizin + "\\" + d2.dosyaAdi), "image/jpg");
                                 }
                         }
                         catch (Exception ex)
