@@ -60,7 +60,7 @@ namespace DalneVio.Areas.Dokuman.Controllers
                                                         and ( (K.fesihtarihi is NULL 
 	 			                                            and  K.sonlanmasekli = 'F' )
                                                             or 
-                                                            (K.bitistarihi <= now()
+                                                            (K.bitistarihi >= now()
                                                                 and  K.sonlanmasekli = 'B' )
                                                             )  
                                                         and k.sozlesmetipi = 4
@@ -258,10 +258,10 @@ namespace DalneVio.Areas.Dokuman.Controllers
                                 else
                                 {
                                     // The returned object is disposed when the using block exits,
-                                    // so the credential scope lasts only until File() is returned.
+                                    // so the file is read while the credential scope is open.
                                     using (DalneVio.Code.Dokuman.DokHelper.DokUserCredentials(tmp.dizin, pgConn))
                                     {
-                                        return File(tmp.dizin + "\\" + tmp.dosyaAdi, "image/jpg");
+                                        return File(System.IO.File.ReadAllBytes(tmp.dizin + "\\" + tmp.dosyaAdi), "image/jpg");
                                     }
                                 }
 
