@@ -74,10 +74,10 @@ namespace DalneVio.Tests
             return JObject.Parse(c.PostAsync(yol, new FormUrlEncodedContent(form)).Result.Content.ReadAsStringAsync().Result);
         }
 
-        static string Numaralar(JObject cevap, string alan)
+        static string Numaralar(JObject cevap, string alan, int? toplam = null)
         {
             Assert.Equal("success", (string)cevap["status"]);
-            Assert.Equal(((JArray)cevap["records"]).Count, (int)cevap["total"]);
+            Assert.Equal(toplam ?? ((JArray)cevap["records"]).Count, (int)cevap["total"]);
             return string.Join(",", cevap["records"].Select(r => (string)r[alan]));
         }
 
@@ -168,11 +168,11 @@ namespace DalneVio.Tests
 
             Assert.Equal("97301,97302,97303", Numaralar(Post(c, "satinalma/TTeklif/GetTeklifList"), "stteklifid"));
             JObject sayfa = Post(c, "satinalma/TTeklif/GetTeklifList", "sort[0][field]", "basltarihi", "sort[0][direction]", "desc", "offset", "1", "limit", "2");
-            Assert.Equal("97302,97301", Numaralar(sayfa, "stteklifid"));
+            Assert.Equal("97302,97301", Numaralar(sayfa, "stteklifid", 3));
             Assert.Equal(2, ((JArray)sayfa["records"][1]["ls_st_teklif_detay"]).Count);
             Assert.Equal("97302,97301,97303", Numaralar(Post(c, "satinalma/TTeklif/GetTeklifList", "sort[0][field]", "aciklama", "sort[0][direction]", "asc"), "stteklifid"));
-            Assert.Equal("97303,97302", Numaralar(Post(c, "satinalma/TTeklif/GetTeklifList", "sort[0][field]", "stteklifid", "sort[0][direction]", "desc", "limit", "2"), "stteklifid"));
-            Assert.Equal("97304,97303", Numaralar(Post(site.Oturum("w7_gen", "s"), "satinalma/TTeklif/GetTeklifList", "sort[0][field]", "stteklifid", "sort[0][direction]", "desc", "limit", "2"), "stteklifid"));
+            Assert.Equal("97303,97302", Numaralar(Post(c, "satinalma/TTeklif/GetTeklifList", "sort[0][field]", "stteklifid", "sort[0][direction]", "desc", "limit", "2"), "stteklifid", 3));
+            Assert.Equal("97304,97303", Numaralar(Post(site.Oturum("w7_gen", "s"), "satinalma/TTeklif/GetTeklifList", "sort[0][field]", "stteklifid", "sort[0][direction]", "desc", "limit", "2"), "stteklifid", 5));
             Assert.Equal("", Numaralar(Post(site.Oturum("w7_hesapsiz", "s"), "satinalma/TTeklif/GetTeklifList"), "stteklifid"));
         }
 
@@ -216,14 +216,17 @@ namespace DalneVio.Tests
             Assert.DoesNotContain("type=\"text\"", sayfa);
 
             Assert.Contains("fiyat kabulu yap", Kaydet(c, 97303, 97331, "99"));
-            Assert.Contains("Kayıt Bulunamadı.", Kaydet(c, 97304, 97341, "99"));
+            Assert.Contains("/satinalma/TTeklif/List", Kaydet(c, 97304, 97341, "99"));
             Assert.Contains("Kayıt Bulunamadı.", Kaydet(site.Oturum("w7_gen", "s"), 97301, 97312, "99"));
             Assert.Equal(7.0, Fiyat(97331, "birimfiyat"));
             Assert.Equal(1.0, Fiyat(97341, "birimfiyat"));
             Assert.Equal(50.0, Fiyat(97312, "birimfiyat"));
-            var r = c.GetAsync("satinalma/TTeklif/DetayList/97399").Result;
-            Assert.Equal(HttpStatusCode.Found, r.StatusCode);
-            Assert.EndsWith("/satinalma/TTeklif/List", r.Headers.Location.OriginalString);
+            foreach (string sayfaYolu in new[] { "DetayList/97399", "DetayList/97304", "Edit/97304" })
+            {
+                var r = c.GetAsync("satinalma/TTeklif/" + sayfaYolu).Result;
+                Assert.Equal(HttpStatusCode.Found, r.StatusCode);
+                Assert.EndsWith("/satinalma/TTeklif/List", r.Headers.Location.OriginalString);
+            }
         }
 
         [Fact]

@@ -34,6 +34,7 @@ namespace DalneVio.Areas.satinalma.Controllers
             W2uiUtils.W2uiReqCheck(wr, Request);
 
             List<v_st_teklifler> teklifList;
+            int total;
 
             using (SatinAlmaContext context = new SatinAlmaContext())
             {
@@ -98,6 +99,7 @@ namespace DalneVio.Areas.satinalma.Controllers
                 if (!id)
                     teklifler = (srt) ? ((IOrderedQueryable<v_st_teklifler>)teklifler).ThenBy(x => x.stteklifid) : teklifler.OrderBy(x => x.stteklifid);
 
+                total = teklifler.Count();
                 if (wr.offset > 0)
                     teklifler = teklifler.Skip(wr.offset);
                 if (wr.limit > 0)
@@ -106,7 +108,7 @@ namespace DalneVio.Areas.satinalma.Controllers
                 teklifList = teklifler.ToList();
             }
 
-            JObject retobj = new JObject(new JProperty("status", "success"), new JProperty("total", teklifList.Count));
+            JObject retobj = new JObject(new JProperty("status", "success"), new JProperty("total", total));
             JArray jdata = (JArray)JToken.FromObject(teklifList);
 
             retobj["records"] = jdata;
@@ -133,6 +135,10 @@ namespace DalneVio.Areas.satinalma.Controllers
                 }
 
                 var user = HttpContext.User.ToCustomPrincipal().CustomIdentity;
+                if (user.UserRoleId <= 3 && (!user.HesapKartKodu.HasValue || user.HesapKartKodu.Value != list[0].vStTeklif.tedarikcihesapkartkodu))
+                {
+                    return RedirectToAction("List");
+                }
 
                 bool degYetki = false;
 
@@ -242,14 +248,21 @@ namespace DalneVio.Areas.satinalma.Controllers
         }
 
         [HttpGet]
+        [Authorize]
         public ActionResult Edit(int id)
         {
             using (SatinAlmaContext context = new SatinAlmaContext())
             {
 
-                var res = context.v_st_teklif_detay.Include(v => v.Ozellikler).Where(d => d.stteklifid == id);
+                var res = context.v_st_teklif_detay.Include(v => v.Ozellikler).Include(v => v.vStTeklif).Where(d => d.stteklifid == id);
 
                 var list = res.ToList();
+
+                var user = HttpContext.User.ToCustomPrincipal().CustomIdentity;
+                if (list.Count > 0 && user.UserRoleId <= 3 && (!user.HesapKartKodu.HasValue || user.HesapKartKodu.Value != list[0].vStTeklif.tedarikcihesapkartkodu))
+                {
+                    return RedirectToAction("List");
+                }
 
                 return View(list[0]);
             }
