@@ -1069,9 +1069,9 @@ namespace MelneZa.melneZaUtils
 
                 decimal miktar = Convert.ToDecimal(satir["cha_miktari"]);
 
-                // girisCikis 1 checks the incoming quantity. Every other value checks the outgoing
-                // one.
-                if (BelgeTipi.girisCikis == 1)
+                // girisCikis 1 or 3 checks the incoming quantity. Every other value checks the
+                // outgoing one.
+                if (BelgeTipi.girisCikis == 1 || BelgeTipi.girisCikis == 3)
                 {
                     if (miktar != hareket.girismiktar)
                     {
@@ -1349,12 +1349,14 @@ namespace MelneZa.melneZaUtils
                 {
                     komutArgs.Mesaj = "Fatura Seri No Boş";
                     komutArgs.Sonuc = -1;
+                    return komutArgs;
                 }
 
                 if (bilgi.Baslik.topotv > 0)
                 {
                     komutArgs.Mesaj = "ÖTV bulunan faturaların Dorlaria'ya gönderim işlemi yapılamıyor.";
                     komutArgs.Sonuc = -1;
+                    return komutArgs;
                 }
                 prj1.utils.Genel.LogYazdir2("HizmetFaturasiGonder", "DEBUG-LOG");
                 long? yeniNumara = null;
@@ -2267,6 +2269,7 @@ namespace MelneZa.melneZaUtils
             DataTable dtDorlariaBelge = DorlariaUtils.MsSQLGetAsTable($@" select cari_vdaire_no + ' - ' +  cari_unvan1 
                             from {DorlariaUtils.HDorlariaVeriTabanlari[sirket]}.dbo.CARI_HESAPLAR k
                             where cari_muh_kod = '{MyFunctions.SQLEscapeText(muhKodu, false)}'  ", dorlariaConn);
+            dorlariaConn.Close();
 
             if (dtDorlariaBelge.Rows.Count == 0)
             {
@@ -2296,6 +2299,7 @@ namespace MelneZa.melneZaUtils
                             FROM {DorlariaUtils.HDorlariaVeriTabanlari[sirket]}.dbo.KASALAR 
                             where kas_tip = 0 
                                 and kas_muh_kod = '{MyFunctions.SQLEscapeText(muhKodu, false)}'", dorlariaConn);
+            dorlariaConn.Close();
 
             if (dtDorlariaBelge.Rows.Count == 0)
             {
@@ -2350,7 +2354,7 @@ namespace MelneZa.melneZaUtils
 
 
             // Lines beyond the tenth are dropped. Missing slots are filled with empty strings.
-            string[] aciklamalar = bilgi.Baslik.aciklama.Split(new string[] { Environment.NewLine }, StringSplitOptions.None);
+            string[] aciklamalar = (bilgi.Baslik.aciklama ?? "").Split(new string[] { Environment.NewLine }, StringSplitOptions.None);
 
             string[] aciklamalarx = new string[10];
 
