@@ -53,17 +53,15 @@ namespace MelneZa.web
             string result = client.UploadString(url, "POST", json);
 
             // The reply is read as a JSON string literal that wraps the object. Stripping the
-            // outer quotes and every backslash turns "{\"sonucKodu\":0}" into {"sonucKodu":0}.
-            // This also drops any backslash inside the values, and a reply shorter than 2
-            // characters makes Substring throw.
+            // outer quotes and unescaping the literal turns "{\"sonucKodu\":0}" into {"sonucKodu":0}.
+            // A reply shorter than 2 characters makes Substring throw.
             result = result.Substring(1, result.Length-2);
-            result = result.Replace("\\", string.Empty);
 
             // A body that cannot be parsed is logged and returned as result code -998, with the
             // raw text placed in mesaj, instead of being thrown to the caller.
             try
             {
-                return JsonConvert.DeserializeObject<DorlariaWebKomutArg>(result);
+                return JsonConvert.DeserializeObject<DorlariaWebKomutArg>(JsonConvert.DeserializeObject<string>("\"" + result + "\""));
             }
             catch
             {
