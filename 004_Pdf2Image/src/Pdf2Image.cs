@@ -289,11 +289,13 @@ namespace Pdf2Image
                 // Renders a single page by passing the same number as first and last page.
                 GetImage(tempFile, page, page, resolution, format);
                 stage = 300;
-                // The stream is opened with sharing and closed before the delete, so the temp file
-                // can be removed while the Bitmap is still in use.
+                // The page is copied into a Bitmap of its own, so the stream can be closed and the
+                // temp file removed while the Bitmap is still in use.
                 FileStream fs = new FileStream(tempFile,FileMode.Open,FileAccess.Read,FileShare.ReadWrite);
                 stage = 301;
-                Bitmap bmp = new Bitmap(fs);
+                Bitmap bmp;
+                using (Bitmap src = new Bitmap(fs))
+                    bmp = new Bitmap(src);
                 stage = 302;
                 fs.Close();
                 stage = 303;
@@ -320,7 +322,9 @@ namespace Pdf2Image
                 stage = 3; 
                 FileStream fs = new FileStream(tempFile,FileMode.Open,FileAccess.Read,FileShare.ReadWrite);
                 stage = 4; 
-                Bitmap bmp = new Bitmap(fs);
+                Bitmap bmp;
+                using (Bitmap src = new Bitmap(fs))
+                    bmp = new Bitmap(src);
                 stage = 5; 
                 fs.Close();
                 stage = 6; 
