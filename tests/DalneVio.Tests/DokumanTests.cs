@@ -27,15 +27,15 @@ namespace DalneVio.Tests
                 resim = m.ToArray();
             }
             pdf = System.Text.Encoding.ASCII.GetBytes("%PDF-1.4\n%%EOF\n");
-            File.WriteAllBytes(Path.Combine(site.DokDizin, "w6_resim.jpg"), resim);
-            File.WriteAllBytes(Path.Combine(site.DokDizin, "w6_belge.pdf"), pdf);
+            File.WriteAllBytes(Path.Combine(site.DokDizin, "wb_resim.jpg"), resim);
+            File.WriteAllBytes(Path.Combine(site.DokDizin, "wb_belge.pdf"), pdf);
             // A document type of the tests' own; 9611 = an order document, 9612 = a vehicle document.
             Site.Sql("delete from dokuman_tipleri where dokumantipid = 96;" +
-                "insert into dokuman_tipleri (dokumantipid, adi, dizin, kucukresim, yetkituru) values (96, 'w6', @p0, '0', '0');" +
+                "insert into dokuman_tipleri (dokumantipid, adi, dizin, kucukresim, yetkituru) values (96, 'wb', @p0, '0', '0');" +
                 "delete from dokuman_listesi where dokumanlisteid between 96001 and 96004;" +
                 "insert into dokuman_listesi (dokumanlisteid, dokumantipid, masterid, dokumantipleridetayid, dokumanadi, dosyaadi, dosyauzantisi, onsecili) values" +
-                " (96001, 96, 96101, 9611, 'İrsaliye', 'w6_resim.jpg', 'jpg', '0'), (96002, 96, 96102, 9611, 'İrsaliye', 'w6_belge.pdf', 'pdf', '0')," +
-                " (96003, 96, 96201, 9612, 'Ruhsat', 'w6_resim.jpg', 'jpg', '0'), (96004, 96, 96202, 9612, 'Ruhsat', 'w6_belge.pdf', 'pdf', '0');" +
+                " (96001, 96, 96101, 9611, 'İrsaliye', 'wb_resim.jpg', 'jpg', '0'), (96002, 96, 96102, 9611, 'İrsaliye', 'wb_belge.pdf', 'pdf', '0')," +
+                " (96003, 96, 96201, 9612, 'Ruhsat', 'wb_resim.jpg', 'jpg', '0'), (96004, 96, 96202, 9612, 'Ruhsat', 'wb_belge.pdf', 'pdf', '0');" +
                 "insert into parametreler (parametre, deger, tip) select p, '', 'DOMAIN' from unnest(array['DOMAIN_NAME', 'DOMAIN_USER', 'DOMAIN_SIFRE']) p" +
                 " on conflict (parametre) do nothing", site.DokDizin);
         }
@@ -49,8 +49,8 @@ namespace DalneVio.Tests
         [Fact]
         public void SiparisDok_resmi_sayfada_pdfi_dosya_olarak_gosterir()
         {
-            Site.Kullanici("w6_sip", "s", 9603, new[] { 9001 }, new[] { 9611 });
-            var c = site.Oturum("w6_sip", "s");
+            Site.Kullanici("wb_sip", "s", 9603, new[] { 9001 }, new[] { 9611 });
+            var c = site.Oturum("wb_sip", "s");
 
             Assert.Contains("<img src=\"/Dokuman/SiparisDok/ResSrc/96101?d=9611\"", c.GetStringAsync("Dokuman/SiparisDok/Goster/96101?d=9611").Result);
             var r = c.GetAsync("Dokuman/SiparisDok/ResSrc/96101?d=9611").Result;
@@ -64,10 +64,10 @@ namespace DalneVio.Tests
         [Fact]
         public void SiparisDok_sayfa_ya_da_dokuman_yetkisi_olmayani_Yetkisize_gonderir()
         {
-            Site.Kullanici("w6_sip2", "s", 9604, new[] { 9001 }, new int[0]);
-            Site.Kullanici("w6_sip3", "s", 9605, new int[0], new[] { 9611 });
-            var dokumansiz = site.Oturum("w6_sip2", "s");
-            var sayfasiz = site.Oturum("w6_sip3", "s");
+            Site.Kullanici("wb_sip2", "s", 9604, new[] { 9001 }, new int[0]);
+            Site.Kullanici("wb_sip3", "s", 9605, new int[0], new[] { 9611 });
+            var dokumansiz = site.Oturum("wb_sip2", "s");
+            var sayfasiz = site.Oturum("wb_sip3", "s");
 
             Yetkisize(dokumansiz.GetAsync("Dokuman/SiparisDok/Goster/96101?d=9611").Result);
             Yetkisize(dokumansiz.GetAsync("Dokuman/SiparisDok/ResSrc/96101?d=9611").Result);
@@ -78,8 +78,8 @@ namespace DalneVio.Tests
         [Fact]
         public void SozlAracDok_resmi_pdfi_ve_bulunamayani_gosterir()
         {
-            Site.Kullanici("w6_arac", "a", 9606, new[] { 9004 }, new[] { 9612 });
-            var c = site.Oturum("w6_arac", "a");
+            Site.Kullanici("wb_arac", "a", 9606, new[] { 9004 }, new[] { 9612 });
+            var c = site.Oturum("wb_arac", "a");
 
             Assert.Contains("<img src=\"/Dokuman/SozlAracDok/ResSrc/96201?d=9612\"", c.GetStringAsync("Dokuman/SozlAracDok/Goster/96201?d=9612").Result);
             Assert.Equal(resim, c.GetByteArrayAsync("Dokuman/SozlAracDok/ResSrc/96201?d=9612").Result);
@@ -92,8 +92,8 @@ namespace DalneVio.Tests
         [Fact]
         public void SozlAracDok_dokuman_yetkisi_olmayani_Yetkisize_gonderir()
         {
-            Site.Kullanici("w6_arac2", "a", 9607, new[] { 9004 }, new int[0]);
-            var c = site.Oturum("w6_arac2", "a");
+            Site.Kullanici("wb_arac2", "a", 9607, new[] { 9004 }, new int[0]);
+            var c = site.Oturum("wb_arac2", "a");
 
             Yetkisize(c.GetAsync("Dokuman/SozlAracDok/Goster/96201?d=9612").Result);
             Yetkisize(c.GetAsync("Dokuman/SozlAracDok/ResSrc/96201?d=9612").Result);

@@ -24,9 +24,9 @@ namespace DalneVio.Tests
         {
             this.site = site;
             // 9001-9004: the orders, quotes, quote detail and vehicle pages (db/web.sql).
-            Kullanici("w7_mus", 9701, 3, 97001, new[] { 9001, 9002, 9003, 9004 });
-            Kullanici("w7_gen", 9702, 6, null, new[] { 9001, 9002, 9003, 9004 });
-            Kullanici("w7_yok", 9703, 3, 97001, new int[0]);
+            Kullanici("ef_mus", 9701, 3, 97001, new[] { 9001, 9002, 9003, 9004 });
+            Kullanici("ef_gen", 9702, 6, null, new[] { 9001, 9002, 9003, 9004 });
+            Kullanici("ef_yok", 9703, 3, 97001, new int[0]);
             Site.Sql("delete from guven_snr_grp_hsp_karti_yetki where guvensnrgrphspkartiyetkiid = 9701;" +
                 "insert into guven_snr_grp_hsp_karti_yetki (guvensnrgrphspkartiyetkiid, hesapkartkodu, kullgrupid) values (9701, 97001, 9701);" +
                 "delete from siparis where siparisid between 97101 and 97199;" +
@@ -38,10 +38,10 @@ namespace DalneVio.Tests
                 " (97107, 97001, '2019-03-05 13:00', 60, 1, 7, 'g', 'Fatura'), (97108, 97001, '2019-03-05 14:00', 60, 0, 8, 'h', 'Merkez')," +
                 " (97109, 97001, @p0, 60, 0, 7, 'i', 'Bugün'), (97110, 97001, @p1, 60, 0, 7, 'j', 'Dün')",
                 DateTime.Now, DateTime.Today.AddDays(-1));
-            Kullanici("w7_hesapsiz", 9704, 3, null, new[] { 9001, 9002 });
+            Kullanici("ef_hesapsiz", 9704, 3, null, new[] { 9001, 9002 });
             Site.Sql("delete from araclar where aracid between 97201 and 97299; delete from arac_kira_sozlesmeleri where arackirasozlesmeid between 97201 and 97299;" +
                 "delete from pt_arac_hatlari where ptarachatid = 97201; delete from pys_soforler where pyssoforid = 97201;" +
-                "insert into araclar (aracid, plaka) values (97201, '34 W7 201'), (97202, '34 W7 202'), (97203, '34 W7 203'), (97204, '34 W7 204');" +
+                "insert into araclar (aracid, plaka) values (97201, '34 EF 201'), (97202, '34 EF 202'), (97203, '34 EF 203'), (97204, '34 EF 204');" +
                 "insert into pys_soforler (pyssoforid, adi, soyadi) values (97201, 'Hasan', 'Sürücü');" +
                 // an open contract; a terminated one; another account's; one of another kind whose vehicle has an active route
                 "insert into arac_kira_sozlesmeleri (arackirasozlesmeid, aracid, musterihesapkartkodu, sonlanmasekli, sozlesmetipi, pyssoforid, fesihtarihi) values" +
@@ -57,7 +57,7 @@ namespace DalneVio.Tests
                 " (97311, 97301, 1, 1, 97401, 4, 100, 1, 400, 400), (97312, 97301, 2, 1, 97401, 1, 50, 1, 50, 50)," +
                 " (97331, 97303, 1, 1, 97401, 3, 7, 1, 21, 21), (97341, 97304, 1, 1, 97401, 1, 1, 1, 1, 1);" +
                 "insert into st_teklif_stok_ozellikleri (stteklifstokozellikid, stteklifdetayid, ststokid, tanim, deger) values" +
-                " (97351, 97311, 97401, 'Ebat', '315/80'), (97352, 97311, 97401, 'Marka', 'W7')");
+                " (97351, 97311, 97401, 'Ebat', '315/80'), (97352, 97311, 97401, 'Marka', 'EF')");
         }
 
         static void Kullanici(string userkodu, int grup, int rol, int? hesap, int[] sayfalar)
@@ -92,7 +92,7 @@ namespace DalneVio.Tests
         [Fact]
         public void SiparisListesi_tarihleri_uc_bicimde_suzer_numarayla_bulur_iki_yone_siralar()
         {
-            var c = site.Oturum("w7_mus", "s");
+            var c = site.Oturum("ef_mus", "s");
             string bugun = DateTime.Today.Day + "." + DateTime.Today.Month + "." + DateTime.Today.Year;
             Assert.Contains("name=\"myFilter[0][value]\" value=\"" + bugun + "\"", c.GetStringAsync("siparis/Siparis/List").Result);
 
@@ -109,21 +109,21 @@ namespace DalneVio.Tests
         {
             string[] gunun = { "5.3.2019", "5.3.2019", "" };
 
-            Assert.Equal("97101", Numaralar(Siparisler(site.Oturum("w7_mus", "s"), gunun[0], gunun[1], gunun[2]), "siparisid"));
-            string hepsi = Numaralar(Siparisler(site.Oturum("w7_gen", "s"), gunun[0], gunun[1], gunun[2]), "siparisid");
+            Assert.Equal("97101", Numaralar(Siparisler(site.Oturum("ef_mus", "s"), gunun[0], gunun[1], gunun[2]), "siparisid"));
+            string hepsi = Numaralar(Siparisler(site.Oturum("ef_gen", "s"), gunun[0], gunun[1], gunun[2]), "siparisid");
             foreach (string no in new[] { "97101", "97105", "97106", "97107", "97108" })
                 Assert.Contains(no, hepsi);
             // no account given to the user's groups: no rows
-            Assert.Equal("", Numaralar(Siparisler(site.Oturum("w7_hesapsiz", "s"), gunun[0], gunun[1], gunun[2]), "siparisid"));
+            Assert.Equal("", Numaralar(Siparisler(site.Oturum("ef_hesapsiz", "s"), gunun[0], gunun[1], gunun[2]), "siparisid"));
         }
 
         [Fact]
         public void SiparisListesi_filtresiz_bugunun_siparislerini_verir_yetkisize_hata_doner()
         {
-            Assert.Equal("97109", Numaralar(Post(site.Oturum("w7_mus", "s"), "siparis/Siparis/GetSiparisList"), "siparisid"));
-            Assert.Equal("97109", Numaralar(Siparisler(site.Oturum("w7_mus", "s"), "", "", ""), "siparisid"));
+            Assert.Equal("97109", Numaralar(Post(site.Oturum("ef_mus", "s"), "siparis/Siparis/GetSiparisList"), "siparisid"));
+            Assert.Equal("97109", Numaralar(Siparisler(site.Oturum("ef_mus", "s"), "", "", ""), "siparisid"));
 
-            JObject hata = Post(site.Oturum("w7_yok", "s"), "siparis/Siparis/GetSiparisList");
+            JObject hata = Post(site.Oturum("ef_yok", "s"), "siparis/Siparis/GetSiparisList");
             Assert.Equal("error", (string)hata["status"]);
             Assert.Equal("AccesDenied", (string)hata["code"]);
             Assert.Equal("AccesDenied", (string)Post(site.Istemci(), "siparis/Siparis/GetSiparisList")["code"]);
@@ -132,7 +132,7 @@ namespace DalneVio.Tests
         [Fact]
         public void SiparisExceli_listenin_satirlarini_xlsx_olarak_verir_yetkisize_404()
         {
-            var r = site.Oturum("w7_mus", "s").GetAsync("siparis/Siparis/Download?b=5.3.2019&s=6/3/2019&n=").Result;
+            var r = site.Oturum("ef_mus", "s").GetAsync("siparis/Siparis/Download?b=5.3.2019&s=6/3/2019&n=").Result;
 
             Assert.Equal(HttpStatusCode.OK, r.StatusCode);
             using (var zip = new ZipArchive(new MemoryStream(r.Content.ReadAsByteArrayAsync().Result)))
@@ -145,26 +145,26 @@ namespace DalneVio.Tests
                 Assert.Contains("Alıcı Adı", metin);
                 Assert.Contains("Veli", metin);
             }
-            Assert.Equal(HttpStatusCode.NotFound, site.Oturum("w7_yok", "s").GetAsync("siparis/Siparis/Download?b=5.3.2019").Result.StatusCode);
+            Assert.Equal(HttpStatusCode.NotFound, site.Oturum("ef_yok", "s").GetAsync("siparis/Siparis/Download?b=5.3.2019").Result.StatusCode);
         }
     
         [Fact]
         public void SozlAracDok_rol3_hesabinin_sozlesmeli_ya_da_hatli_aktif_araclarini_listeler_digerine_bos()
         {
-            string sayfa = site.Oturum("w7_mus", "s").GetStringAsync("Dokuman/SozlAracDok/Index").Result;
+            string sayfa = site.Oturum("ef_mus", "s").GetStringAsync("Dokuman/SozlAracDok/Index").Result;
 
-            Assert.Contains("<td>34 W7 201</td>", sayfa);
+            Assert.Contains("<td>34 EF 201</td>", sayfa);
             Assert.Contains("<td>Hasan S&#252;r&#252;c&#252;</td>", sayfa);
-            Assert.Contains("<td>34 W7 204</td>", sayfa);
-            Assert.DoesNotContain("34 W7 202", sayfa);
-            Assert.DoesNotContain("34 W7 203", sayfa);
-            Assert.DoesNotContain("<td>", site.Oturum("w7_gen", "s").GetStringAsync("Dokuman/SozlAracDok/Index").Result);
+            Assert.Contains("<td>34 EF 204</td>", sayfa);
+            Assert.DoesNotContain("34 EF 202", sayfa);
+            Assert.DoesNotContain("34 EF 203", sayfa);
+            Assert.DoesNotContain("<td>", site.Oturum("ef_gen", "s").GetStringAsync("Dokuman/SozlAracDok/Index").Result);
         }
 
         [Fact]
         public void TeklifListesi_tedarikci_yalniz_kendi_tekliflerini_sayfalanmis_ve_sirali_gorur()
         {
-            var c = site.Oturum("w7_mus", "s");
+            var c = site.Oturum("ef_mus", "s");
 
             Assert.Equal("97301,97302,97303", Numaralar(Post(c, "satinalma/TTeklif/GetTeklifList"), "stteklifid"));
             JObject sayfa = Post(c, "satinalma/TTeklif/GetTeklifList", "sort[0][field]", "basltarihi", "sort[0][direction]", "desc", "offset", "1", "limit", "2");
@@ -172,8 +172,8 @@ namespace DalneVio.Tests
             Assert.Equal(2, ((JArray)sayfa["records"][1]["ls_st_teklif_detay"]).Count);
             Assert.Equal("97302,97301,97303", Numaralar(Post(c, "satinalma/TTeklif/GetTeklifList", "sort[0][field]", "aciklama", "sort[0][direction]", "asc"), "stteklifid"));
             Assert.Equal("97303,97302", Numaralar(Post(c, "satinalma/TTeklif/GetTeklifList", "sort[0][field]", "stteklifid", "sort[0][direction]", "desc", "limit", "2"), "stteklifid", 3));
-            Assert.Equal("97304,97303", Numaralar(Post(site.Oturum("w7_gen", "s"), "satinalma/TTeklif/GetTeklifList", "sort[0][field]", "stteklifid", "sort[0][direction]", "desc", "limit", "2"), "stteklifid", 5));
-            Assert.Equal("", Numaralar(Post(site.Oturum("w7_hesapsiz", "s"), "satinalma/TTeklif/GetTeklifList"), "stteklifid"));
+            Assert.Equal("97304,97303", Numaralar(Post(site.Oturum("ef_gen", "s"), "satinalma/TTeklif/GetTeklifList", "sort[0][field]", "stteklifid", "sort[0][direction]", "desc", "limit", "2"), "stteklifid", 5));
+            Assert.Equal("", Numaralar(Post(site.Oturum("ef_hesapsiz", "s"), "satinalma/TTeklif/GetTeklifList"), "stteklifid"));
         }
 
         static object Fiyat(int detay, string alan)
@@ -191,7 +191,7 @@ namespace DalneVio.Tests
         [Fact]
         public void TeklifDetayi_durum20deki_teklifin_birim_fiyatini_kaydeder_tutari_yeniden_hesaplar()
         {
-            var c = site.Oturum("w7_mus", "s");
+            var c = site.Oturum("ef_mus", "s");
             string sayfa = c.GetStringAsync("satinalma/TTeklif/DetayList/97301").Result;
             Assert.Contains("<p>120.97 - TEKLİF ALINIYOR</p>", sayfa);
             Assert.Contains("<td>LST-97</td>", sayfa);
@@ -210,14 +210,14 @@ namespace DalneVio.Tests
         [Fact]
         public void TeklifDetayi_baska_durumdakini_ve_baskasinin_teklifini_kaydetmez()
         {
-            var c = site.Oturum("w7_mus", "s");
+            var c = site.Oturum("ef_mus", "s");
             string sayfa = c.GetStringAsync("satinalma/TTeklif/DetayList/97303").Result;
             Assert.Contains("HAZIRLIK", sayfa);
             Assert.DoesNotContain("type=\"text\"", sayfa);
 
             Assert.Contains("fiyat kabulu yap", Kaydet(c, 97303, 97331, "99"));
             Assert.Contains("/satinalma/TTeklif/List", Kaydet(c, 97304, 97341, "99"));
-            Assert.Contains("Kayıt Bulunamadı.", Kaydet(site.Oturum("w7_gen", "s"), 97301, 97312, "99"));
+            Assert.Contains("Kayıt Bulunamadı.", Kaydet(site.Oturum("ef_gen", "s"), 97301, 97312, "99"));
             Assert.Equal(7.0, Fiyat(97331, "birimfiyat"));
             Assert.Equal(1.0, Fiyat(97341, "birimfiyat"));
             Assert.Equal(50.0, Fiyat(97312, "birimfiyat"));
@@ -232,7 +232,7 @@ namespace DalneVio.Tests
         [Fact]
         public void TeklifKalemi_Edit_ilk_kalemi_ozellikleriyle_gosterir()
         {
-            string sayfa = site.Oturum("w7_mus", "s").GetStringAsync("satinalma/TTeklif/Edit/97301").Result;
+            string sayfa = site.Oturum("ef_mus", "s").GetStringAsync("satinalma/TTeklif/Edit/97301").Result;
 
             Assert.Contains("LST-97 Lastik 315/80", sayfa);
             Assert.Contains("<td>Ebat</td>", sayfa);

@@ -24,22 +24,22 @@ namespace DalneVio.Tests
             this.site = site;
         }
 
-        /// <summary>A session of w6_api and a queued invoice send of header 96501 of company 96.</summary>
+        /// <summary>A session of wb_api and a queued invoice send of header 96501 of company 96.</summary>
         int KomutHazirla()
         {
-            Site.Kullanici("w6_api", "a", 9608, new int[0], new int[0]);
-            Site.Sql("delete from sirketler where sirket = 96; insert into sirketler (sirket, sirketadi) values (96, 'w6');" +
-                "delete from belge_tipleri where belgetipid = 9601; insert into belge_tipleri (belgetipid, belgetipadi, telteriatipi) values (9601, 'w6 hizmet', 0);" +
+            Site.Kullanici("wb_api", "a", 9608, new int[0], new int[0]);
+            Site.Sql("delete from sirketler where sirket = 96; insert into sirketler (sirket, sirketadi) values (96, 'wb');" +
+                "delete from belge_tipleri where belgetipid = 9601; insert into belge_tipleri (belgetipid, belgetipadi, telteriatipi) values (9601, 'wb hizmet', 0);" +
                 "delete from st_stok_har_baslik where ststokharbaslikid = 96501;" +
-                "insert into st_stok_har_baslik (ststokharbaslikid, belgetipid, islemzamani, sirket, faturaseri) values (96501, 9601, now(), 96, 'W6');" +
+                "insert into st_stok_har_baslik (ststokharbaslikid, belgetipid, islemzamani, sirket, faturaseri) values (96501, 9601, now(), 96, 'WB');" +
                 "delete from dorlaria.dorlaria_params where sirket = 96;" +
                 "insert into dorlaria.dorlaria_params (sirket, parametre, deger) values (96, 'DORLARIA14_BAGLANTI', @p0), (96, 'API_HOST', @p1);" +
                 "delete from dorlaria.dorlaria_komutlari where komutuuid = @p2;" +
                 "insert into dorlaria.dorlaria_komutlari (mikrokomutid, komutuuid, komuttipid, ststokharbaslikid, acuserkodu, aczaman, durumkodid)" +
-                " values (96501, @p2, 1, 96501, 'w6_api', now(), 10)",
+                " values (96501, @p2, 1, 96501, 'wb_api', now(), 10)",
                 MeldeVik.utils.SifreUtils.sifrele("Data Source=127.0.0.1,1;Initial Catalog=dorlaria;User Id=sa;Password=x;Connect Timeout=3"),
                 site.Url, Uuid);
-            return Convert.ToInt32(Site.Deger("insert into oturum_log (userkodu, clienthost) values ('w6_api', 'web') returning oturumid"));
+            return Convert.ToInt32(Site.Deger("insert into oturum_log (userkodu, clienthost) values ('wb_api', 'web') returning oturumid"));
         }
 
         [Fact]

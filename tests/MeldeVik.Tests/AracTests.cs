@@ -12,7 +12,7 @@ using Xunit;
 
 namespace MeldeVik.Tests
 {
-    /// <summary>L10 vehicles and assignments: vehicles 91801-91804 (tractor, trailer, sold, no sale date).</summary>
+    /// <summary>Vehicles and assignments: vehicles 91801-91804 (tractor, trailer, sold, no sale date).</summary>
     public class AracTests
     {
         static void Hazirla()

@@ -12,8 +12,8 @@ using Xunit;
 namespace MeldeVik.Tests
 {
     /// <summary>
-    /// Accounts and vouchers (L14), the PostgreSQL side of the accounting links (L15) and the UNIS
-    /// connection string (L22). Ids 913xx / 913xxx.
+    /// Accounts and vouchers, the PostgreSQL side of the accounting links and the UNIS
+    /// connection string. Ids 913xx / 913xxx.
     /// </summary>
     public class CariTests
     {

@@ -55,7 +55,7 @@ namespace MeldeVik.Tests
         }
     }
 
-    /// <summary>L1: settings, connections and SQL helpers, counters, logging and the message events.</summary>
+    /// <summary>Settings, connections and SQL helpers, counters, logging and the message events.</summary>
     public class CoreTests
     {
         public CoreTests()
@@ -67,11 +67,11 @@ namespace MeldeVik.Tests
         public void Parametreler_yuklenir_eksik_olan_varsayilani_alir()
         {
             Genel g = Db.Genel;
-            const string anahtarlar = "parametre in ('KUR_KESIR','TUTAR_KESIR','NAK_DEFYUKBEDELISOGRTAORANI','L8_BASLIK','UYGULAMA_BASLIK')";
+            const string anahtarlar = "parametre in ('KUR_KESIR','TUTAR_KESIR','NAK_DEFYUKBEDELISOGRTAORANI','YT_BASLIK','UYGULAMA_BASLIK')";
             DataTable onceki = Oturum.Tablo("select * from parametreler where " + anahtarlar);
             Db.Calistir(@"delete from parametreler where " + anahtarlar + @";
                 insert into parametreler (parametre, deger, tip) values ('KUR_KESIR','4','0'), ('NAK_DEFYUKBEDELISOGRTAORANI','0.0005','NAKLİYE'),
-                    ('UYGULAMA_BASLIK','Deneme A.Ş.','CG'), ('L8_BASLIK', null, '0')");
+                    ('UYGULAMA_BASLIK','Deneme A.Ş.','CG'), ('YT_BASLIK', null, '0')");
             try
             {
                 Assert.Equal(0, g.ayarlar.prmYukle(g));
@@ -82,9 +82,9 @@ namespace MeldeVik.Tests
                 Assert.Equal(CultureInfo.CurrentCulture.DateTimeFormat.ShortDatePattern, Ayarlar.defTarihiBicim);
 
                 Assert.Equal("4", g.ayarlar.parametre_oku("KUR_KESIR", "0"));
-                Assert.Null(g.ayarlar.parametre_oku("L8_YOK", "0", g.myDBUtils));
-                Assert.Equal("9", Ayarlar.ParametreOku("L8_YOK", "0", g.myDBUtils.GetConn(), "9"));
-                Assert.Throws<InvalidCastException>(() => g.ayarlar.parametre_oku("L8_BASLIK", "0"));
+                Assert.Null(g.ayarlar.parametre_oku("YT_YOK", "0", g.myDBUtils));
+                Assert.Equal("9", Ayarlar.ParametreOku("YT_YOK", "0", g.myDBUtils.GetConn(), "9"));
+                Assert.Throws<InvalidCastException>(() => g.ayarlar.parametre_oku("YT_BASLIK", "0"));
 
                 Genel.MVCApp = true;
                 Exception e = Assert.Throws<Exception>(() => g.ayarlar.prmYukle(g));
@@ -173,46 +173,46 @@ namespace MeldeVik.Tests
         public void Islem_bloklari_ikinci_baslangici_reddeder()
         {
             MyDBUtils db = Db.Genel.myDBUtils;
-            db.execSQL("delete from sayaclar where anahtar like 'L8_TR%'");
+            db.execSQL("delete from sayaclar where anahtar like 'YT_TR%'");
             db.start_transaction();
             try
             {
-                db.execSQL("insert into sayaclar values ('L8_TR1', 1)");
+                db.execSQL("insert into sayaclar values ('YT_TR1', 1)");
                 Exception e = Assert.Throws<Exception>(() => db.start_transaction());
                 Assert.Equal("Lütfen devam Etmekte olan işlemi bekleyiniz !", e.Message);
             }
             finally { db.rollback(); }
-            Assert.Null(db.SatirAl("select * from sayaclar where anahtar = 'L8_TR1'"));
+            Assert.Null(db.SatirAl("select * from sayaclar where anahtar = 'YT_TR1'"));
             Assert.Equal("TRANSACTION", Oturum.Tablo("select kod from log where mesaj = 'Zaten çalışmakta olan bir transaction mevcut' order by id desc limit 1").Rows[0][0]);
 
             db.start_transaction();
-            db.execSQL("insert into sayaclar values ('L8_TR2', 1)");
+            db.execSQL("insert into sayaclar values ('YT_TR2', 1)");
             db.commit();
-            Assert.NotNull(db.SatirAl("select * from sayaclar where anahtar = 'L8_TR2'"));
+            Assert.NotNull(db.SatirAl("select * from sayaclar where anahtar = 'YT_TR2'"));
 
             using (NpgsqlConnection c = Db.Baglan())
             {
                 MyDBUtils.start_transaction(c);
-                MyDBUtils.execSQL("insert into sayaclar values ('L8_TR3', 1)", c);
+                MyDBUtils.execSQL("insert into sayaclar values ('YT_TR3', 1)", c);
                 MyDBUtils.rollback(c);
                 MyDBUtils.start_transaction(c);
-                MyDBUtils.execSQL("insert into sayaclar values ('L8_TR4', 1)", c);
+                MyDBUtils.execSQL("insert into sayaclar values ('YT_TR4', 1)", c);
                 MyDBUtils.commit(c);
             }
-            Assert.Equal(2, db.GetAsTable("select * from sayaclar where anahtar in ('L8_TR2', 'L8_TR4')").Rows.Count);
-            Assert.Null(db.SatirAl("select * from sayaclar where anahtar = 'L8_TR3'"));
+            Assert.Equal(2, db.GetAsTable("select * from sayaclar where anahtar in ('YT_TR2', 'YT_TR4')").Rows.Count);
+            Assert.Null(db.SatirAl("select * from sayaclar where anahtar = 'YT_TR3'"));
         }
 
         [Fact]
         public void Sayaclar_ve_siralar_artar()
         {
             MyDBUtils db = Db.Genel.myDBUtils;
-            db.execSQL("delete from sayaclar where anahtar = 'L8_FATURA_NO'; insert into sayaclar values ('L8_FATURA_NO', 100)");
-            Assert.Equal(100, db.sayac_al("L8_FATURA_NO"));
-            Assert.Equal(101, db.sayac_al_artir("L8_FATURA_NO"));
-            Assert.Equal(101, db.sayac_al("L8_FATURA_NO"));
-            db.setSayac("L8_FATURA_NO", "7");
-            Assert.Equal(8, db.sayac_al_artir("L8_FATURA_NO"));
+            db.execSQL("delete from sayaclar where anahtar = 'YT_FATURA_NO'; insert into sayaclar values ('YT_FATURA_NO', 100)");
+            Assert.Equal(100, db.sayac_al("YT_FATURA_NO"));
+            Assert.Equal(101, db.sayac_al_artir("YT_FATURA_NO"));
+            Assert.Equal(101, db.sayac_al("YT_FATURA_NO"));
+            db.setSayac("YT_FATURA_NO", "7");
+            Assert.Equal(8, db.sayac_al_artir("YT_FATURA_NO"));
 
             int s = db.seq_al("log_seq");
             Assert.Equal(s + 1, MyDBUtils.SeqAl("log_seq", db.GetConn()));
@@ -227,36 +227,36 @@ namespace MeldeVik.Tests
         public void Stok_adi_ve_para_birimleri_okunur()
         {
             MyDBUtils db = Db.Genel.myDBUtils;
-            db.execSQL(@"delete from stoklar where stokkodu = 'L8-STK'; insert into stoklar (stokkodu, stokadi) values ('L8-STK', 'Lastik');
-                delete from para_birimleri where birimkodu = 'L8X'; insert into para_birimleri values ('Deneme Lirası', 'L8X')");
-            Assert.Equal("Lastik", db.stokAdiBul(" L8-STK "));
-            Assert.Equal("", db.stokAdiBul("L8-YOK"));
-            NpgsqlDataReader dr = db.stokBilgiAl("L8-STK");
+            db.execSQL(@"delete from stoklar where stokkodu = 'YT-STK'; insert into stoklar (stokkodu, stokadi) values ('YT-STK', 'Lastik');
+                delete from para_birimleri where birimkodu = 'YTX'; insert into para_birimleri values ('Deneme Lirası', 'YTX')");
+            Assert.Equal("Lastik", db.stokAdiBul(" YT-STK "));
+            Assert.Equal("", db.stokAdiBul("YT-YOK"));
+            NpgsqlDataReader dr = db.stokBilgiAl("YT-STK");
             Assert.Equal("Lastik", dr["stokadi"]);
             dr.Close();
-            Assert.Null(db.stokBilgiAl("L8-YOK"));
+            Assert.Null(db.stokBilgiAl("YT-YOK"));
 
             System.Windows.Forms.ComboBox cb = new System.Windows.Forms.ComboBox();
             Assert.Equal(0, db.CBParaBirimiYukle(cb));
-            Assert.Contains(cb.Items.Cast<object>(), i => i.ToString() == "L8X");
+            Assert.Contains(cb.Items.Cast<object>(), i => i.ToString() == "YTX");
         }
 
         [Fact]
         public void Gunluk_yazilir()
         {
             GuvenlikUtil.oturumid = 8123;
-            Oturum.Kullanici("l8_gunluk");
-            string mesaj = @"L8 C:\belge 'özel' " + Guid.NewGuid();
-            Db.Genel.LogYazdir(mesaj, "L8KOD");
+            Oturum.Kullanici("yt_gunluk");
+            string mesaj = @"YT C:\belge 'özel' " + Guid.NewGuid();
+            Db.Genel.LogYazdir(mesaj, "YTKOD");
             Genel.LogYazdir2(mesaj + " 2");
             Genel.LogAppInfo();
-            DataTable t = Oturum.Tablo("select mesaj, kod, oturumid from log where mesaj like " + ("L8 C:%" + mesaj.Substring(mesaj.Length - 36) + "%").SQLEscapeText() + " order by id");
+            DataTable t = Oturum.Tablo("select mesaj, kod, oturumid from log where mesaj like " + ("YT C:%" + mesaj.Substring(mesaj.Length - 36) + "%").SQLEscapeText() + " order by id");
             Assert.Equal(2, t.Rows.Count);
             Assert.Equal(mesaj, t.Rows[0]["mesaj"]);
-            Assert.Equal("L8KOD", t.Rows[0]["kod"]);
+            Assert.Equal("YTKOD", t.Rows[0]["kod"]);
             Assert.Equal(8123, t.Rows[0]["oturumid"]);
             Assert.Equal(DBNull.Value, t.Rows[1]["kod"]);
-            Assert.Equal("Kullanıcı l8_gunluk", Oturum.Tablo("select mesaj from log where mesaj like 'Kullanıcı %' order by id desc limit 1").Rows[0][0]);
+            Assert.Equal("Kullanıcı yt_gunluk", Oturum.Tablo("select mesaj from log where mesaj like 'Kullanıcı %' order by id desc limit 1").Rows[0][0]);
         }
 
         [Fact]
@@ -272,15 +272,15 @@ namespace MeldeVik.Tests
             g.evnSetProgramBaslik += b;
             try
             {
-                g.HataYetki("yetkiniz yok", "Yetki", "FmL8");
+                g.HataYetki("yetkiniz yok", "Yetki", "FmYt");
                 g.Kaydedildi("tamam", null);
-                g.Uyari("dikkat", "Uyarı", "FmL8");
-                g.HataDB("db", "Veri", "FmL8");
-                g.HataDBUpdate("upd", "Kayıt", "FmL8");
-                g.HataValidate("eksik", "Doğrulama", "FmL8");
+                g.Uyari("dikkat", "Uyarı", "FmYt");
+                g.HataDB("db", "Veri", "FmYt");
+                g.HataDBUpdate("upd", "Kayıt", "FmYt");
+                g.HataValidate("eksik", "Doğrulama", "FmYt");
                 Assert.Equal(new[] { "YETKİ", "KAYDEDİLDİ", "KAYDEDİLDİ", "DB", "DBUPDATE", "VALIDATE" }, m.Select(x => x.mesajTipi).ToArray());
                 Assert.Equal("İşlem Başarılı", m[1].baslik);
-                Assert.Equal("FmL8", m[0].senderName);
+                Assert.Equal("FmYt", m[0].senderName);
 
                 Genel.SecimFormuEvnArgs e = new Genel.SecimFormuEvnArgs(FormUtils.FormKayitModu.Sorgu);
                 Assert.Null(g.SecimFormuGoster("araclar.K_.2", null, null, e));

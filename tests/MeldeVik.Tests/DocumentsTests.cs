@@ -14,7 +14,7 @@ using Xunit;
 
 namespace MeldeVik.Tests
 {
-    /// <summary>L18: documents stored in their type's folder (a local folder for the share), listed and read back.</summary>
+    /// <summary>Documents stored in their type's folder (a local folder for the share), listed and read back.</summary>
     public class DocumentsTests
     {
         public DocumentsTests()
@@ -25,7 +25,7 @@ namespace MeldeVik.Tests
         [Fact]
         public void Dokuman_klasore_kucuk_resmiyle_saklanir_ve_okunur()
         {
-            string kok = Path.Combine(Path.GetTempPath(), "l8dok-" + Guid.NewGuid().ToString("N"));
+            string kok = Path.Combine(Path.GetTempPath(), "ytdok-" + Guid.NewGuid().ToString("N"));
             string arac = Path.Combine(kok, "arac"), sirket = Path.Combine(kok, "sirket");
             Directory.CreateDirectory(Path.Combine(arac, "thumbs"));
             Directory.CreateDirectory(sirket);
@@ -54,8 +54,8 @@ namespace MeldeVik.Tests
                 Assert.Null(Dokumanlar.ResimSakla(Dokumanlar.dokumanTipleri.aracsokkontrol, Path.Combine(kok, "yok.jpg"), "124", 1));
 
                 Db.Calistir(@"insert into dokuman_listesi (dokumantipid, masterid, dokumanadi, dosyaadi, dosyauzantisi, dokumantipleridetayid, acuserkodu, aczaman)
-                    values (17, 8123, 'Ön görünüş', '123.jpg', 'jpg', 0, 'l8_ali', now()), (17, 8123, 'Rapor', 'l8rapor.pdf', 'pdf', 0, 'l8_ali', now()),
-                           (17, 8123, 'Arka', 'l8yok.png', 'png', 0, 'l8_ali', now()), (17, 8123, 'Başka detay', 'l8b.jpg', 'jpg', 5, 'l8_ali', now())");
+                    values (17, 8123, 'Ön görünüş', '123.jpg', 'jpg', 0, 'yt_ali', now()), (17, 8123, 'Rapor', 'ytrapor.pdf', 'pdf', 0, 'yt_ali', now()),
+                           (17, 8123, 'Arka', 'ytyok.png', 'png', 0, 'yt_ali', now()), (17, 8123, 'Başka detay', 'ytb.jpg', 'jpg', 5, 'yt_ali', now())");
                 using (NpgsqlConnection c = Db.Baglan())
                 {
                     List<Dokumanlar.Dokuman> l = Dokumanlar.DokumanListAl(8123, 0, c);
@@ -64,10 +64,10 @@ namespace MeldeVik.Tests
                     Assert.Equal(Dokumanlar.dokumanTipleri.aracsokkontrol, on.dokTipi);
                     Assert.Equal(arac, on.dizin);
                     Assert.Equal(1, on.kucukResim);
-                    Assert.Equal("Rapor", Dokumanlar.DokumanBilgiAlByName("l8rapor.pdf", c).dokumanAdi);
+                    Assert.Equal("Rapor", Dokumanlar.DokumanBilgiAlByName("ytrapor.pdf", c).dokumanAdi);
                     Assert.Equal("123.jpg", Dokumanlar.DokumanBilgiAl(on.dokumanListeId, c).dosyaAdi);
                     Assert.Null(Dokumanlar.DokumanBilgiAl(-8123, c));
-                    Assert.Null(Dokumanlar.DokumanBilgiAlByName("l8hic.pdf", c));
+                    Assert.Null(Dokumanlar.DokumanBilgiAlByName("ythic.pdf", c));
 
                     Assert.Null(on.GetThumb(false));
                     Assert.Equal(300, on.GetThumb(true).Width);

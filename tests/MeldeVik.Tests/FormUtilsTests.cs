@@ -14,7 +14,7 @@ using Xunit;
 
 namespace MeldeVik.Tests
 {
-    /// <summary>L24: tree loaders, and FormUtils' binding, grid and filter helpers.</summary>
+    /// <summary>Tree loaders, and FormUtils' binding, grid and filter helpers.</summary>
     public class FormUtilsTests
     {
         public FormUtilsTests()

@@ -9,7 +9,7 @@ using Xunit;
 namespace MeldeVik.Tests
 {
     /// <summary>
-    /// The container depot (L12): lookups, the movement workflow through its database functions,
+    /// The container depot: lookups, the movement workflow through its database functions,
     /// seals, repair tariffs, driver phones, the weighbridge and the EDI files. Ids 911xx and
     /// 91xxx; each test has containers of its own.
     /// </summary>

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace MeldeVik.Tests
 {
-    /// <summary>L11 market vehicles: tractor 91601 with trailer 91602 and driver 91611, tractor 91603 alone.</summary>
+    /// <summary>Market vehicles: tractor 91601 with trailer 91602 and driver 91611, tractor 91603 alone.</summary>
     public class PiyasaTests
     {
         static void Hazirla()

@@ -13,7 +13,7 @@ using Xunit;
 
 namespace MeldeVik.Tests
 {
-    /// <summary>L16 orders (orders 92051-92054) and L17 purchasing deletes (quotes 9210x, orders 9220x).</summary>
+    /// <summary>Orders (orders 92051-92054) and purchasing deletes (quotes 9210x, orders 9220x).</summary>
     public class SiparisTests
     {
         static void Hazirla()

@@ -14,7 +14,7 @@ namespace MeldeVik.Tests
 {
     /// <summary>
     /// Stock items, their rules, stock documents (model, load, validation, save, delete), document
-    /// types, depots and services (L13). Ids 912xx / 912xxx.
+    /// types, depots and services. Ids 912xx / 912xxx.
     /// </summary>
     public class StokTests
     {

@@ -10,7 +10,7 @@ using static prj1.utils.Sabitler.PersonelTasima;
 
 namespace MeldeVik.Tests
 {
-    /// <summary>L9 personnel transport: customer 91001, supplier 91002, service 91003, routes 91007-91009.</summary>
+    /// <summary>Personnel transport: customer 91001, supplier 91002, service 91003, routes 91007-91009.</summary>
     public class UlasimTests
     {
         static void Hazirla()

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace MeldeVik.Tests
 {
-    /// <summary>L20 fuel (depot T10D1) and L21 business expenses (expenses 92501-92502).</summary>
+    /// <summary>Fuel (depot T10D1) and business expenses (expenses 92501-92502).</summary>
     public class YakitGiderTests
     {
         static void YakitHazirla()
