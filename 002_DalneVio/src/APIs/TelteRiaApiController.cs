@@ -14,7 +14,7 @@ using System.Web.Script.Services;
 using System.Web.Services;
 using DalneVio.Code.Security;
 
-namespace DalneVio.ARIs
+namespace DalneVio.APIs
 {
     public class TelteRiaApiController : System.Web.Http.ApiController
     {
