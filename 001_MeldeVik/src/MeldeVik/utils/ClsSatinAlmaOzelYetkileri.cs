@@ -87,9 +87,9 @@ namespace MeldeVik.utils
                     SATIN_ALMA_STA_ONAY_IPTAL = Convert.ToInt32(drx["defyetki2"]);
                 }else{ // daha önce defineedilmiş
                     object xTemp = mDt.Compute("Max(yetki1)", "kkod = 'SATIN_ALMA_STA_ONAY'");
-                    SATIN_ALMA_STA_ONAY = Convert.IsDBNull(xTemp) ? 0 : Convert.ToInt32(xTemp);
+                    SATIN_ALMA_STA_ONAY = Convert.ToInt32(xTemp);
                     xTemp = mDt.Compute("Max(yetki2)", "kkod = 'SATIN_ALMA_STA_ONAY'");
-                    SATIN_ALMA_STA_ONAY_IPTAL = Convert.IsDBNull(xTemp) ? 0 : Convert.ToInt32(xTemp);
+                    SATIN_ALMA_STA_ONAY_IPTAL = Convert.ToInt32(xTemp);
                 }
             }
 

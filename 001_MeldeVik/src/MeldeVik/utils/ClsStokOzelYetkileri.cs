@@ -77,7 +77,7 @@ namespace MeldeVik.utils
                     STOK_HAR_CARI_YETKI = Convert.ToInt32(drx["defyetki1"]);
                 }else{ // daha önce defineedilmiş
                     object xTemp = mDt.Compute("Max(yetki1)", "kkod = 'STOK_HAR_CARI_YETKI'");
-                    STOK_HAR_CARI_YETKI = Convert.IsDBNull(xTemp) ? Convert.ToInt32(drx["defyetki1"]) : Convert.ToInt32(xTemp);
+                    STOK_HAR_CARI_YETKI = Convert.ToInt32(xTemp);
                 }
             }
 
