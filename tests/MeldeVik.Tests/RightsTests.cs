@@ -324,8 +324,9 @@ insert into rapor_kull_grup_yetki values (8001, 'YTR2', 2), (8002, 'YTR2', 1);")
             Oturum.Kullanici("yt_ali");
             Assert.Equal(new[] { 1, 2, 4, 5, 7 }, Oturum.Suz(sp, s + GuvenSiparis.GetSiparisSQLGuvenlikKosulu("yt_ali", "s")));
             Assert.Equal(new[] { 1, 2, 3, 4, 8 }, Oturum.Suz(sp, s + GuvenSiparis.GetSiparisSQLKarMerkeziKosulu("yt_ali", "s")));
-            Assert.Equal("", GuvenSiparis.GetSiparisSQLTemsGrupKosulu("yt_ali", "s"));
-            Assert.Equal("", GuvenSiparis.GetSiparisSQLTemsKullKosulu("yt_ali", "s"));
+            const string g = "(1, 8003, 'yt_ayse'), (2, 8004, 'yt_ali'), (3, 8002, 'yt_ali')";
+            Assert.Equal(new[] { 2 }, Oturum.Suz(g, "g(id, kullgrupid, userkodu) where 1=1 "
+                + GuvenSiparis.GetSiparisSQLTemsGrupKosulu("yt_ali", "g") + GuvenSiparis.GetSiparisSQLTemsKullKosulu("yt_ali", "g")));
 
             const string fw = "(1, 'yt_ali', null), (2, 'x', 8004), (3, 'x', 8001), (4, 'x', 8005)";
             Assert.Equal(new[] { 1, 2 }, Oturum.Suz(fw, "f(id, musteritemsuserkodu, musteritemsgrupid) where " + GuvenFwSiparis.FWGuvenlikKosulSQL("yt_ali", "f")));
@@ -333,8 +334,7 @@ insert into rapor_kull_grup_yetki values (8001, 'YTR2', 2), (8002, 'YTR2', 1);")
             Oturum.Kullanici("yt_ayse");
             Assert.Equal("", GuvenSiparis.GetSiparisSQLGuvenlikKosulu("yt_ayse", "s"));
             Assert.Equal("", GuvenSiparis.GetSiparisSQLKarMerkeziKosulu("yt_ayse", "s"));
-            Assert.Equal(new[] { 1 }, Oturum.Suz("(1, 8003, 'yt_ayse'), (2, 8004, 'yt_ali'), (3, 8002, 'yt_ali')",
-                "g(id, kullgrupid, userkodu) where 1=1 " + GuvenSiparis.GetSiparisSQLTemsGrupKosulu("yt_ayse", "g") + GuvenSiparis.GetSiparisSQLTemsKullKosulu("yt_ayse", "g")));
+            Assert.Equal("", GuvenSiparis.GetSiparisSQLTemsGrupKosulu("yt_ayse", "g") + GuvenSiparis.GetSiparisSQLTemsKullKosulu("yt_ayse", "g"));
             Assert.Equal(" 1=1 ", GuvenFwSiparis.FWGuvenlikKosulSQL("yt_ayse", "f"));
 
             OperasyonUtils.SP_KILIT_GUN = 5;

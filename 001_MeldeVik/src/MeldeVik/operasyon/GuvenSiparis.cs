@@ -145,12 +145,12 @@ namespace MeldeVik.operasyon
         }
 
         /// <summary>
-        /// Returns empty when the user lacks full group rights and the group filter only when they
-        /// have it, which is the reverse of GetSiparisSQLGuvenlikKosulu.
+        /// Returns empty when the user has full group rights and the group filter otherwise, as
+        /// GetSiparisSQLGuvenlikKosulu does.
         /// </summary>
         public static string GetSiparisSQLTemsGrupKosulu(string userkodu, string tbAlias)
         {
-            if (SiparisYetkileri.SP_TAM_YETKI_MUSTERI_TEMSILCI_GRUBU == 0)
+            if (SiparisYetkileri.SP_TAM_YETKI_MUSTERI_TEMSILCI_GRUBU > 0)
             {
                 return "";
             }
@@ -171,7 +171,7 @@ namespace MeldeVik.operasyon
 
         public static string GetSiparisSQLTemsKullKosulu(string userkodu, string tbAlias)
         {
-            if (SiparisYetkileri.SP_TAM_YETKI_MUSTERI_TEMSILCI_GRUBU == 0)
+            if (SiparisYetkileri.SP_TAM_YETKI_MUSTERI_TEMSILCI_GRUBU > 0)
             {
                 return "";
             }
