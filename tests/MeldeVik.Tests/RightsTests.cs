@@ -72,7 +72,7 @@ delete from alsat_birimleri where alsatbirimid in (8003, 8004);
 insert into alsat_birimleri values (8003), (8004);
 delete from alsat_birim_belge_yetkileri where userkodu like 'yt\_%' or kullgrupid between 8001 and 8009;
 insert into alsat_birim_belge_yetkileri (userkodu, kullgrupid, alsatbirimid, belgetipid, oku, ekle, onay1) values
-    ('yt_ali', null, 8003, 8005, 1, 1, 10), (null, 8001, null, 8006, 1, 0, 0);
+    ('yt_ali', null, 8003, 8005, 1, 1, 10), (null, 8001, null, 8006, 1, 0, 0), (null, 8001, null, 8007, 0, 1, 0);
 
 delete from hesap_kartlari_kar_merk_ind where hesapkartkodu between 8101 and 8109;
 insert into hesap_kartlari_kar_merk_ind values (8101, 81), (8102, 81), (8103, 82);
@@ -269,8 +269,8 @@ insert into rapor_kull_grup_yetki values (8001, 'YTR2', 2), (8002, 'YTR2', 1);")
                 Assert.Equal(0, y.Oku);
                 Assert.Equal(1, new GuvenAlSatBirimYetkileri.BelgeUserYetkileri("yt_ali", 8004, 8006, c).Oku);
 
-                Assert.Equal(new[] { 8005, 8006 }, GuvenAlSatBirimYetkileri.KullaniciYetkiliBelgeler.BelgeIdList.OrderBy(i => i).ToArray());
-                Assert.Equal(new[] { 8005, 8006 }, GuvenAlSatBirimYetkileri.KullaniciYetkiliBelgeler.idString.Split(',').Select(int.Parse).OrderBy(i => i).ToArray());
+                Assert.Equal(new[] { 8005, 8006, 8007 }, GuvenAlSatBirimYetkileri.KullaniciYetkiliBelgeler.BelgeIdList.OrderBy(i => i).ToArray());
+                Assert.Equal(new[] { 8005, 8006, 8007 }, GuvenAlSatBirimYetkileri.KullaniciYetkiliBelgeler.idString.Split(',').Select(int.Parse).OrderBy(i => i).ToArray());
                 Assert.Equal(new[] { 8003, 8004 }, GuvenAlSatBirimYetkileri.YetkiliAlsatBirimIdList("yt_ali", 8006, 1, 0, 0, 0, c).Where(i => i == 8003 || i == 8004).OrderBy(i => i).ToArray());
                 Assert.Empty(GuvenAlSatBirimYetkileri.YetkiliAlsatBirimIdList("yt_ali", 8006, 1, 1, 0, 0, c));
                 Assert.Equal(new[] { 8005 }, GuvenAlSatBirimYetkileri.AlsatBirimiYetkiliBelgeIdList("yt_ali", 8003, 1, 1, 0, 0, c).ToArray());
@@ -279,8 +279,9 @@ insert into rapor_kull_grup_yetki values (8001, 'YTR2', 2), (8002, 'YTR2', 1);")
             Oturum.Kullanici("yt_veli");
             Assert.Equal("-1", GuvenAlSatBirimYetkileri.KullaniciYetkiliBelgeler.idString);
 
-            // Stock movements: by unit and type the user may read; none hidden with STOK_BIRIM_BELGE_TAM_YETKI.
-            string hareketler = "(1, 8005, 8003), (2, 8005, 8004), (3, 8006, 8004), (4, 8006, null), (5, 8005, null), (6, 8007, 8003)";
+            // Stock movements: by unit and type the user may read (an add-only grant gives none); none
+            // hidden with STOK_BIRIM_BELGE_TAM_YETKI.
+            string hareketler = "(1, 8005, 8003), (2, 8005, 8004), (3, 8006, 8004), (4, 8006, null), (5, 8005, null), (6, 8007, 8003), (7, 8007, null)";
             Oturum.Kullanici("yt_ali");
             Assert.Equal(new[] { 1, 3, 4 }, Oturum.Suz(hareketler, "h(id, belgetipid, alsatbirimid) where 1=1 " + GuvenStok.GetStokHareketSQLGuvenlikKosulu("yt_ali", "h")));
             Oturum.Kullanici("yt_ayse");
