@@ -51,7 +51,7 @@ insert into guven_ozel_yetki_kodlari (guvenozelyetkikodu) values ('AND KONT DEPO
     ('HESAP_KARTI_SINIRLI'), ('HESAP_KARTI_SADECE_SPOT_KISIT'), ('HESAP_KARTI_BUTUN_KAR_MERKEZLERI'), ('FW_KAYIT_GORME'),
     ('PERS_CARI_BELGE_YETKI'), ('PERS_KASA_YETKI'), ('PERS_PUANTAJ_YETKI'), ('PERS_CARI_YETKILI_BELGE_OKU'), ('KONT_DEPO_YETKI'),
     ('TEK_SER_ATOLYE_YETKI'), ('PT_TALEP'), ('SB_OZEL_YETKILERI'), ('YAKIT_DEPO_SIFIRLAMA'), ('TOPLU_ISLEM_STOK'),
-    ('SATIN_ALMA_STA_ONAY'), ('ARAC_SOK_KONTROL_ONAY'), ('PERS_EXPORT_YETKI') on conflict do nothing;
+    ('SATIN_ALMA_STA_ONAY'), ('SATIN_ALMA_STA_MALZ_KABUL'), ('ARAC_SOK_KONTROL_ONAY'), ('PERS_EXPORT_YETKI') on conflict do nothing;
 delete from guven_kull_grup_ozel_yetki where kullgrupid between 8001 and 8009;
 insert into guven_kull_grup_ozel_yetki (kullgrupid, guvenozelyetkikodu, yetki1, yetki2, yetki3, yetki4) values
     (8001, 'SP_UCRET_GORME', 1, 0, 1, 0), (8002, 'SP_UCRET_GORME', 0, 0, 0, 1),
@@ -59,6 +59,7 @@ insert into guven_kull_grup_ozel_yetki (kullgrupid, guvenozelyetkikodu, yetki1, 
     (8001, 'DORLARIA_ENTEGRASYON', 1, 0, 1, 0), (8002, 'FATURA_ODEME_TALEP', 2, 1, 0, 0),
     (8002, 'HESAP_KARTI_SINIRLI', 1, 0, 0, 0), (8001, 'PT_TALEP', 0, 1, 1, 0), (8002, 'SB_OZEL_YETKILERI', 1, 1, 0, 0),
     (8001, 'YAKIT_DEPO_SIFIRLAMA', 1, 0, 0, 0), (8001, 'TOPLU_ISLEM_STOK', 1, 0, 0, 0), (8002, 'SATIN_ALMA_STA_ONAY', 0, 1, 0, 0),
+    (8001, 'SATIN_ALMA_STA_MALZ_KABUL', 1, 0, 0, 0),
     (8001, 'ARAC_SOK_KONTROL_ONAY', 1, 1, 0, 0), (8002, 'PERS_EXPORT_YETKI', 1, 0, 0, 0),
     (8003, 'AND KONT DEPO', 1, 0, 0, 0), (8003, 'STOK_BIRIM_BELGE_TAM_YETKI', 1, 0, 0, 0), (8003, 'SP_TAM_YETKI', 1, 1, 0, 0),
     (8003, 'HESAP_KARTI_SADECE_SPOT_KISIT', 1, 0, 0, 0), (8003, 'HESAP_KARTI_BUTUN_KAR_MERKEZLERI', 1, 0, 0, 0),
@@ -239,6 +240,7 @@ insert into rapor_kull_grup_yetki values (8001, 'YTR2', 2), (8002, 'YTR2', 1);")
             Assert.Equal(1, GuvenOzelYetkiler.YakitYetkileri.YAKIT_DEPO_SIFIRLAMA_TUMU);
             Assert.Equal(1, GuvenOzelYetkiler.TopIslemYetkileri.STOK_KODU_BIRLESTIRME);
             Assert.Equal(1, GuvenOzelYetkiler.SatinAlmaOzelYetkileri.SATIN_ALMA_STA_ONAY_IPTAL);
+            Assert.Equal(1, GuvenOzelYetkiler.SatinAlmaOzelYetkileri.SATIN_ALMA_STA_MALZ_KABUL);
             Assert.Equal(1, GuvenOzelYetkiler.AracSokKontrolYetkileri.ARAC_SOK_KONTROL_ONAY_IPTAL_YETKI);
             Assert.Equal(1, GuvenOzelYetkiler.PersYonetimYetkileri.PERS_EXPORT_YETKI);
             Assert.Equal(0, GuvenOzelYetkiler.ForrwarderYetkileri.FW_BUTUN_KAYTILARI_GORME);

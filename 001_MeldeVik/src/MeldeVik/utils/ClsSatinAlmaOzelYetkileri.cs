@@ -193,6 +193,20 @@ namespace MeldeVik.utils
                 }
             }
 
+             // SATIN_ALMA_STA_MALZ_KABUL yetkisi
+            dr = mDt.Select("kkod = 'SATIN_ALMA_STA_MALZ_KABUL'");
+            if (dr.Length==0){
+                SATIN_ALMA_STA_MALZ_KABUL = 0;
+            }else{
+                DataRow drx = dr[0];
+                if (Convert.IsDBNull(drx["ykod"])){ //varsayılanı kullan
+                    SATIN_ALMA_STA_MALZ_KABUL = Convert.ToInt32(drx["defyetki1"]);
+                }else{ // daha önce defineedilmiş
+                    object xTemp = mDt.Compute("Max(yetki1)", "kkod = 'SATIN_ALMA_STA_MALZ_KABUL'");
+                    SATIN_ALMA_STA_MALZ_KABUL = Convert.ToInt32(xTemp);
+                }
+            }
+
 
         }
     }
