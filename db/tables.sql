@@ -200,6 +200,7 @@ CREATE TABLE db1.belge_tipleri (
     alacakmhhesaptanimid integer,
     belgetipadi text,
     belgetipid integer PRIMARY KEY,
+    birimfiyat numeric,
     borcmhhesaptanimid integer,
     cariborcalacak integer NOT NULL DEFAULT 0,
     carigruplar text,

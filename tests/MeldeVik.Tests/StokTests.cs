@@ -290,10 +290,12 @@ namespace MeldeVik.Tests
         [Fact]
         public void Belge_tipleri_depolar_ve_hizmetler()
         {
+            Db.Calistir("update belge_tipleri set birimfiyat = 12.5 where belgetipid = 9121");
             using (var c = Db.Baglan())
             {
                 var bt = new BelgeUtils.BelgeTipleri(9121, c);
                 Assert.Equal("STOK GİRİŞ 912", bt.belgeTipAdi);
+                Assert.Equal(12.5m, bt.birimfiyat);
                 Assert.Equal(1, bt.HesapTipiCari());
                 Assert.Equal(0, bt.HesapTipiKasa());
                 Assert.Equal(prj1.utils.Sabitler.Muhasebe.HesapTipleri.cari, bt.CariHarBaslikHesapTipi());

@@ -264,7 +264,7 @@ namespace MeldeVik.utils
                 {
                     DataRow r = belgetiplertable.Rows[0];
                     belgeTipAdi = Convert.ToString(r["belgetipadi"]);
-                    birimfiyat = MyFunctions.TamSayiOlarak(r["belgetipadi"]);
+                    birimfiyat = MyFunctions.OndalikSayiOlarak(r["birimfiyat"]);
                     faturaGoster = Convert.ToInt32(r["faturagoster"]);
                     girisCikis = Convert.ToInt32(r["giriscikis"]);
                     cariBorcAlacak = Convert.ToInt32(r["cariborcalacak"]);
