@@ -303,7 +303,9 @@ namespace MeldeVik.Tests
                 Assert.Equal(2, BelgeUtils.EkranTipiBul(bt, 0, c));
                 var zimmet = new BelgeUtils.BelgeTipleri(9122, c);
                 Assert.Equal(2, zimmet.cariBorcAlacak);
-                Assert.Equal(prj1.utils.Sabitler.Muhasebe.HesapTipleri.kasa, zimmet.CariHarDetayHesapTipi());
+                // "B": the header takes the credit type (kasa), the detail the debit type (cari)
+                Assert.Equal(prj1.utils.Sabitler.Muhasebe.HesapTipleri.kasa, zimmet.CariHarBaslikHesapTipi());
+                Assert.Equal(prj1.utils.Sabitler.Muhasebe.HesapTipleri.cari, zimmet.CariHarDetayHesapTipi());
                 Assert.Equal(-1, new BelgeUtils.BelgeTipleri(9129, c).belgeTipId);
 
                 Db.Calistir(@"insert into kull_grup_ind (kullgrupid, userkodu) values (9121, 't912');

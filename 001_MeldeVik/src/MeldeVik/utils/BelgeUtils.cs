@@ -226,18 +226,18 @@ namespace MeldeVik.utils
             }
 
             /// <summary>
-            /// Holds exactly the same mapping as CariHarBaslikHesapTipi, so the two methods must be
-            /// kept in step.
+            /// The detail account sits on the side opposite the header's, so the mapping is the
+            /// reverse of CariHarBaslikHesapTipi.
             /// </summary>
             public HesapTipleri CariHarDetayHesapTipi()
             {
                 if (CariHarBaslikHesapBorcAlacak == "A")
                 {
-                    return CariHarBorcHesapTipi;
+                    return CariHarAlacakHesapTipi;
                 }
                 if (CariHarBaslikHesapBorcAlacak == "B")
                 {
-                    return CariHarAlacakHesapTipi;
+                    return CariHarBorcHesapTipi;
                 }
                 return HesapTipleri.Yok;
             }
