@@ -161,8 +161,7 @@ namespace MeldeVik.utils
 
 
         /// <summary>
-        /// Returns -1 when the function yields no row. A row holding a database null would make
-        /// Convert.ToInt32 return 0.
+        /// Returns -1 when the function yields no row or a database null.
         /// </summary>
         public static int HesapIdBul(int p_CariKartId, string p_ParaBirimi, MyDBUtils p_myDBUtils)
         {
@@ -173,7 +172,7 @@ namespace MeldeVik.utils
             {
                 return ret;
             }
-            ret = Convert.ToInt32(oTable.Rows[0][0]);
+            ret = MyFunctions.TamSayiOlarak(oTable.Rows[0][0], ret);
             return ret;
         }
 
