@@ -302,7 +302,8 @@ namespace MeldeVik.Tests
             Assert.Equal(new[] { "TDT+20++1++CMA:172:20:+++:146:ZZZ::'", "NAD+MS+TRALI:160:20'", "EQD+CN+CMAU9110008+22G1:102:5+2++4'",
                 "DTM+7:202503140942:203'", "LOC+165+TRALI:139:6+ALIAGA'", "MEA+AAE+AAL+KGM:'", "CNT+16:1'" }, s.Skip(3).Take(7));
             Assert.Matches(@"^UNT\+10\+\d{12}'$", s[10]);
-            Assert.Matches(@"^UNZ\+1\+\d{12}'$", s[11]);
+            // the trailer carries the interchange reference of the UNB
+            Assert.Equal("UNZ+1+" + s[0].Split('+')[5], s[11]);
 
             string[] g = File.ReadAllLines(Directory.GetFiles(Path.Combine(gun, "HLCU_911", "00_00_00"), "GOMT_*.EDI").Single());
             Assert.StartsWith("UNB+UNOC:1+ALIAGA+HLCU+", g[0]);
@@ -340,6 +341,7 @@ namespace MeldeVik.Tests
             string[] s = File.ReadAllLines(mir);
             Assert.Equal(new[] { "BGM+6++9'", "TDT+20++1++CMA:172:20:+++:146:11::'", "NAD+CA+CMA:160:20'", "EQD+CN+CMAU 911002-0++++4'" }, s.Skip(2).Take(4));
             Assert.Equal("LOC+165+TRALI+ALIAGA'", s[7]);
+            Assert.Equal("UNZ+1+" + s[0].Split('+')[5], s.Last());
             Assert.Equal(30, Convert.ToInt32(Deger("select kontharsureckodid from kont_stok_har where kontstokharid = 91182")));
             Assert.Equal(DateTime.Today, Convert.ToDateTime(Deger("select tamirbakimedioperasyontarihi from kont_stok_har where kontstokharid = 91182")).Date);
         }

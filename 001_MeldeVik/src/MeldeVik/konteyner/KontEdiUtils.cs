@@ -133,7 +133,7 @@ namespace MeldeVik.konteyner
                                                 // TDT, NAD, EQD, DTM, LOC, MEA, CNT and UNT, which
                                                 // makes 10.
                                                 sw.WriteLine("UNT+10+" + DateTime.Now.ToString("yyyyMMddHHmm") + "'");
-                                                sw.WriteLine("UNZ+1+" + DateTime.Now.ToString("yyyyMMddHHmm") + "'");
+                                                sw.WriteLine("UNZ+1+" + DateTime.Now.ToString("yyMMddHHmmss") + "00'");
                                                 sw.Close();
 
                                                 // Moving the name stamp forward one second per row
@@ -176,7 +176,7 @@ namespace MeldeVik.konteyner
                                                 // the second TDT segment compared with the MEA
                                                 // layout.
                                                 sw.WriteLine("UNT+12+" + DateTime.Now.ToString("yyyyMMddHHmm") + "'");
-                                                sw.WriteLine("UNZ+1+" + DateTime.Now.ToString("yyyyMMddHHmm") + "'");
+                                                sw.WriteLine("UNZ+1+" + DateTime.Now.ToString("yyMMddHHmmss") + "00'");
                                                 sw.Close();
 
                                                 dt = dt.AddSeconds(1);
@@ -212,7 +212,7 @@ namespace MeldeVik.konteyner
                                                 sw.WriteLine("TDT+1++3++CMA:172:20:+++:146:ZZZ::'");
                                                 sw.WriteLine("CNT+16:1'");
                                                 sw.WriteLine("UNT+12+" + DateTime.Now.ToString("yyyyMMddHHmm") + "'");
-                                                sw.WriteLine("UNZ+1+" + DateTime.Now.ToString("yyyyMMddHHmm") + "'");
+                                                sw.WriteLine("UNZ+1+" + DateTime.Now.ToString("yyMMddHHmmss") + "00'");
                                                 sw.Close();
 
                                                 dt = dt.AddSeconds(1);
@@ -255,7 +255,7 @@ namespace MeldeVik.konteyner
                                                 // The 14 segments are UNH, BGM, TDT, NAD, EQD, RFF,
                                                 // DTM, LOC, two MEA, SEL, TDT, CNT and UNT.
                                                 sw.WriteLine("UNT+14+" + DateTime.Now.ToString("yyyyMMddHHmm") + "'");
-                                                sw.WriteLine("UNZ+1+" + DateTime.Now.ToString("yyyyMMddHHmm") + "'");
+                                                sw.WriteLine("UNZ+1+" + DateTime.Now.ToString("yyMMddHHmmss") + "00'");
                                                 sw.Close();
 
                                                 dt = dt.AddSeconds(1);
@@ -293,7 +293,7 @@ namespace MeldeVik.konteyner
                                                 sw.WriteLine("TDT+1++3++CMA:172:20:+++:146:ZZZ::'");
                                                 sw.WriteLine("CNT+16:1'");
                                                 sw.WriteLine("UNT+14+" + DateTime.Now.ToString("yyyyMMddHHmm") + "'");
-                                                sw.WriteLine("UNZ+1+" + DateTime.Now.ToString("yyyyMMddHHmm") + "'");
+                                                sw.WriteLine("UNZ+1+" + DateTime.Now.ToString("yyMMddHHmmss") + "00'");
                                                 sw.Close();
 
                                                 dt = dt.AddSeconds(1);
@@ -332,7 +332,7 @@ namespace MeldeVik.konteyner
                                                 // The 13 segments include both NAD segments (CF and
                                                 // MS) and TMD, but no RFF.
                                                 sw.WriteLine("UNT+13+" + DateTime.Now.ToString("yyyyMMddHHmm") + "'");
-                                                sw.WriteLine("UNZ+1+" + DateTime.Now.ToString("yyyyMMddHHmm") + "'");
+                                                sw.WriteLine("UNZ+1+" + DateTime.Now.ToString("yyMMddHHmmss") + "00'");
                                                 sw.Close();
 
                                                 dt = dt.AddSeconds(1);
@@ -639,7 +639,7 @@ namespace MeldeVik.konteyner
                                 sw.WriteLine("TDT+1++3'");
                                 sw.WriteLine("CNT+16:1'");
                                 sw.WriteLine("UNT+10+" + dt.ToString("yyyyMMddHHmm") + "'");
-                                sw.WriteLine("UNZ+1+" + dt.ToString("yyyyMMddHHmm") + "'");
+                                sw.WriteLine("UNZ+1+" + dt.ToString("yyMMddHHmmss") + "00'");
                                 sw.Close();
 
                                 dt = dt.AddSeconds(1);
@@ -709,7 +709,7 @@ namespace MeldeVik.konteyner
                                     sw.WriteLine("TDT+1++3'");
                                     sw.WriteLine("CNT+16:1'");
                                     sw.WriteLine("UNT+10+" + baseDt.ToString("yyyyMMddHHmm") + "'");
-                                    sw.WriteLine("UNZ+1+" + baseDt.ToString("yyyyMMddHHmm") + "'");
+                                    sw.WriteLine("UNZ+1+" + baseDt.ToString("yyMMddHHmmss") + "00'");
                                     sw.Close();
                                 }
                                 #endregion
@@ -740,7 +740,7 @@ namespace MeldeVik.konteyner
                                     sw.WriteLine("MEA+AAE+AAL+KGM:'");
                                     sw.WriteLine("CNT+16:1'");
                                     sw.WriteLine("UNT+10+" + baseDt1.ToString("yyyyMMddHHmm") + "'");
-                                    sw.WriteLine("UNZ+1+" + baseDt1.ToString("yyyyMMddHHmm") + "'");
+                                    sw.WriteLine("UNZ+1+" + baseDt1.ToString("yyMMddHHmmss") + "00'");
                                     sw.Close();
                                 }
                                 #endregion
