@@ -1574,6 +1574,7 @@ namespace MeldeVik.personel
             }
             catch (Exception )
             {
+                GenelStatic.myDBUtils.rollback();
                 return -1;
             }
         }
