@@ -124,6 +124,9 @@ namespace MeldeVik.Tests
                 k.KayitKontrol(rs.Rows[0], true);
                 Assert.Equal(6, k.Hatalar.Count);
                 Assert.Equal(StokUtils.YuklemeDurumlari.bulunamadi, new StokUtils.SeriNoKayitKurallari(c, 9122).yuklemeDurumu);
+                Db.Calistir(@"insert into st_serino_kayit_kural_tanimlari (stserinokayitkuraltanimid, garantibitis) values (9123, 20);
+                    insert into st_serino_kayit_kurallari values (9123, 9123);");
+                Assert.True(new StokUtils.SeriNoKayitKurallari(c, 9123).ZorunluAlanVarmi(false));
 
                 var b = new StokUtils.StBagliStoklar(9121, "SN912");
                 Assert.Equal(0, b.AsilStokYukle(c));

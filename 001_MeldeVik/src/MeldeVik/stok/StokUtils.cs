@@ -1104,6 +1104,7 @@ namespace MeldeVik.stok
                     bankaHesapBilgi = ParseSeriNoKayitDerece(MyFunctions.TamSayiOlarak(dr["bankahesapbilgi"]));
                     aracMulkiyet = ParseSeriNoKayitDerece(MyFunctions.TamSayiOlarak(dr["aracmulkiyet"]));
                     garantiBilgi = ParseSeriNoKayitDerece(MyFunctions.TamSayiOlarak(dr["garantibilgi"]));
+                    garantiBitis = ParseSeriNoKayitDerece(MyFunctions.TamSayiOlarak(dr["garantibitis"]));
                     pcNetwork = ParseSeriNoKayitDerece(MyFunctions.TamSayiOlarak(dr["pcnetwork"]));
                 }
             }
